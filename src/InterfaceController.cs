@@ -2494,7 +2494,7 @@ public class InterfaceController : MonoBehaviour
 
 	}
 
-	public void AddVoiceMessage(string message, float duration, bool isHermit)
+	public void AddVoiceMessage(string message, float duration, bool isHermit = false)
 	{
 		voiceAlpha.PlayForward ();
 		voiceText.text = message;

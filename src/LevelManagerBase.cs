@@ -47,6 +47,7 @@ public class LevelManagerBase : MonoBehaviour
     float lastSubSpawn;   
 
     public bool isTalking;
+    public bool storyDialogueFinished;
 
     virtual public void Awake()
     {
@@ -143,25 +144,25 @@ public class LevelManagerBase : MonoBehaviour
             waveEnemies += wavesDatabase[u].enemies.Length;
         }
 
-        // The achievement ids are tied to scene build indexes 1–4. Later levels award nothing.
+        // ALLENEMIES1 to ALLENEMIES4 are tied to scene build indexes 1–4. Later levels award nothing.
         if (waveEnemies == enemiesKilled)
         {
             switch (Application.loadedLevel)
             {
                 case 1:
-                    SteamManager.Instance.GetAchievement(16);
+                    SteamManager.Instance.GetAchievement(43);
                     break;
                     
                 case 2:
-                    SteamManager.Instance.GetAchievement(17);
+                    SteamManager.Instance.GetAchievement(44);
                     break;
                     
                 case 3:
-                    SteamManager.Instance.GetAchievement(18);
+                    SteamManager.Instance.GetAchievement(45);
                     break;
                     
                 case 4:
-                    SteamManager.Instance.GetAchievement(19);
+                    SteamManager.Instance.GetAchievement(46);
                     break;
                     
                 case 5:
@@ -195,19 +196,19 @@ public class LevelManagerBase : MonoBehaviour
             switch (Application.loadedLevel)
             {
                 case 1:
-                    SteamManager.Instance.GetAchievement(12);
+                    SteamManager.Instance.GetAchievement(38);
                     break;
                     
                 case 2:
-                    SteamManager.Instance.GetAchievement(13);
+                    SteamManager.Instance.GetAchievement(39);
                     break;
                     
                 case 3:
-                    SteamManager.Instance.GetAchievement(14);
+                    SteamManager.Instance.GetAchievement(40);
                     break;
                     
                 case 4:
-                    SteamManager.Instance.GetAchievement(15);
+                    SteamManager.Instance.GetAchievement(41);
                     break;
                     
                 case 5:
@@ -1067,8 +1068,9 @@ public class LevelManagerBase : MonoBehaviour
     /// <summary>
     /// A new line is dropped while dialogue is playing. isTalking stays set for the clip length.
     /// </summary>
-    public void AddStoryDialogue(int id, bool isBigPause)
+    public void AddStoryDialogue(int id, bool isBigPause = false, bool isLast = false)
     {
+        storyDialogueFinished |= isLast;
         if(isTalking)
         {
             return;

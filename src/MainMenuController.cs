@@ -211,7 +211,7 @@ public class MainMenuController : MonoBehaviour {
 		ActivatePanel(2);
 
 		continueButton.SetActive(PlayerPrefs.HasKey("LastSave"));
-		continueSurvival.SetActive(PlayerPrefs.HasKey("LastSaveSurvival"));
+		continueSurvival.SetActive(PlayerPrefs.HasKey("SurvivalProgress"));
 	}
 
 	public void BackToMainMenu()

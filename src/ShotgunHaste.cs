@@ -35,9 +35,9 @@ public class ShotgunHaste : SecondaryFireMode
             if (!m_Player.Attack.TryStart(true))
                 break;
 
-            // Ammo is returned to weapons[0] after the 2nd and 4th shots: 1 of 3, or 2 of 4.
+            // Ammo is returned to the shotgun after the 2nd and 4th shots: 1 of 3, or 2 of 4.
             if (i == 1 || i == 3)
-                PlayerScript.instance.weapons[0].ammoTotal++;
+                PlayerScript.instance.weapons[1].ammoTotal++;
         }
         InterfaceController.instance.StartCooldown(cooldown - (secondaryUpgrades[0] ? 2f : 0f), Color.red, true);
         // Puts the firing rate back to 1 s once the burst ends.

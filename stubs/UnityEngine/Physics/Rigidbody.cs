@@ -1,0 +1,58 @@
+// Stand-in for the Unity engine (UnityEngine.dll): Rigidbody (no solver: non-kinematic bodies integrate velocity and gravity), ForceMode.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+
+	[Flags]
+	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+
+	public class Rigidbody : Component
+	{
+		internal static readonly List<Rigidbody> s_All = new List<Rigidbody>();
+		public bool isKinematic, useGravity = true, detectCollisions = true;
+		public float mass = 1f, drag, angularDrag = 0.05f;
+		public Vector3 velocity, angularVelocity;
+		public RigidbodyConstraints constraints;
+		internal override void Internal_OnCreated() { base.Internal_OnCreated(); s_All.Add(this); }
+		internal override void Internal_OnDestroyed() { base.Internal_OnDestroyed(); s_All.Remove(this); }
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public void MovePosition(Vector3 p) { transform.position = p; }
+		public void MoveRotation(Quaternion r) { transform.rotation = r; }
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (isKinematic) return;
+			float dt = Time.fixedDeltaTime;
+			switch (mode)
+			{
+				case ForceMode.Force: velocity += force * dt / mass; break;
+				case ForceMode.Acceleration: velocity += force * dt; break;
+				case ForceMode.Impulse: velocity += force / mass; break;
+				default: velocity += force; break;
+			}
+		}
+		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += mode == ForceMode.Impulse ? torque / mass : mode == ForceMode.VelocityChange ? torque : torque * Time.fixedDeltaTime; }
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force); }
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode = ForceMode.Force)
+		{
+			Vector3 d = transform.position - (explosionPosition - Vector3.up * upwardsModifier);
+			float dist = Vector3.Distance(transform.position, explosionPosition);
+			if (explosionRadius > 0f && dist > explosionRadius) return;
+			float f = explosionRadius > 0f ? explosionForce * (1f - dist / explosionRadius) : explosionForce;
+			AddForce((d.sqrMagnitude > 1E-08f ? d.normalized : Vector3.up) * f, mode);
+		}
+		internal void Integrate(float dt)
+		{
+			if (isKinematic || m_Destroyed || !gameObject.activeInHierarchy || gameObject.m_IsAsset) return;
+			if (useGravity) velocity += Physics.gravity * dt;
+			if (drag > 0f) velocity *= Mathf.Clamp01(1f - drag * dt);
+			Transform t = transform;
+			if (velocity.sqrMagnitude > 0f && t.position.y > -1000f) t.position += velocity * dt;
+			if (angularVelocity.sqrMagnitude > 0f) t.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * Mathf.Rad2Deg * dt, angularVelocity) * t.rotation;
+		}
+	}
+}
