@@ -47,7 +47,6 @@ public class LevelManagerBase : MonoBehaviour
     float lastSubSpawn;   
 
     public bool isTalking;
-    public bool storyDialogueFinished;
 
     virtual public void Awake()
     {
@@ -1070,7 +1069,6 @@ public class LevelManagerBase : MonoBehaviour
     /// </summary>
     public void AddStoryDialogue(int id, bool isBigPause = false, bool isLast = false)
     {
-        storyDialogueFinished |= isLast;
         if(isTalking)
         {
             return;

@@ -8,7 +8,7 @@ using UnityEngine.Audio;
 /// </summary>
 public class drums_script_150 : MonoBehaviour
 {
-	//Audio Mixer with one group per layer: Ambiant, Softer, Soft, Med, Forte
+	//Audio Mixer with one group per layer: Ambiant, Soft, Softer, Med, Forte
 	public AudioMixer drums_mixer;
 
 	//Tempo
@@ -41,7 +41,7 @@ public class drums_script_150 : MonoBehaviour
 	int beatsPerMeasure = 4;
 
 	static readonly string[] tempos = { "normal", "fast", "slow" };
-	static readonly string[] layers = { "Ambiant", "Softer", "Soft", "Med", "Forte" };
+	static readonly string[] layers = { "Ambiant", "Soft", "Softer", "Med", "Forte" };
 
 	//Loops per tempo and layer, loaded from Resources/drums_150/<tempo>/<layer>
 	Object[,][] AudioArray = new Object[3, 5][];
@@ -84,9 +84,10 @@ public class drums_script_150 : MonoBehaviour
 		SetVolumes();
 	}
 
+	// In the order of layers; "Soft" comes before "Softer" so its group lookup does not find "Softer".
 	bool[] Layers()
 	{
-		return new bool[] { ambiant, softer, soft, med, forte };
+		return new bool[] { ambiant, soft, softer, med, forte };
 	}
 
 	public void Counter()

@@ -8,7 +8,8 @@
 //   Child "Camera" (tag "MainCamera") with Camera + vp_FPCamera.
 //   Six weapon GameObjects, children of the camera, in PlayerScript.weapons' order (Revolver, Shotgun, Dynamite, Mp40,
 //     GrenadeLauncher, EnergyGun), each with vp_FPWeaponShooter + its fire modes (+ an Animation on the model, else one is added).
-//     Dynamite: ProjectilePrefab = a prefab with vp_Grenade. Grenade launcher: ProjectilePrefab = a prefab with GrenadeGL.
+//     Dynamite: ProjectilePrefab = a prefab with vp_Grenade. Grenade launcher: ProjectilePrefab = a prefab with GrenadeGL
+//     (ProjectilePrefab / ProjectileSpawnPoint are not serialized: set them in code). Others: ProjectileCount rays (shotgun: several).
 //     Energy gun: ProjectileCount = 0 and an EnergyGunShooter (m_Player set) which fires on FireActual.
 //   The weapon handler deactivates every weapon on Awake and activates the wielded one (SetWeapon, 1-based; StartWeapon).
 using System;

@@ -8,7 +8,10 @@ public class vp_WeaponShooter : MonoBehaviour
 	public float ProjectileSpread = 0f;			// degrees
 	public int ProjectileCount = 1;				// rays per shot (0: none, e.g. the energy gun)
 	public float ProjectileRange = 100f;
+	// set by the scene builder (not serialized, so nothing fills them with blanks):
+	[System.NonSerialized]
 	public GameObject ProjectilePrefab;			// when set, fired instead of rays (vp_Grenade, GrenadeGL)
+	[System.NonSerialized]
 	public Transform ProjectileSpawnPoint;		// default: 0.5 m in front of the camera
 	public float RecoilPitch = 1f;				// degrees the view kicks up on ApplyRecoil
 

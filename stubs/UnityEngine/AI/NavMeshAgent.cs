@@ -54,7 +54,7 @@ namespace UnityEngine.AI
 		internal override void Internal_OnDestroyed() { base.Internal_OnDestroyed(); s_All.Remove(this); }
 		internal override void Internal_OnEnable() { base.Internal_OnEnable(); Snap(); }
 		void Snap() { m_Next = transform.position; m_Velocity = Vector3.zero; m_HasPath = false; m_Synced = true; }
-		Vector3 Pos { get { if (!m_Synced) Snap(); if (updatePosition) m_Next = transform.position; return m_Next; } }
+		Vector3 Pos { get { if (!m_Live) return transform.position; if (!m_Synced) Snap(); if (updatePosition) m_Next = transform.position; return m_Next; } }
 
 		public Vector3 nextPosition { get { return Pos; } set { m_Next = value; m_Synced = true; if (updatePosition) transform.position = value; } }
 		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }

@@ -1,0 +1,120 @@
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class MainMenuTests : MenuTest
+{
+	[Fact]
+	public void PanelsSlidesAndLanguage()
+	{
+		Assert.True(Active("MainPanel"));
+		Assert.Contains("[label] story1Label: You were flying", Out.ToString());
+		Assert.Contains("[label] difficultyLabel: Normal", Out.ToString());
+		Play("click OnStageSelect");
+		Assert.True(Active("StagePanel") && !Active("MainPanel") && !Active("continueButton"));
+		Play("click OnOptionsButton");
+		Assert.True(Active("OptionsPanel") && Active("optionsRoot") && !Active("StagePanel"));
+		Play("click OnRussianLanguage");
+		Assert.Contains("[label] story1Label: Ты летел", Out.ToString());
+		Assert.Contains("[label] difficultyLabel: Нормально", Out.ToString());
+		Play("click OnEnglishLanguage", "click OnStartNewCampaign", "click OnNextSlider");
+		Assert.True(Active("LoadingPanel") && Active("story2Label") && !Active("story1Label"));
+	}
+
+	[Fact]
+	public void NewCampaignCarriesDifficulty()
+	{
+		Play("click OnStageSelect", "click NextDifficulty");
+		Assert.Contains("[label] difficultyLabel: Hard", Out.ToString());
+		Play("click OnStartNewCampaign", "wait 2");
+		Assert.Equal(1f, GameObject.Find("loadingProgress").GetComponent<UISlider>().value);
+		Assert.True(Active("startAlreadyButton") && Application.loadedLevel == 0);
+		Play("click StartAlready", "wait 0.02");
+		Assert.Contains("[scene] 1 Level1", Out.ToString());
+		Assert.Equal("2", HandedOver());
+	}
+
+	[Fact]
+	public void LoadListAndContinue()
+	{
+		PlayerPrefs.SetString("Autosave2-0", "p20");
+		PlayerPrefs.SetString("Autosave3-2", "s32");
+		Play("click OnLoadMenu");
+		Assert.Contains("[label] name: Autosave2-0\n[label] name: Autosave3-2", Out.ToString().Replace("\r", ""));
+		Assert.False(Active("LoadGameButton"));
+		Play("click OnChooseSave 1");
+		Assert.True(Active("LoadGameButton"));
+		Play("click ConfirmLoad", "wait 2", "click StartAlready", "wait 0.02");
+		Assert.Contains("[scene] 3 Level3", Out.ToString());
+		Assert.Equal("s32", HandedOver());
+
+		PlayerPrefs.SetString("LastSave", "Autosave2-0");
+		Load(0);
+		Play("click OnStageSelect");
+		Assert.True(Active("continueButton"));
+		Play("click OnContinueCampaign", "wait 2", "click StartAlready", "wait 0.02");
+		Assert.Contains("[scene] 2 Level2", Out.ToString());
+		Assert.Equal("p20", HandedOver());
+	}
+
+	[Fact]
+	public void SurvivalArenasLoad()
+	{
+		foreach (string[] arena in new[] {new[] {"OnStartSurvival", "Survival"}, new[] {"OnStartSurvivalV", "SurvivalVillage"}, new[] {"OnStartSurvivalB", "SurvivalBunker"}})
+		{
+			Load(0);
+			Play("click OnChooseArena");
+			Assert.True(Active("ArenaPanel"));
+			Play("click " + arena[0], "wait 2", "click StartAlready", "wait 0.02");
+			Assert.Equal(arena[1], Application.loadedLevelName);
+		}
+	}
+
+	[Fact]
+	public void OptionsSavedAndReadBack()
+	{
+		Play("click OnOptionsButton", "click OnVideoOptions", "click OnQualityMinus", "click FullscreenClick", "click OnAAPlus", "click SaveAndReturnVideo");
+		Assert.Equal(new[] {4, 0, 3}, new[] {PlayerPrefs.GetInt("Quality"), PlayerPrefs.GetInt("fullScreen"), PlayerPrefs.GetInt("AA")});
+		Play("click OnAudioOptions");
+		GameObject.Find("musicSlider").GetComponent<UISlider>().value = 0.5f;
+		Play("click SaveAndReturnAudio", "click OnVControlsOptions", "click OnPickKeyToChange 9");
+		Assert.Contains("[label] Jump: Press button", Out.ToString());
+		Play("key G");
+		Assert.EndsWith("[label] Jump: G\n", Out.ToString().Replace("\r", ""));
+		Play("click OnPickKeyToChange 0", "scroll -1", "click SaveAndReturnControls", "click OnGamepadControlScheme");
+		Assert.Equal(new[] {"G", "WheelDown"}, new[] {PlayerPrefs.GetString("Jump"), PlayerPrefs.GetString("Attack")});
+		Input.SetKey(KeyCode.G, true);
+		Input.SetKey(KeyCode.JoystickButton19, true);
+		EngineHost.Step();
+		Assert.True(vp_Input.GetButton("Jump") && vp_Input.GetButton("Attack"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Joystick"));
+
+		Load(0);
+		Out.GetStringBuilder().Clear();
+		Play("click OnOptionsButton");
+		Assert.Contains("[label] Jump: G", Out.ToString());
+		Assert.Contains("[sprite] fullscreenSprite: OnOff_Inactive", Out.ToString());
+		MainMenuController mm = Object.FindObjectOfType<MainMenuController>();
+		Assert.Equal(0.5f, mm.musicSlider.value);
+		Assert.False(mm.keyboardChosen.enabled);
+	}
+
+	[Fact]
+	public void ExitEndsTheProgram()
+	{
+		string dll = Path.Combine(Path.GetDirectoryName(typeof(Hands).Assembly.Location), "Start.dll");
+		ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + dll + "\"") {RedirectStandardInput = true, RedirectStandardOutput = true};
+		psi.Environment["UNITY_PLAYERPREFS"] = PrefsFile;
+		using (Process p = Process.Start(psi))
+		{
+			p.StandardInput.Write("click OnExitButton\nclick OnRussianLanguage\n");
+			p.StandardInput.Close();
+			string seen = p.StandardOutput.ReadToEnd();
+			Assert.True(p.WaitForExit(30000));
+			Assert.Contains("[label] story1Label: You", seen);
+			Assert.DoesNotContain("Ты", seen);
+			Assert.NotEqual(0, p.ExitCode);
+		}
+	}
+}
