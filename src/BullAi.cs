@@ -173,12 +173,13 @@ public class BullAi : BaseEnemy
 	
 	public override void Death ()
 	{
-		// Death does not call the base method; it only freezes the charge state and sets isDead.
+		// Death does not call the base method; it freezes the charge state, sets isDead and reports the death.
 		anim.SetBool("Dead", true);
 		isPaused=true;
 		chargeCollider.enabled = false;
 		chargeSpeed=0;
 		isDead=true;
+		LevelManagerBase.instance.EnemyDied(this);
 	}
 			
 	public override void OnAggro()

@@ -1,16 +1,13 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Grenade launcher projectile: flies from the muzzle on a ballistic arc and explodes on the first
-/// thing it hits or when the fuse runs out, hurting enemies and destructibles in the radius.
+/// thing it hits or when the fuse runs out; its explosion prefab does the harm.
 /// </summary>
 public class GrenadeGL : MonoBehaviour {
 
 	Transform tr;
 	public float speed = 25f;
-	public float damage = 60f;
-	public float radius = 4f;
 	public float fuseTime = 4f;
 	public GameObject explosion;
 	// Left behind while GrenadeLauncherSubdual is the enabled fire mode.
@@ -54,33 +51,6 @@ public class GrenadeGL : MonoBehaviour {
 		exploded = true;
 		if (explosion)
 			Instantiate(explosion, point, Quaternion.identity);
-
-		// Each enemy is damaged once, however many of its body parts are inside the radius.
-		List<BaseEnemy> hitEnemies = new List<BaseEnemy>();
-		Collider[] results = Physics.OverlapSphere(point, radius);
-		for (int i = 0; i < results.Length; i++)
-		{
-			Bodypart b = results[i].GetComponent<Bodypart>();
-			BaseEnemy enemy = b ? b.baseEnemy : results[i].GetComponent<BaseEnemy>();
-			if (enemy)
-			{
-				if (!hitEnemies.Contains(enemy))
-				{
-					hitEnemies.Add(enemy);
-					if (!enemy.isDead)
-					{
-						enemy.deathType = DamageType.explosion;
-						enemy.explosionPlace = point;
-						enemy.headShotDeath = false;
-						enemy.Damage(damage);
-					}
-				}
-			}
-			else if (results[i].CompareTag("Destructible"))
-			{
-				results[i].SendMessage("Damage", damage, SendMessageOptions.DontRequireReceiver);
-			}
-		}
 
 		if (slowZone && PlayerScript.instance.WeaponShooters[4].gameObject.GetComponent<GrenadeLauncherSubdual>().enabled)
 			Instantiate(slowZone, point, Quaternion.identity);

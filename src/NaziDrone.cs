@@ -343,6 +343,7 @@ public class NaziDrone : BaseEnemy
 			parts[i].GetComponent<Rigidbody>().AddExplosionForce(5, tr.position, 2, 0, ForceMode.Impulse);
 		}
 
+		LevelManagerBase.instance.EnemyDied(this);
 		Destroy (gameObject);
 	}
 }

@@ -52,8 +52,7 @@ public static class PlayerRig
 
 		GameObject explosion = Prefab<DestroyAfter>("Explosion").gameObject;
 		explosion.GetComponent<DestroyAfter>().timeD = 2f;
-		GameObject energyBall = Prefab<EnergyProjectile>("EnergyProjectile").gameObject;
-		energyBall.GetComponent<EnergyProjectile>().explosion = explosion;
+		GameObject energyBall = Ball(5, 2f);
 
 		ps.WeaponShooters = new vp_WeaponShooter[6];
 		for (int i = 0; i < 6; i++)
@@ -81,8 +80,9 @@ public static class PlayerRig
 
 		// Thrown and launched projectiles, the energy gun's own shooter and the modes' prefabs.
 		ps.WeaponShooters[2].ProjectilePrefab = Prefab<vp_Grenade>("Dynamite").gameObject;
+		ps.WeaponShooters[2].ProjectilePrefab.GetComponent<vp_Grenade>().Explosion = Blast(2, 5f);
 		GrenadeGL gl = Prefab<GrenadeGL>("Grenade");
-		gl.explosion = explosion;
+		gl.explosion = Blast(4, 4f);
 		gl.slowZone = Prefab<SubdualGrenadeSlowZone>("SlowZone").gameObject;
 		gl.slowZone.AddComponent<DestroyAfter>().timeD = 6f;
 		ps.WeaponShooters[4].ProjectilePrefab = gl.gameObject;
@@ -96,10 +96,10 @@ public static class PlayerRig
 		rage.shotguFIreBlastGo = explosion;
 		ps.WeaponShooters[2].GetComponent<DynamiteRage>().fire = EngineHost.CreatePrefab("Fire");
 		MP40Haste volley = ps.WeaponShooters[3].GetComponent<MP40Haste>();
-		volley.projectile = energyBall;
+		volley.projectile = Ball(3, 1f);
 		volley.spawnPoint = ps.WeaponShooters[3].ProjectileSpawnPoint;
 		SimpleProjectile sphere = Prefab<SimpleProjectile>("EnergySphere");
-		sphere.explosion = explosion;
+		sphere.explosion = Blast(5, 4f);
 		sphere.gameObject.AddComponent<SphereCollider>().isTrigger = true;
 		ps.WeaponShooters[5].GetComponent<EnergyGunHaste>().sphere = sphere.gameObject;
 		ps.effects = new[] {explosion};
@@ -123,6 +123,25 @@ public static class PlayerRig
 		LevelRig.Arrays(m, "standartGraphics 1 rageGraphics 1 HasteGraphics 1 SubdualGraphics 1 rageRenders 1 hasteRenders 1 subdualRenders 1 lights 3 materials 3");
 		m.ActivateGraphicsMode(-1);
 		return m;
+	}
+
+	/// <summary>
+	/// An explosion prefab that hurts what is within radius by the damage of the weapon in slot.
+	/// </summary>
+	static GameObject Blast(int slot, float radius)
+	{
+		vp_Explosion e = Prefab<vp_Explosion>("Explosion" + slot);
+		e.WeaponSlot = slot;
+		e.Radius = radius;
+		e.gameObject.AddComponent<DestroyAfter>().timeD = 2f;
+		return e.gameObject;
+	}
+
+	static GameObject Ball(int slot, float radius)
+	{
+		EnergyProjectile p = Prefab<EnergyProjectile>("EnergyProjectile" + slot);
+		p.explosion = Blast(slot, radius);
+		return p.gameObject;
 	}
 
 	static T Prefab<T>(string name) where T : Component

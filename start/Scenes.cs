@@ -39,5 +39,6 @@ public static class Scenes
 	{
 		Action build;
 		if (Builders.TryGetValue(name, out build)) build();
+		else Type.GetType(name + "Scene")?.GetMethod("Build")?.Invoke(null, null);
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for UFPS (Ultimate FPS): vp_Grenade, the thrown dynamite (ballistic flight, explodes on its fuse or on impact).
-using System.Collections.Generic;
 using UnityEngine;
 
 public class vp_Grenade : MonoBehaviour
@@ -8,8 +7,7 @@ public class vp_Grenade : MonoBehaviour
 	public float Speed = 15f;		// throw speed along the spawn rotation's forward
 	public float Lift = 3f;			// extra upward speed
 	public float Gravity = 9.81f;
-	public float Radius = 4f;
-	public float Damage = 0f;		// 0: PlayerScript.weapons[2].damage x currentDamageModifier
+	public GameObject Explosion;	// a prefab with vp_Explosion
 	[System.NonSerialized]
 	public bool Exploded;
 
@@ -48,30 +46,8 @@ public class vp_Grenade : MonoBehaviour
 		if (Exploded)
 			return;
 		Exploded = true;
-		Vector3 pos = transform.position;
-		float damage = Damage;
-		PlayerScript ps = PlayerScript.instance;
-		if (damage <= 0f)
-			damage = ps != null ? ps.weapons[2].damage * ps.currentDamageModifier : 20f;
-		List<BaseEnemy> hitEnemies = new List<BaseEnemy>();
-		foreach (Collider c in Physics.OverlapSphere(pos, Radius))
-		{
-			if (c == null || c.CompareTag("Player"))
-				continue;
-			Bodypart b = c.GetComponent<Bodypart>();
-			BaseEnemy e = b != null ? b.baseEnemy : c.GetComponent<BaseEnemy>();
-			if (e != null)
-			{
-				if (hitEnemies.Contains(e))
-					continue;
-				hitEnemies.Add(e);
-				e.deathType = DamageType.explosion;
-				e.explosionPlace = pos;
-				e.Damage(damage);
-			}
-			else if (b == null)
-				c.gameObject.SendMessageUpwards("Damage", damage, SendMessageOptions.DontRequireReceiver);
-		}
+		if (Explosion)
+			Instantiate(Explosion, transform.position, Quaternion.identity);
 		Destroy(gameObject);
 	}
 }
