@@ -23,7 +23,7 @@ public class ExplosiveBarrel : MonoBehaviour
             desbris[i].transform.parent = null;
         }
 
-        if (Application.loadedLevelName != "Survival")
+        if (!Application.loadedLevelName.StartsWith("Survival"))
         {
             Destroy(gameObject);
         }

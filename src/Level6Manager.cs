@@ -87,7 +87,7 @@ public class Level6Manager : LevelManagerBase
 					StartCoroutine(Wave(1));
 					levelDoors[2].isLocked = true;
 					levelDoors[3].isLocked = true;
-                    MusicManager.instance.ActivateMood(MusicMood.Tension, 2);
+                    MusicManager.instance.ActivateMood(MusicMood.Tension, 6);
                 } break;
             case 2:
                 {			

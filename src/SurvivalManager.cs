@@ -718,7 +718,6 @@ public class SurvivalManager : LevelManagerBase {
 				    && currentProgressWave >= progressEnemies[chosenType].minWaveToStart 
 				    && currentProgressWave < progressEnemies[chosenType].maxWaveToEnd) break;
 			}
-			currentAmount -= progressEnemies[chosenType].priceToSpawn;
 
 			Transform spawnPos = null;
 			spawnPos = spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Length)];
@@ -735,6 +734,7 @@ public class SurvivalManager : LevelManagerBase {
 			BaseEnemy be = newEnemy.GetComponent<BaseEnemy>();
 			be.SpawnDelay();
 			currentEnemies.Add(be);		
+			currentAmount -= progressEnemies[chosenType].priceToSpawn;
 			be.OnAggro();
 			be.createBodyDecals = false;
 

@@ -25,6 +25,7 @@ public static class Hud
 			ic.crosshairsType[i].SetActive(i == 0);
 		}
 		ic.menuSubPanels[1].SetActive(false);
+		(ic.cooldownSprite = Wiring.Add<UISprite>(root, "cooldownSprite")).enabled = false;
 
 		// Panels fade in and out; OnEndMenuTween deactivates the one that faded out. The black screen fades away after loading and back at the end.
 		ic.panels = new TweenAlpha[8];

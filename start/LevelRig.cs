@@ -22,8 +22,20 @@ public class LevelRig
 		r.Hud = global::Hud.Build(new AudioMixer("Main"), drums, rock);
 		r.Music = MusicRig.Build(r.Player.transform, drums, rock);
 		r.Blood = new GameObject("BloodDecalsManager").AddComponent<BloodDecalsManager>();
+		// One reference puppet (enemy type 0) with the body parts every enemy prefab has, and one decal texture per shot type.
+		GameObject puppet = Wiring.Child(r.Blood.gameObject, "Puppet");
+		puppet.transform.position = new Vector3(0f, -50f, 0f);
+		r.Blood.puppets = new[] {new BloodDecalsManager.Puppet {bodyparts = Array.ConvertAll("head upperBody lowerBody leg".Split(' '), n => Trigger(puppet, n))}};
+		r.Blood.standartBodyDecals = r.Blood.shotgunBodyDecals = new[] {new Texture2D(2, 2)};
 		Wiring.Fill(r.Player.gameObject, r.Hud.gameObject, r.Music.gameObject, r.Blood.gameObject);
 		return r;
+	}
+
+	static Transform Trigger(GameObject parent, string name)
+	{
+		BoxCollider c = Wiring.Add<BoxCollider>(parent, name);
+		c.isTrigger = true;
+		return c.transform;
 	}
 
 	/// <summary>

@@ -13,6 +13,12 @@ public static class Scenes
 	public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
 	{
 		{"MainMenu", MainMenu.Build},
+		{"Level1", Level1Scene.Build}, {"Level2", Level2Scene.Build}, {"Level3", Level3Scene.Build},
+		{"Level4", Level4Scene.Build}, {"Level5", Level5Scene.Build}, {"Level6", Level6Scene.Build},
+		{"Level7", Level7Scene.Build}, {"Level8", Level8Scene.Build}, {"Level9", Level9Scene.Build},
+		{"Credits", CreditsScene.Build},
+		{"Survival", SurvivalScene.Build}, {"SurvivalVillage", SurvivalVillageScene.Build}, {"SurvivalBunker", SurvivalBunkerScene.Build},
+		{"Rumble1", Rumble1Scene.Build}, {"Rumble2", Rumble2Scene.Build}, {"Rumble3", Rumble3Scene.Build}, {"Rumble4", Rumble4Scene.Build},
 	};
 
 	static readonly List<KeyValuePair<int, string>> all = new List<KeyValuePair<int, string>>();
@@ -39,6 +45,5 @@ public static class Scenes
 	{
 		Action build;
 		if (Builders.TryGetValue(name, out build)) build();
-		else Type.GetType(name + "Scene")?.GetMethod("Build")?.Invoke(null, null);
 	}
 }

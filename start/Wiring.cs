@@ -17,7 +17,7 @@ public static class Wiring
 	public static GameObject Child(GameObject parent, string name, bool active = true)
 	{
 		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
+		if (parent != null) go.transform.SetParent(parent.transform, false);
 		go.SetActive(active);
 		return go;
 	}

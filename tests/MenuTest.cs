@@ -23,6 +23,7 @@ public abstract class MenuTest : IDisposable
 	protected MenuTest()
 	{
 		PlayerPrefs.DeleteAll();
+		SteamManager.Unlocked.Clear();
 		EngineHost.Out = Out;
 		hands = new Hands {Err = Err};
 		Scenes.RegisterAll();
@@ -40,6 +41,7 @@ public abstract class MenuTest : IDisposable
 	{
 		foreach (string line in lines) hands.Do(line);
 		Assert.Equal("", Err.ToString());
+		Assert.DoesNotContain("[log] Exception", Out.ToString());
 	}
 
 	protected static bool Active(string name)

@@ -117,7 +117,10 @@ namespace UnityEngine
 		internal static void LogException(Exception e)
 		{
 			string where = "?";
-			var m = new System.Diagnostics.StackTrace(e, false).GetFrame(0)?.GetMethod();
+			System.Reflection.MethodBase m = null;
+			// The first frame outside the runtime is where the game's code failed.
+			foreach (var f in new System.Diagnostics.StackTrace(e, false).GetFrames())
+				if ((m = f.GetMethod()) != null && m.DeclaringType != null && !(m.DeclaringType.Namespace ?? "").StartsWith("System") && !(m.DeclaringType.Namespace ?? "").StartsWith("Internal")) break;
 			if (m != null)
 			{
 				Type t = m.DeclaringType; string mn = m.Name;

@@ -19,6 +19,8 @@ namespace UnityEngine
 		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])value.Clone(); m_Owned = false; } }
 		void Own()
 		{
+			// Art is blank here: a renderer without a material gets a plain one with a small blank texture.
+			if (m_Materials.Length == 0) m_Materials = new[] { new Material((Shader)null) { mainTexture = new Texture2D(8, 8) } };
 			if (m_Owned) return;
 			m_Materials = Array.ConvertAll(m_Materials, m => m == null ? null : new Material(m) { name = m.name + " (Instance)" });
 			m_Owned = true;

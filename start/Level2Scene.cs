@@ -1,0 +1,65 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene 2: the village. Wave 0, checkpoint 1, the blue, green and yellow totems (their triggers are allGos 60, 59, 61),
+/// the temple door, the blocked wave 3, the end door, checkpoint 5 and the end; the dog cages stand at x = -12.
+/// </summary>
+public static class Level2Scene
+{
+	public static void Build()
+	{
+		LevelRig.Build();
+		Level2Manager m = LevelKit13.Manager<Level2Manager>(new[] {0f, 11f, 16f, 21f, 26f, 41f}, 50f, 6, 1);
+		GameObject go = m.gameObject;
+		// Path order: wave 0, checkpoint 10, blue 1, green 2, yellow 3, block 4, checkpoint 11, end 12.
+		int[] path = {0, 10, 1, 2, 3, 4, 11, 12};
+		GameObject[] t = new GameObject[13];
+		for (int i = 0; i < path.Length; i++) t[path[i]] = LevelKit13.Trigger(go, path[i], 0f, 5f + 5f * i);
+		for (int s = 5; s <= 9; s++) t[s] = LevelKit13.Trigger(go, s, 20f, 5f * s);
+		m.secrets = new[] {t[5], t[6], t[7], t[8], t[9]};
+		m.endLevelTrigger = t[12];
+		Leve2StatueIllum[] st = new Leve2StatueIllum[6];
+		for (int i = 0; i < 6; i++)
+		{
+			st[i] = Wiring.Add<Leve2StatueIllum>(go, "statue" + i);
+			st[i].mrenderer = st[i].gameObject.AddComponent<MeshRenderer>();
+			st[i].mrenderer.material = new Material((Shader)null);
+			st[i].baseColorStart = Color.white;
+		}
+		m.blueSource = st[0]; m.blueReceiver = st[1]; m.GreenSource = st[2]; m.greenReceiver = st[3]; m.YellowSource = st[4]; m.YellowReceiver = st[5];
+		m.templeDoor = Wiring.Child(go, "templeDoor");
+		m.endDoor = Wiring.Child(go, "endDoor");
+		m.blockDoor1 = Wiring.Child(go, "blockDoor1", false);
+		m.blockdoor2 = Wiring.Child(go, "blockDoor2", false);
+		m.dogs1 = new BaseEnemy[18];
+		m.dogs = new BaseEnemy[9];
+		m.dogsCages1 = new Animator[6];
+		m.dogsCages = new Animator[3];
+		for (int i = 0; i < 27; i++)
+		{
+			BaseEnemy d = LevelKit13.Enemy("DogAi", -12f - (i % 3), 5f * (i < 18 ? i / 3 : i / 3 - 6), true);
+			if (i < 18) m.dogs1[i] = d; else m.dogs[i - 18] = d;
+			if (i % 3 == 0)
+			{
+				Animator cage = Wiring.Add<Animator>(go, "cage" + i / 3);
+				if (i < 18) m.dogsCages1[i / 3] = cage; else m.dogsCages[i / 3 - 6] = cage;
+			}
+		}
+		m.stageEnemies = new BaseEnemy[27];
+		m.dogs1.CopyTo(m.stageEnemies, 0);
+		m.dogs.CopyTo(m.stageEnemies, 18);
+		GameObject[] all = new GameObject[62];
+		for (int i = 0; i < 13; i++) all[i] = t[i];
+		all[13] = m.templeDoor; all[14] = m.endDoor; all[15] = m.blockDoor1; all[16] = m.blockdoor2;
+		for (int i = 17; i < 59; i++) all[i] = Wiring.Child(go, "prop" + i);
+		all[60] = t[1]; all[59] = t[2]; all[61] = t[3];
+		m.allGos = all;
+		m.wavesDatabase = new[] {
+			LevelKit13.Wave(go, new[] {"MeleeSoldierAi", "MeleeSoldierAi"}, 5f, "EndWave1"),
+			LevelKit13.Wave(go, new[] {"MeleeSoldierAi", "ShooterSoldierAi"}, 15f, "FinishBlueWave"),
+			LevelKit13.Wave(go, new[] {"ShooterSoldierAi", "MeleeSoldierAi"}, 25f, "FinishYellowWave"),
+			LevelKit13.Wave(go, new[] {"MeleeSoldierAi", "ShooterSoldierAi", "DogAi"}, 30f, "EndLastWave"),
+		};
+		Wiring.Fill(go);
+	}
+}

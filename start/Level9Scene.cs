@@ -1,0 +1,56 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene 9, the sleep chambers: five sleeping guardians along +z (triggers 0-4), the boss hall (5, also allGos[5]) with TheHermit,
+/// the end portal holding trigger 6 (loads the credits) and the death trigger it replaces.
+/// </summary>
+public static class Level9Scene
+{
+	public static void Build()
+	{
+		LevelRig rig;
+		Level9Manager m = AlienKit.Manager<Level9Manager>(out rig, 9, new[] {0f, 62f}, 11, 70f);
+		AlienKit.Off(m.allGos, 7, 8);
+		m.defenders = new[] {EnemyPrefabs.Get("AlienDaemon"), EnemyPrefabs.Get("AlienSpider")};
+		m.fightPositionsD = AlienKit.Points(m.gameObject, "defendersFight", 4, 30f, 10f);
+		m.fogColors = new[] {Color.gray, Color.green, Color.yellow, Color.red, Color.magenta};
+		m.defaultFogColor = Color.gray;
+		m.ObjectsToActivate = new GameObject[5];
+		m.ObjectsToDeactivate = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			LevelTrigger t = AlienKit.Trigger(i, new Vector3(0f, 0f, 10f * (i + 1)));
+			m.ObjectsToDeactivate[i] = Wiring.Child(t.gameObject, "sleepingGuardian" + i);
+			m.ObjectsToActivate[i] = Wiring.Child(t.gameObject, "deadGuardian" + i, false);
+		}
+		m.allGos[5] = AlienKit.Trigger(5, new Vector3(0f, 0f, 60f)).gameObject;
+		m.endPortal = Wiring.Child(null, "endPortal", false);
+		m.endLevelTrigger = AlienKit.Trigger(6, new Vector3(0f, 0f, 80f), m.endPortal).gameObject;
+		m.enddeathTrigger = Wiring.Child(null, "endDeathTrigger");
+		m.enddeathTrigger.AddComponent<DeathTrigger>();
+		m.enddeathTrigger.AddComponent<BoxCollider>().isTrigger = true;
+		m.enddeathTrigger.transform.position = new Vector3(-40f, 0f, 80f);
+		m.finalBossGo = Object.Instantiate(EnemyPrefabs.Get("TheHermit"), new Vector3(0f, 0f, 75f), Quaternion.Euler(0f, 180f, 0f));
+		m.finalBossGo.SetActive(false);
+		// The four crystals around the boss hall that feed its shield.
+		TheHermit h = m.finalBossGo.GetComponent<TheHermit>();
+		h.crystals = new HermitCrystal[4];
+		for (int i = 0; i < 4; i++)
+		{
+			HermitCrystal c = h.crystals[i] = Wiring.Add<HermitCrystal>(null, "HermitCrystal" + i);
+			c.transform.position = new Vector3(i < 2 ? -12f : 12f, 0f, i % 2 == 0 ? 68f : 82f);
+			c.gameObject.tag = "Destructible";
+			c.gameObject.AddComponent<BoxCollider>().enabled = false;
+			c.health = 20f;
+			c.hermit = h;
+			c.hitEffect = AlienKit.Effect("CrystalHit");
+			c.centerPos = c.transform;
+			c.activateParticle = Wiring.Child(c.gameObject, "activateParticle", false);
+			Wiring.Fill(c.gameObject);
+		}
+		m.secrets = new GameObject[0];
+		m.stageEnemies = new BaseEnemy[0];
+		m.wavesDatabase = new Wave[0];
+		AlienKit.Finish(rig, m);
+	}
+}

@@ -1,0 +1,173 @@
+using UnityEngine;
+using Xunit;
+
+public class Level1to3Tests : MenuTest
+{
+	static LevelManagerBase M { get { return LevelManagerBase.instance; } }
+	static PlayerScript P { get { return PlayerScript.instance; } }
+
+	/// <summary>
+	/// Walks n zones ahead (5 m each), then shoots every wave enemy as it appears (and the given enemies once awake)
+	/// until the wave ends and the seconds have passed.
+	/// </summary>
+	void Walk(int zones, int wave = -1, BaseEnemy[] also = null, float seconds = 0f)
+	{
+		Play("hold W " + zones);
+		for (int i = 0; i < 90 && (wave >= 0 && M.wavesDatabase[wave].currentSubWave < M.wavesDatabase[wave].subWaves.Length || i < seconds * 2); i++)
+		{
+			Play("wait 0.5");
+			foreach (Wave w in M.wavesDatabase) foreach (BaseEnemy e in w.currentEnemies.ToArray()) e.Damage(5000f);
+			foreach (BaseEnemy e in also ?? new BaseEnemy[0]) if (e && e.enabled && !e.isDead) e.Damage(5000f);
+		}
+	}
+
+	[Fact]
+	public void Job1_NewCampaignStartsLevel1WithDifficultyAndIntro()
+	{
+		Play("click OnStageSelect", "click NextDifficulty", "click OnStartNewCampaign", "wait 2", "click StartAlready", "wait 5");
+		Assert.Contains("[scene] 1 Level1", Out.ToString());
+		Assert.Equal(2, M.currentDifficulty);
+		Assert.Contains("[label] voiceText: Get up, Void Walker. We met at last.", Out.ToString());
+	}
+
+	[Fact]
+	public void Job1_CheckpointChosenInLoadMenuRestoresPlayer()
+	{
+		Load(1);
+		P.m_Player.Health.Set(70f);
+		Play("hold W 3");
+		Assert.True(PlayerPrefs.HasKey("Autosave1-1"));
+		Load(0);
+		Play("click OnLoadMenu", "click OnChooseSave 0", "click ConfirmLoad", "wait 2", "click StartAlready", "wait 0.5");
+		Assert.Contains("[scene] 1 Level1", Out.ToString());
+		Assert.Equal(16f, P.transform.position.z, 1);
+		Assert.Equal(70f, P.m_Player.Health.Get());
+		Assert.False(Active("Trigger6"));
+	}
+
+	[Fact]
+	public void Job1_NextLevelCarriesWeaponsAndEnergy()
+	{
+		Load(1);
+		P.weapons[1].have = true;
+		P.weapons[1].ammoTotal = 20;
+		M.currentEnergy = 42;
+		P.transform.position = new Vector3(0f, 0f, 40f);
+		Play("hold W 1", "wait 1.5", "click OnNextLevel", "wait 1", "wait 0.2");
+		Assert.Contains("[scene] 2 Level2", Out.ToString());
+		Assert.True(P.weapons[1].have);
+		Assert.Equal(20, P.weapons[1].ammoTotal);
+		Assert.Equal(42, M.currentEnergy);
+		Assert.True(PlayerPrefs.HasKey("Autosave2-0"));
+	}
+
+	[Fact]
+	public void Job5_CheckpointSavesAndContinueRestores()
+	{
+		Load(3);
+		Play("hold W 1");
+		Assert.Equal("Autosave3-1", PlayerPrefs.GetString("LastSave"));
+		Assert.Contains("[hud] Checkpoint saved!", Out.ToString());
+		Play("hold W 1");
+		P.gameObject.SendMessage("Damage", 1000f);
+		Play("wait 1", "click OnContinueFromLastCheckpoint", "wait 1", "wait 0.2");
+		Assert.Equal(2, Out.ToString().Split("[scene] 3 Level3").Length - 1);
+		Assert.Equal(6f, P.transform.position.z, 1);
+		Assert.False(Active("Trigger10"));
+		Assert.True(Active("Trigger0"));
+	}
+
+	[Fact]
+	public void Job6_IntroDialogueWithSubtitles()
+	{
+		Play("click OnStartNewCampaign", "wait 2", "click StartAlready", "wait 5");
+		Assert.True(Active("hermitPortrait") && M.isTalking);
+		Play("wait 9");
+		Assert.Contains("[label] voiceText: What the hell? Is that a green skull in my head", Out.ToString());
+		Assert.True(Active("voidWalkerportrait"));
+		Play("wait 5");
+		Assert.Contains("[label] voiceText: Well... yes. You can call me The Hermit.", Out.ToString());
+	}
+
+	[Fact]
+	public void Job13_Level1FromStartToStats()
+	{
+		Load(1);
+		Walk(2, 0);
+		Walk(2, 1, ((Level1Manager)M).pack2Melees);
+		Assert.Contains("WAVE2_1", SteamManager.Unlocked);
+		Walk(1, 2);
+		Assert.Contains("WAVE3_1", SteamManager.Unlocked);
+		Walk(4);
+		Play("wait 1.5");
+		Assert.True(InterfaceController.instance.levelEnded);
+		Assert.Contains("[label] enemiesKilledLabel: 8/8", Out.ToString());
+		Assert.Contains("[label] secretsFoundLabel: 0/4", Out.ToString());
+		Assert.Contains("LEVEL1", SteamManager.Unlocked);
+	}
+
+	[Fact]
+	public void Job13_Level2TotemsToStats()
+	{
+		Load(2);
+		Level2Manager m = (Level2Manager)M;
+		Walk(1, 0);
+		Assert.Contains("[label] voiceText: The temple is locked from invasion.", Out.ToString());
+		Walk(2, 1);
+		Assert.True(PlayerPrefs.HasKey("Autosave2-2") && SteamManager.Unlocked.Contains("WAVE2_2"));
+		Walk(1, -1, m.dogs1, 30f);
+		Assert.True(PlayerPrefs.HasKey("Autosave2-3"));
+		Walk(1, 2, m.dogs, 30f);
+		Assert.True(PlayerPrefs.HasKey("Autosave2-4") && !m.templeDoor.activeSelf);
+		Assert.Contains("[label] missions1: Totems activated: 3/3", Out.ToString());
+		Walk(1, 3);
+		Assert.True(!m.endDoor.activeSelf && SteamManager.Unlocked.Contains("WAVE5_2"));
+		Walk(2);
+		Play("wait 1.5");
+		Assert.True(PlayerPrefs.HasKey("Autosave2-5") && InterfaceController.instance.levelEnded);
+		Assert.Contains("[label] enemiesKilledLabel: 36/36", Out.ToString());
+		Assert.Contains("LEVEL2", SteamManager.Unlocked);
+	}
+
+	[Fact]
+	public void Job13_Level3TabletAndBossToStats()
+	{
+		Load(3);
+		Level3Manager m = (Level3Manager)M;
+		Walk(1);
+		Play("wait 15");
+		Assert.Contains("[label] voiceText: Does it requires a blood sacrifice after that?", Out.ToString());
+		Walk(1, 0);
+		Walk(1, 1);
+		Walk(1, 2);
+		Assert.True(PlayerPrefs.HasKey("Autosave3-4") && SteamManager.Unlocked.Contains("WAVE3_3"));
+		Walk(1);
+		Assert.False(m.greenDoors[0].isLocked);
+		Walk(4, 3);
+		Assert.True(PlayerPrefs.HasKey("Autosave3-5") && PlayerPrefs.HasKey("Autosave3-7"));
+		Walk(1);
+		Assert.Contains("[label] missions1: Plate parts assembled: 4/4", Out.ToString());
+		Assert.True(m.finalDoor.GetBool("isOpen"));
+		PlayerScript.instance.invincible = true;
+		Walk(1);
+		Play("wait 21");
+		m.bossScript.Damage(5000f);
+		Play("wait 20");
+		Assert.Contains("ELEMENTALBOSS", SteamManager.Unlocked);
+		Walk(2);
+		Play("wait 1.5");
+		Assert.True(PlayerPrefs.HasKey("Autosave3-9") && InterfaceController.instance.levelEnded);
+		Assert.Contains("[label] enemiesKilledLabel: 10/10", Out.ToString());
+		Assert.Contains("LEVEL3", SteamManager.Unlocked);
+	}
+
+	[Fact]
+	public void Job13_CreditsShowTextAndExit()
+	{
+		Load(10);
+		Assert.True(Active("textEng") && !Active("textRu"));
+		Assert.Contains("[label] textEng: Thank you for playing", Out.ToString());
+		Play("wait 11", "click OnExit");
+		Assert.Contains("[scene] 0 MainMenu", Out.ToString());
+	}
+}

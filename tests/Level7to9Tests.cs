@@ -1,0 +1,168 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Level7to9Tests : MenuTest
+{
+	static LevelManagerBase M => LevelManagerBase.instance;
+	static Transform Player => PlayerScript.instance.transform;
+	static string Ach(int id) => System.Enum.GetName(typeof(PlayerScript).Assembly.GetType("Achievement"), id);
+
+	void Enter(int level, bool invincible = false)
+	{
+		Load(level);
+		PlayerScript.instance.invincible = invincible;
+	}
+
+	/// <summary>
+	/// Shoots every living enemy of wave n (all living ones when n is -1) until the wave is over or `until` shows.
+	/// </summary>
+	void Kill(int n, string until = null)
+	{
+		for (int i = 0; i < 600 && (n < 0 ? !Out.ToString().Contains(until) : M.wavesDatabase[n].currentSubWave < M.wavesDatabase[n].subWaves.Length); i++)
+		{
+			Play("wait 0.5");
+			Clean();
+			foreach (BaseEnemy e in (n < 0 ? Object.FindObjectsOfType<BaseEnemy>().ToList() : M.wavesDatabase[n].currentEnemies.ToList()).Where(e => e && !e.isDead)) e.Damage(10000f);
+		}
+	}
+
+	void Clean()
+	{
+		Assert.DoesNotContain("[log] Exception", Out.ToString());
+	}
+
+	void At(float z)
+	{
+		Player.position = new Vector3(0f, 0f, z);
+		Play("wait 0.1");
+	}
+
+	[Fact]
+	public void EndScreenNextReturnAndExit()
+	{
+		Enter(7);
+		At(85f);
+		Play("hold W 1.5", "wait 1.2");
+		Assert.Contains("[label] secretsFoundLabel: 0/4", Out.ToString());
+		Assert.Contains("[label] enemiesKilledLabel: 11/20", Out.ToString());
+		Play("click OnEndReturn", "wait 1");
+		Assert.Equal(85f, Player.position.z, 1);
+		Play("hold W 1.5", "wait 1.2", "click OnNextLevel", "wait 1");
+		Assert.Contains("[scene] 8 Level8", Out.ToString());
+		Assert.Equal("Autosave8-0", PlayerPrefs.GetString("LastSave"));
+		Assert.StartsWith("2:2:2:2:1:2:2:2:1:1:;0;100;", PlayerPrefs.GetString("Autosave8-0"));
+		At(97f);
+		Play("hold W 1", "wait 1.2", "click OnExitToMenu", "wait 0.5");
+		Assert.Contains("[scene] 0 MainMenu", Out.ToString());
+		Assert.Equal("Autosave9-0", PlayerPrefs.GetString("LastSave"));
+	}
+
+	[Fact]
+	public void DeathThenContinueFromCheckpoint()
+	{
+		Enter(8);
+		Play("hold W 2.2");
+		Assert.True(PlayerPrefs.HasKey("Autosave8-1"));
+		PlayerScript.instance.SendMessage("Damage", 500f);
+		Play("wait 1");
+		Assert.True(Active("panel4"));
+		Play("click OnContinueFromLastCheckpoint", "wait 1");
+		Assert.Equal(2, Out.ToString().Split("[scene] 8 Level8").Length - 1);
+		Assert.Equal(12f, Player.position.z, 1);
+		Assert.Equal(100f, PlayerScript.instance.m_Player.Health.Get());
+		Assert.False(Active("panel4"));
+		Clean();
+	}
+
+	[Fact]
+	public void MusicMoods()
+	{
+		Enter(8);
+		AudioSource[] s = MusicManager.instance.selfSources;
+		Play("wait 1.5");
+		Assert.True(s[0].isPlaying && !s[1].isPlaying);
+		Play("hold W 4.2", "wait 1.5");
+		Assert.True(s[1].isPlaying && !s[0].isPlaying);
+		Enter(7);
+		s = MusicManager.instance.selfSources;
+		At(38f);
+		Play("hold W 0.6", "wait 1.5");
+		Assert.True(s[1].isPlaying && !s[0].isPlaying);
+		Enter(9);
+		Play("wait 1.5");
+		Assert.True(MusicManager.instance.selfSources[0].isPlaying && !MusicManager.instance.rockFast.start);
+		Clean();
+	}
+
+	[Fact]
+	public void Level7Flow()
+	{
+		Enter(7, true);
+		Play("hold W 8.2");
+		Kill(0);
+		Assert.True(PlayerPrefs.HasKey("Autosave7-1") && !M.allGos[4].activeSelf);
+		Play("hold W 4.2");
+		Kill(1);
+		Assert.True(PlayerPrefs.HasKey("Autosave7-2") && PlayerPrefs.HasKey("Autosave7-3"));
+		Play("hold W 2");
+		Kill(2);
+		Assert.True(PlayerPrefs.HasKey("Autosave7-4") && M.allGos[8].activeSelf);
+		Play("hold W 2");
+		Kill(3);
+		Assert.True(M.allGos[9].activeSelf);
+		Play("hold W 2", "wait 1.2");
+		Assert.Contains("[label] enemiesKilledLabel: ", Out.ToString());
+		Assert.Contains(Ach(122), SteamManager.Unlocked);
+		Clean();
+	}
+
+	[Fact]
+	public void Level8Flow()
+	{
+		Enter(8, true);
+		Play("hold W 6.2");
+		Kill(0);
+		Assert.False(M.allGos[8].activeSelf);
+		Play("hold W 6.2");
+		Kill(1);
+		Assert.True(PlayerPrefs.HasKey("Autosave8-3") && !M.allGos[3].activeSelf);
+		Play("hold W 2");
+		Kill(2);
+		Assert.True(PlayerPrefs.HasKey("Autosave8-5") && !M.allGos[2].activeSelf);
+		Play("hold W 4");
+		Kill(3);
+		Assert.False(M.allGos[0].activeSelf);
+		Play("hold W 2", "wait 1.2");
+		Assert.Contains("[label] enemiesKilledLabel: ", Out.ToString());
+		Assert.Contains(Ach(131), SteamManager.Unlocked);
+		Clean();
+	}
+
+	[Fact]
+	public void Level9GuardiansBossCredits()
+	{
+		Enter(9, true);
+		Play("hold W 10.2");
+		Kill(-1, "It's over now");
+		Assert.Contains("It's over now", Out.ToString());
+		Play("hold W 2", "wait 52");
+		TheHermit h = Object.FindObjectOfType<TheHermit>();
+		Play("wait 14");
+		float max = h.health;
+		h.Damage(0.36f * max);
+		Play("wait 3");
+		foreach (HermitCrystal c in h.crystals) c.Damage(100f);
+		Assert.False(h.shieldGO.activeSelf);
+		h.Damage(0.34f * max);
+		Play("wait 14");
+		h.Damage(max);
+		Play("wait 12");
+		Assert.True(M is Level9Manager l && l.endPortal.activeSelf);
+		Assert.Contains(Ach(134), SteamManager.Unlocked);
+		Assert.Contains("You were always lame.", Out.ToString());
+		Play("hold W 4", "wait 2.5");
+		Assert.Contains("[scene] 10 Credits", Out.ToString());
+		Clean();
+	}
+}
