@@ -231,6 +231,14 @@ public static class EnemyPrefabs
 			Put(e, "meleeAttacks", new[] {Melee("Attack1", 2.5f, 0f, 2f, 0f), Melee("Attack2", 5f, 2.5f, 5f, 3f)});
 			Put(e, "spear", Weapon(e, "Spear", 8f).transform);
 			Put(e, "spear2", Weapon(e, "Spear2", 8f).transform);
+			if (e is AlienSpider sp)
+			{
+				// The laser, off until it fires, in front of the head so that its ray starts outside the body.
+				sp.laserGo = Child(root, "Laser", 0f, 1.5f, 0.8f, false);
+				sp.laserRenderer = sp.laserGo.AddComponent<LineRenderer>();
+				sp.laserMuzzle = sp.laserGo.AddComponent<ParticleSystem>();
+				sp.laserImpactGo = Child(sp.laserGo, "LaserImpact", 0f, 0f, 0f);
+			}
 			if (e is AssassinAI a)
 			{
 				a.deathRs = e.bodyRenderer;

@@ -9,14 +9,10 @@ public static class Level2Scene
 	public static void Build()
 	{
 		LevelRig.Build();
-		Level2Manager m = LevelKit13.Manager<Level2Manager>(new[] {0f, 11f, 16f, 21f, 26f, 41f}, 50f, 6, 1);
+		Level2Manager m = LevelKit.Manager<Level2Manager>(false, new[] {0f, 11f, 16f, 21f, 26f, 41f}, 47f, 6, 0, "levelSound0");
 		GameObject go = m.gameObject;
 		// Path order: wave 0, checkpoint 10, blue 1, green 2, yellow 3, block 4, checkpoint 11, end 12.
-		int[] path = {0, 10, 1, 2, 3, 4, 11, 12};
-		GameObject[] t = new GameObject[13];
-		for (int i = 0; i < path.Length; i++) t[path[i]] = LevelKit13.Trigger(go, path[i], 0f, 5f + 5f * i);
-		for (int s = 5; s <= 9; s++) t[s] = LevelKit13.Trigger(go, s, 20f, 5f * s);
-		m.secrets = new[] {t[5], t[6], t[7], t[8], t[9]};
+		GameObject[] t = LevelKit.Triggers(m, 13, new[] {0, 10, 1, 2, 3, 4, 11, 12}, new[] {5, 6, 7, 8, 9});
 		m.endLevelTrigger = t[12];
 		Leve2StatueIllum[] st = new Leve2StatueIllum[6];
 		for (int i = 0; i < 6; i++)
@@ -37,7 +33,7 @@ public static class Level2Scene
 		m.dogsCages = new Animator[3];
 		for (int i = 0; i < 27; i++)
 		{
-			BaseEnemy d = LevelKit13.Enemy("DogAi", -12f - (i % 3), 5f * (i < 18 ? i / 3 : i / 3 - 6), true);
+			BaseEnemy d = LevelKit.Enemy("DogAi", -12f - (i % 3), 5f * (i < 18 ? i / 3 : i / 3 - 6), true);
 			if (i < 18) m.dogs1[i] = d; else m.dogs[i - 18] = d;
 			if (i % 3 == 0)
 			{
@@ -55,10 +51,10 @@ public static class Level2Scene
 		all[60] = t[1]; all[59] = t[2]; all[61] = t[3];
 		m.allGos = all;
 		m.wavesDatabase = new[] {
-			LevelKit13.Wave(go, new[] {"MeleeSoldierAi", "MeleeSoldierAi"}, 5f, "EndWave1"),
-			LevelKit13.Wave(go, new[] {"MeleeSoldierAi", "ShooterSoldierAi"}, 15f, "FinishBlueWave"),
-			LevelKit13.Wave(go, new[] {"ShooterSoldierAi", "MeleeSoldierAi"}, 25f, "FinishYellowWave"),
-			LevelKit13.Wave(go, new[] {"MeleeSoldierAi", "ShooterSoldierAi", "DogAi"}, 30f, "EndLastWave"),
+			LevelKit.Wave(go, 5f, "EndWave1", LevelKit.Prefabs("MeleeSoldierAi", "MeleeSoldierAi")),
+			LevelKit.Wave(go, 15f, "FinishBlueWave", LevelKit.Prefabs("MeleeSoldierAi", "ShooterSoldierAi")),
+			LevelKit.Wave(go, 25f, "FinishYellowWave", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi")),
+			LevelKit.Wave(go, 30f, "EndLastWave", LevelKit.Prefabs("MeleeSoldierAi", "ShooterSoldierAi", "DogAi")),
 		};
 		Wiring.Fill(go);
 	}

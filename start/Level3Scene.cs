@@ -10,37 +10,33 @@ public static class Level3Scene
 	public static void Build()
 	{
 		LevelRig.Build();
-		Level3Manager m = LevelKit13.Manager<Level3Manager>(new[] {0f, 6f, 11f, 16f, 21f, 46f, 31f, 36f, 56f, 61f}, 65f, 14, 2);
+		Level3Manager m = LevelKit.Manager<Level3Manager>(false, new[] {0f, 6f, 11f, 16f, 21f, 46f, 31f, 36f, 56f, 61f}, 62f, 14, 0, "levelSound0", "levelSound1");
 		GameObject go = m.gameObject;
-		int[] path = {10, 0, 1, 2, 7, 4, 5, 6, 3, 8, 9, 16, 12};
-		GameObject[] t = new GameObject[17];
-		for (int i = 0; i < path.Length; i++) t[path[i]] = LevelKit13.Trigger(go, path[i], 0f, 5f + 5f * i, path[i] != 8 && path[i] != 12);
-		foreach (int s in new[] {11, 13, 14, 15}) t[s] = LevelKit13.Trigger(go, s, 20f, 5f * s);
-		m.secrets = new[] {t[11], t[13], t[14], t[15]};
+		GameObject[] t = LevelKit.Triggers(m, 17, new[] {10, 0, 1, 2, 7, 4, 5, 6, 3, 8, 9, 16, 12}, new[] {11, 13, 14, 15}, off: new[] {8, 12});
 		m.endLevelTrigger = t[12];
 		m.openFinalDoorTrigger = t[8];
 		m.levelDoors = new Door[5];
-		for (int i = 0; i < 5; i++) m.levelDoors[i] = LevelKit13.Door(go, "door" + i, -10f, 10f + 10f * i);
-		m.greenDoors = new[] {LevelKit13.Door(go, "greenDoor0", -10f, 25f), LevelKit13.Door(go, "greenDoor1", -14f, 25f)};
+		for (int i = 0; i < 5; i++) m.levelDoors[i] = LevelKit.Door(go, "door" + i, -10f, 10f + 10f * i);
+		m.greenDoors = new[] {LevelKit.Door(go, "greenDoor0", -10f, 25f), LevelKit.Door(go, "greenDoor1", -14f, 25f)};
 		for (int i = 0; i < 2; i++) m.greenDoors[i].isLocked = true;
 		m.greenDoorGran = Wiring.Child(go, "greenDoorGran");
 		m.greenDoorGran2 = Wiring.Child(go, "greenDoorGran2");
-		m.tabletsAssebled = LevelKit13.Objects(go, "tablet", 4, false);
+		m.tabletsAssebled = LevelKit.Objects(go, "tablet", 4, false);
 		m.finalDoor = Wiring.Add<Animator>(go, "finalDoor");
 		m.finalDoor.gameObject.AddComponent<AudioSource>();
 		m.finalDoorOcclusion = m.finalDoor.gameObject.AddComponent<OcclusionPortal>();
-		m.bossScript = (ElementalBoss)LevelKit13.Enemy("ElementalBoss", 10f, 58f);
-		m.bossScript.centerPoint = LevelKit13.Point(go, "bossCenter", 0f, 58f);
+		m.bossScript = (ElementalBoss)LevelKit.Enemy("ElementalBoss", 10f, 58f);
+		m.bossScript.centerPoint = LevelKit.Point(go, "bossCenter", 0f, 58f);
 		m.stageEnemies = new BaseEnemy[] {m.bossScript};
 		GameObject[] all = {t[4], t[5], t[6], t[7], t[8], null, null, null, null, t[12], t[9], m.bossScript.gameObject, t[3],
 			t[0], t[1], t[2], t[10], t[16], t[11], t[13], t[14], t[15], m.greenDoorGran, m.greenDoorGran2};
 		m.tabletsAssebled.CopyTo(all, 5);
 		m.allGos = all;
 		m.wavesDatabase = new[] {
-			LevelKit13.Wave(go, new[] {"MeleeSoldierAi", "ShooterSoldierAi"}, 10f, "EndWave1"),
-			LevelKit13.Wave(go, new[] {"DogAi", "MeleeSoldierAi"}, 15f, "EndWave2"),
-			LevelKit13.Wave(go, new[] {"ShooterSoldierAi", "MeleeSoldierAi"}, 20f, "EndWave3"),
-			LevelKit13.Wave(go, new[] {"MeleeSoldierAi", "DogAi", "ShooterSoldierAi"}, 45f, "EndWave4"),
+			LevelKit.Wave(go, 10f, "EndWave1", LevelKit.Prefabs("MeleeSoldierAi", "ShooterSoldierAi")),
+			LevelKit.Wave(go, 15f, "EndWave2", LevelKit.Prefabs("DogAi", "MeleeSoldierAi")),
+			LevelKit.Wave(go, 20f, "EndWave3", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi")),
+			LevelKit.Wave(go, 45f, "EndWave4", LevelKit.Prefabs("MeleeSoldierAi", "DogAi", "ShooterSoldierAi")),
 		};
 		Wiring.Fill(go);
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Scene 6: the temple, along +z (pieces from LevelKit13). Wave 0 behind doors 0/1, checkpoint 1, wave 1 behind doors 2/3,
+/// Scene 6: the temple, along +z. Wave 0 behind doors 0/1, checkpoint 1, wave 1 behind doors 2/3,
 /// checkpoint 3, the brood talk, two brutes, the generators talk and the two generators before door 4 (locked until both
 /// fall), checkpoint 6, horror, the tubes + wave 2 behind doors 4/5, wave 3 (it shows the temple plates 12/13), the temple
 /// barrier allGos[0], the boss trigger 14 and the boss; the exit trigger 15 appears after the boss dies. Secrets at x = 20.
@@ -11,14 +11,10 @@ public static class Level6Scene
 	public static void Build()
 	{
 		LevelRig rig = LevelRig.Build();
-		Level6Manager m = LevelKit13.Manager<Level6Manager>(new[] {0f, 15f, 20f, 30f, 35f, 45f, 55f, 70f, 80f}, 105f, 10, 2);
+		Level6Manager m = LevelKit.Manager<Level6Manager>(false, new[] {0f, 15f, 20f, 30f, 35f, 45f, 55f, 70f, 80f}, 102f, 10, 0, "levelSound0", "levelSound1");
 		GameObject go = m.gameObject;
-		int[] path = {0, 4, 1, 5, 16, 19, 18, 6, 17, 2, 3, 12, 13, 14}, secret = {7, 8, 9, 10, 11};
-		GameObject[] t = new GameObject[20];
-		for (int i = 0; i < path.Length; i++) t[path[i]] = LevelKit13.Trigger(go, path[i], 0f, 5f + 5f * i, path[i] < 12 || path[i] > 13);
-		t[15] = LevelKit13.Trigger(go, 15, 0f, 100f, false);
-		foreach (int s in secret) t[s] = LevelKit13.Trigger(go, s, 20f, 5f * s);
-		m.secrets = new[] {t[7], t[8], t[9], t[10], t[11]};
+		GameObject[] t = LevelKit.Triggers(m, 20, new[] {0, 4, 1, 5, 16, 19, 18, 6, 17, 2, 3, 12, 13, 14}, new[] {7, 8, 9, 10, 11}, off: new[] {12, 13});
+		t[15] = LevelKit.Trigger(go, 15, new Vector3(0f, 1f, 100f), active: false);
 		m.endLevelTrigger = t[15];
 		// Doors: 0/1 after trigger 0, 2/3 after trigger 1, 4 (the generators' door) before checkpoint 6, 5 after trigger 2.
 		float[] doorZ = {7.5f, 7.5f, 17.5f, 17.5f, 37.5f, 52.5f};
@@ -26,12 +22,12 @@ public static class Level6Scene
 		m.doorsRenderer = new MeshRenderer[4];
 		for (int i = 0; i < 6; i++)
 		{
-			m.levelDoors[i] = LevelKit13.Door(go, "Door" + i, i % 2 == 1 && i < 4 ? -20f : 0f, doorZ[i]);
+			m.levelDoors[i] = LevelKit.Door(go, "Door" + i, i % 2 == 1 && i < 4 ? -20f : 0f, doorZ[i]);
 			if (i < 4) (m.doorsRenderer[i] = m.levelDoors[i].doorGo.AddComponent<MeshRenderer>()).sharedMaterial = new Material((Shader)null);
 		}
 		m.levelDoors[4].isLocked = true;
 		// allGos: 0 the temple barrier, 4/5 the plates (triggers 12/13), 79/80 the generators, 92-94 the Easy extras.
-		GameObject[] all = LevelKit13.Objects(go, "allGo", 95, true);
+		GameObject[] all = LevelKit.Objects(go, "allGo", 95, true);
 		all[0] = Wiring.Child(go, "TempleBarrier");
 		all[4] = t[12];
 		all[5] = t[13];
@@ -45,7 +41,7 @@ public static class Level6Scene
 			g.number = i;
 			g.explosion = Wiring.Child(g.gameObject, "explosion", false);
 			g.secondMesh = Wiring.Child(g.gameObject, "secondMesh", false);
-			g.debris = LevelKit13.Objects(g.gameObject, "debris", 2, false);
+			g.debris = LevelKit.Objects(g.gameObject, "debris", 2, false);
 			foreach (GameObject d in g.debris) d.AddComponent<Rigidbody>();
 			all[79 + i] = g.gameObject;
 		}
@@ -53,36 +49,36 @@ public static class Level6Scene
 		m.allGos = all;
 		m.TempleDoor = all[0];
 		// The tubes: particles and debris off, the creature inside disabled and dead until TeethiesFree.
-		m.tubesParticles = LevelKit13.Objects(go, "tubeParticles", 6, false);
-		m.tubesOriginalMeshes = LevelKit13.Objects(go, "tubeMesh", 6, true);
-		m.tubesDebris1 = LevelKit13.Objects(go, "tubeDebrisA", 6, false);
-		m.tubesDebris2 = LevelKit13.Objects(go, "tubeDebrisB", 6, false);
+		m.tubesParticles = LevelKit.Objects(go, "tubeParticles", 6, false);
+		m.tubesOriginalMeshes = LevelKit.Objects(go, "tubeMesh", 6, true);
+		m.tubesDebris1 = LevelKit.Objects(go, "tubeDebrisA", 6, false);
+		m.tubesDebris2 = LevelKit.Objects(go, "tubeDebrisB", 6, false);
 		m.tubeTeethies = new BaseEnemy[6];
 		for (int i = 0; i < 6; i++)
 		{
 			m.tubesDebris2[i].AddComponent<Rigidbody>();
-			m.tubeTeethies[i] = LevelKit13.Enemy("Teethy", -12f, 50f + 3f * i, true);
+			m.tubeTeethies[i] = LevelKit.Enemy("Teethy", -12f, 50f + 3f * i, true);
 			m.tubeTeethies[i].isDead = true;
 		}
-		m.brutesSapwnPositions = new[] {LevelKit13.Point(go, "bruteSpawn0", 10f, 35f), LevelKit13.Point(go, "bruteSpawn1", -10f, 35f)};
+		m.brutesSapwnPositions = new[] {LevelKit.Point(go, "bruteSpawn0", 10f, 35f), LevelKit.Point(go, "bruteSpawn1", -10f, 35f)};
 		m.bruteSapwn = EnemyPrefabs.Get("BruteSoldierAi");
 		m.nexusEffect = Wiring.Child(go, "nexusEffect", false);
 		m.waveEffect = Wiring.Child(go, "waveEffect", false);
-		m.bossPlaceEffect = LevelKit13.Point(go, "bossPlace", 0f, 95f);
-		m.boss = (HitlerBoss)LevelKit13.Enemy("HitlerBoss", 0f, 95f, true);
+		m.bossPlaceEffect = LevelKit.Point(go, "bossPlace", 0f, 95f);
+		m.boss = (HitlerBoss)LevelKit.Enemy("HitlerBoss", 0f, 95f, true);
 		m.boss.manager = m;
-		m.boss.energyGunPickup = LevelKit13.Drop("EnergyGunPickup", Pickup.PickupType.Weapon, 5, 60, "Energy gun");
-		m.boss.fightPositions = new[] {LevelKit13.Point(go, "bossFight0", -5f, 92f), LevelKit13.Point(go, "bossFight1", 5f, 92f)};
-		m.boss.TowerPlaces = new[] {LevelKit13.Point(go, "tower", 0f, 98f)};
+		m.boss.energyGunPickup = LevelKit.Drop("EnergyGunPickup", Pickup.PickupType.Weapon, 5, 60, "Energy gun", true);
+		m.boss.fightPositions = new[] {LevelKit.Point(go, "bossFight0", -5f, 92f), LevelKit.Point(go, "bossFight1", 5f, 92f)};
+		m.boss.TowerPlaces = new[] {LevelKit.Point(go, "tower", 0f, 98f)};
 		m.boss.spheresPhase3Place = m.boss.fightPositions;
 		m.boss.floorFire = Wiring.Add<HitlerFloorFire>(go, "floorFire");
 		m.boss.fireCollider = m.boss.floorFire.gameObject.AddComponent<BoxCollider>();
 		m.boss.fireCollider.gameObject.AddComponent<AudioSource>();
 		m.wavesDatabase = new[] {
-			LevelKit13.Wave(go, new[] {"ShooterSoldierAi", "MeleeSoldierAi"}, 5f, "EndWave1"),
-			LevelKit13.Wave(go, new[] {"ShooterSoldierAi", "ShielderSoldierAi"}, 15f, "EndWave2"),
-			LevelKit13.Wave(go, new[] {"BruteSoldierAi", "MeleeSoldierAi"}, 50f, "EndWave3"),
-			LevelKit13.Wave(go, new[] {"ShooterSoldierAi", "DogAi"}, 55f, "EndWave4"),
+			LevelKit.Wave(go, 5f, "EndWave1", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi")),
+			LevelKit.Wave(go, 15f, "EndWave2", LevelKit.Prefabs("ShooterSoldierAi", "ShielderSoldierAi")),
+			LevelKit.Wave(go, 50f, "EndWave3", LevelKit.Prefabs("BruteSoldierAi", "MeleeSoldierAi")),
+			LevelKit.Wave(go, 55f, "EndWave4", LevelKit.Prefabs("ShooterSoldierAi", "DogAi")),
 		};
 		Wiring.Fill(go);
 	}

@@ -8,24 +8,24 @@ public static class Level9Scene
 {
 	public static void Build()
 	{
-		LevelRig rig;
-		Level9Manager m = AlienKit.Manager<Level9Manager>(out rig, 9, new[] {0f, 62f}, 11, 70f);
-		AlienKit.Off(m.allGos, 7, 8);
+		LevelRig rig = LevelRig.Build();
+		Level9Manager m = LevelKit.Manager<Level9Manager>(true, new[] {0f, 62f}, 70f, 11, 9, "portal");
+		LevelKit.Off(m.allGos, 7, 8);
 		m.defenders = new[] {EnemyPrefabs.Get("AlienDaemon"), EnemyPrefabs.Get("AlienSpider")};
-		m.fightPositionsD = AlienKit.Points(m.gameObject, "defendersFight", 4, 30f, 10f);
+		m.fightPositionsD = LevelKit.Points(m.gameObject, "defendersFight", 4, 30f, 10f);
 		m.fogColors = new[] {Color.gray, Color.green, Color.yellow, Color.red, Color.magenta};
 		m.defaultFogColor = Color.gray;
 		m.ObjectsToActivate = new GameObject[5];
 		m.ObjectsToDeactivate = new GameObject[5];
 		for (int i = 0; i < 5; i++)
 		{
-			LevelTrigger t = AlienKit.Trigger(i, new Vector3(0f, 0f, 10f * (i + 1)));
-			m.ObjectsToDeactivate[i] = Wiring.Child(t.gameObject, "sleepingGuardian" + i);
-			m.ObjectsToActivate[i] = Wiring.Child(t.gameObject, "deadGuardian" + i, false);
+			GameObject t = LevelKit.Trigger(null, i, new Vector3(0f, 0f, 10f * (i + 1)), 20f);
+			m.ObjectsToDeactivate[i] = Wiring.Child(t, "sleepingGuardian" + i);
+			m.ObjectsToActivate[i] = Wiring.Child(t, "deadGuardian" + i, false);
 		}
-		m.allGos[5] = AlienKit.Trigger(5, new Vector3(0f, 0f, 60f)).gameObject;
+		m.allGos[5] = LevelKit.Trigger(null, 5, new Vector3(0f, 0f, 60f), 20f);
 		m.endPortal = Wiring.Child(null, "endPortal", false);
-		m.endLevelTrigger = AlienKit.Trigger(6, new Vector3(0f, 0f, 80f), m.endPortal).gameObject;
+		m.endLevelTrigger = LevelKit.Trigger(m.endPortal, 6, new Vector3(0f, 0f, 80f), 20f);
 		m.enddeathTrigger = Wiring.Child(null, "endDeathTrigger");
 		m.enddeathTrigger.AddComponent<DeathTrigger>();
 		m.enddeathTrigger.AddComponent<BoxCollider>().isTrigger = true;
@@ -43,14 +43,12 @@ public static class Level9Scene
 			c.gameObject.AddComponent<BoxCollider>().enabled = false;
 			c.health = 20f;
 			c.hermit = h;
-			c.hitEffect = AlienKit.Effect("CrystalHit");
+			c.hitEffect = LevelKit.Effect("CrystalHit", 1.5f);
 			c.centerPos = c.transform;
 			c.activateParticle = Wiring.Child(c.gameObject, "activateParticle", false);
 			Wiring.Fill(c.gameObject);
 		}
-		m.secrets = new GameObject[0];
-		m.stageEnemies = new BaseEnemy[0];
 		m.wavesDatabase = new Wave[0];
-		AlienKit.Finish(rig, m);
+		LevelKit.Finish(rig, m);
 	}
 }

@@ -8,9 +8,9 @@ public static class Rumble3Scene
 	public static void Build()
 	{
 		GameObject[] t;
-		Rumble3Manager m = RumbleKit.Level<Rumble3Manager>(5, new[] {0, 7, 1, 8, 2, 3, 9}, new[] {4, 5, 6}, 3, out t);
+		Rumble3Manager m = LevelKit.Rumble<Rumble3Manager>(5, new[] {0, 7, 1, 8, 2, 3, 9}, new[] {4, 5, 6}, 3, out t);
 		foreach (GameObject g in m.allGos) g.SetActive(false);
-		m.wavesDatabase = RumbleKit.Waves(m.gameObject, "MeleeSoldierAi", new[] {5f, 15f, 25f}, "EndWave1", "EndWave2", "EndWave3");
+		m.wavesDatabase = LevelKit.Waves(m.gameObject, "MeleeSoldierAi", new[] {5f, 15f, 25f}, "EndWave1", "EndWave2", "EndWave3");
 		Wiring.Fill(m.gameObject);
 	}
 }

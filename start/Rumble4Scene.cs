@@ -9,31 +9,31 @@ public static class Rumble4Scene
 	public static void Build()
 	{
 		GameObject[] t;
-		Rumble4Manager m = RumbleKit.Level<Rumble4Manager>(6, new[] {5, 0, 1, 2, 3, 4}, new[] {6, 7, 8}, 6, out t);
+		Rumble4Manager m = LevelKit.Rumble<Rumble4Manager>(6, new[] {5, 0, 1, 2, 3, 4}, new[] {6, 7, 8}, 6, out t);
 		GameObject go = m.gameObject;
 		Object.Destroy(m.allGos[5]);
 		m.allGos[5] = t[4];
 		t[4].SetActive(false);
 		m.endLevelTrigger = null;
-		RumbleKit.Points(m, 2, new[] {15f, 20f, 25f});
-		m.wavesDatabase = RumbleKit.Waves(go, "MeleeSoldierAi", new[] {10f, 15f, 20f, 25f}, "EndWave1", "EndPoint1", "EndPoint2", "EndPoint3");
+		LevelKit.EnergyPoints(m, 2, new[] {15f, 20f, 25f});
+		m.wavesDatabase = LevelKit.Waves(go, "MeleeSoldierAi", new[] {10f, 15f, 20f, 25f}, "EndWave1", "EndPoint1", "EndPoint2", "EndPoint3");
 		m.fireBoarded = Wiring.Child(go, "fireBoarded", false);
 		m.portalStart = Wiring.Child(go, "portalStart");
 		m.bossSpawnEffect = Wiring.Child(go, "bossSpawnEffect", false);
 
-		DemonBoss b = (DemonBoss)LevelKit13.Enemy("DemonBoss", 0f, 45f, true);
+		DemonBoss b = (DemonBoss)LevelKit.Enemy("DemonBoss", 0f, 45f, true);
 		m.bossScript = b;
 		b.health = 1500f;
 		b.levelManager = m;
-		b.wanderingPositions = new[] {LevelKit13.Point(go, "wander0", -5f, 45f), LevelKit13.Point(go, "wander1", 5f, 45f)};
-		b.addSpawnPositions = new[] {LevelKit13.Point(go, "addSpawn0", -8f, 40f), LevelKit13.Point(go, "addSpawn1", 8f, 40f)};
+		b.wanderingPositions = new[] {LevelKit.Point(go, "wander0", -5f, 45f), LevelKit.Point(go, "wander1", 5f, 45f)};
+		b.addSpawnPositions = new[] {LevelKit.Point(go, "addSpawn0", -8f, 40f), LevelKit.Point(go, "addSpawn1", 8f, 40f)};
 		b.addPrefab = EnemyPrefabs.Get("MeleeSoldierAi");
 		b.projSpawnPos = Wiring.Child(b.gameObject, "projSpawn").transform;
 		b.projSpawnPos.localPosition = new Vector3(0f, 2f, 1f);
 		b.demonModel = Wiring.Child(b.gameObject, "demonModel");
 		b.rotatingLaser = Wiring.Child(b.gameObject, "rotatingLaser", false);
-		b.teleportIn = b.teleportExit = b.bloodEffect = Effect("TeleportEffect");
-		b.firePrefab = Effect("FireTrap");
+		b.teleportIn = b.teleportExit = b.bloodEffect = LevelKit.Effect("TeleportEffect", 3f);
+		b.firePrefab = LevelKit.Effect("FireTrap", 3f);
 		b.firePrefab.AddComponent<BoxCollider>().enabled = false;
 		b.projectilePrefab = EngineHost.CreatePrefab("DemonShot");
 		b.projectilePrefab.AddComponent<SphereCollider>().isTrigger = true;
@@ -45,12 +45,5 @@ public static class Rumble4Scene
 		p.trail = Wiring.Child(b.projectilePrefab, "Trail");
 		b.gameObject.SetActive(false);
 		Wiring.Fill(go, b.gameObject);
-	}
-
-	static GameObject Effect(string name)
-	{
-		GameObject e = EngineHost.CreatePrefab(name);
-		e.AddComponent<DestroyAfter>().timeD = 3f;
-		return e;
 	}
 }

@@ -37,13 +37,12 @@ public static class SurvivalArena
 
 	public static void Build(string[] enemies)
 	{
-		LevelRig rig;
-		SurvivalManager m = AlienKit.Manager<SurvivalManager>(out rig, 2, new[] {0f}, 0, 0f);
+		LevelRig rig = LevelRig.Build();
+		SurvivalManager m = LevelKit.Manager<SurvivalManager>(true, new[] {0f}, 0f, 0, 2, "buy", "choose");
 		GameObject go = m.gameObject;
-		m.levelSounds = new[] {AudioClip.Create("buy", 44100, 1, 44100, false), AudioClip.Create("choose", 44100, 1, 44100, false)};
 		m.checkpointPositions[0].position = O;
-		m.spawnPoints = Points(go, "spawn", 3, 20f);
-		m.fightPositions = Points(go, "fight", 4, 10f);
+		m.spawnPoints = LevelKit.Points(go, "spawn", 3, 20f, 10f, O);
+		m.fightPositions = LevelKit.Points(go, "fight", 4, 10f, 10f, O);
 		m.progressEnemies = new SurvivalManager.SurvivalEnemyType[enemies.Length];
 		m.timedEnemiesPrefabs = new GameObject[enemies.Length];
 		for (int i = 0; i < enemies.Length; i++)
@@ -53,8 +52,7 @@ public static class SurvivalArena
 		}
 		m.wavesAmounts = new float[51];
 		for (int i = 1; i <= 50; i++) m.wavesAmounts[i] = 1 + i;
-		m.controlTrigger = AlienKit.Trigger(0, O + new Vector3(0f, 0f, 5f), go).gameObject;
-		m.controlTrigger.SetActive(false);
+		m.controlTrigger = LevelKit.Trigger(go, 0, O + new Vector3(0f, 0f, 5f), 20f, false);
 
 		// 6: start menu.
 		GameObject p = rig.Hud.panels[6].gameObject;
@@ -132,7 +130,7 @@ public static class SurvivalArena
 				pre.tag = "Destructible";
 				pre.AddComponent<BoxCollider>().center = Vector3.up * 0.5f;
 				ExplosiveBarrel b = pre.AddComponent<ExplosiveBarrel>();
-				b.explosion = AlienKit.Effect("BarrelExplosion");
+				b.explosion = LevelKit.Effect("BarrelExplosion", 1.5f);
 				b.desbris = new[] {Wiring.Child(pre, "debris", false)};
 			}
 			Wiring.Fill(pre);
@@ -157,14 +155,7 @@ public static class SurvivalArena
 			Wiring.Child(place, "highlight").AddComponent<MeshRenderer>().enabled = false;
 			m.pickupsPlaces[i] = m.pickupRotations[i] = place.transform;
 		}
-		AlienKit.Finish(rig, m);
-	}
-
-	static Transform[] Points(GameObject go, string name, int n, float z)
-	{
-		Transform[] a = AlienKit.Points(go, name, n, z, 10f);
-		foreach (Transform t in a) t.position += O;
-		return a;
+		LevelKit.Finish(rig, m);
 	}
 
 	static GameObject Button(GameObject parent, string name, bool active = true)

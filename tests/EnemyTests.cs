@@ -81,4 +81,39 @@ public class EnemyTests : MenuTest
 	{
 		Assert.True(Fight(cls) < 100f);
 	}
+
+	/// <summary>
+	/// The scorpion bursts from the ground, the spider comes at once; both close in and strike. Then the player backs off
+	/// and keeps 25 m away: the scorpion sprays a slime zone on them, the spider fires its laser, and both burn.
+	/// </summary>
+	[Theory]
+	[InlineData("InsectScorpion")]
+	[InlineData("AlienSpider")]
+	public void ScorpionAndSpiderStrikeThenShootFromRange(string cls)
+	{
+		Fight(cls, 0f);
+		InsectScorpion scorpion = enemy as InsectScorpion;
+		if (scorpion)
+		{
+			scorpion.GroundBlast();
+			Play("wait 0.5");
+			Assert.True(enemy.transform.position.y < -0.5f);
+		}
+		for (int i = 0; i < 100 && PlayerScript.instance.m_Player.Health.Get() == 100f; i++) Play("wait 0.1");
+		float hp = PlayerScript.instance.m_Player.Health.Get();
+		Assert.True(hp < 100f);
+		Assert.True(Distance() < 4f);
+		bool shot = false;
+		for (int i = 0; i < 250 && !shot; i++)
+		{
+			Vector3 away = PlayerScript.instance.transform.position - enemy.transform.position;
+			away.y = 0f;
+			if (away.magnitude < 15f) PlayerScript.instance.transform.position = enemy.transform.position + away.normalized * 25f;
+			Play("wait 0.1");
+			shot = scorpion ? scorpion.slimeDamageCollider.enabled : ((AlienSpider)enemy).laserGo.activeSelf;
+		}
+		Assert.True(shot);
+		Play("wait 1");
+		Assert.True(PlayerScript.instance.m_Player.Health.Get() < hp);
+	}
 }

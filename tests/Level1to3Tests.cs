@@ -21,6 +21,18 @@ public class Level1to3Tests : MenuTest
 		}
 	}
 
+	/// <summary>
+	/// Walks the last zones to the end of level n: the stats screen (after the given autosave, if any) with `killed` enemies, the level's achievement.
+	/// </summary>
+	void End(int zones, int n, string save, string killed)
+	{
+		Walk(zones);
+		Play("wait 1.5");
+		Assert.True((save == null || PlayerPrefs.HasKey(save)) && InterfaceController.instance.levelEnded);
+		Assert.Contains("[label] enemiesKilledLabel: " + killed, Out.ToString());
+		Assert.Contains("LEVEL" + n, SteamManager.Unlocked);
+	}
+
 	[Fact]
 	public void Job1_NewCampaignStartsLevel1WithDifficultyAndIntro()
 	{
@@ -98,12 +110,10 @@ public class Level1to3Tests : MenuTest
 		Assert.Contains("WAVE2_1", SteamManager.Unlocked);
 		Walk(1, 2);
 		Assert.Contains("WAVE3_1", SteamManager.Unlocked);
-		Walk(4);
-		Play("wait 1.5");
-		Assert.True(InterfaceController.instance.levelEnded);
-		Assert.Contains("[label] enemiesKilledLabel: 8/8", Out.ToString());
+		End(4, 1, null, "8/8");
 		Assert.Contains("[label] secretsFoundLabel: 0/4", Out.ToString());
-		Assert.Contains("LEVEL1", SteamManager.Unlocked);
+		Assert.Contains("ALLENEMIES1", SteamManager.Unlocked);
+		Assert.DoesNotContain("SECRET2", SteamManager.Unlocked);
 	}
 
 	[Fact]
@@ -122,11 +132,7 @@ public class Level1to3Tests : MenuTest
 		Assert.Contains("[label] missions1: Totems activated: 3/3", Out.ToString());
 		Walk(1, 3);
 		Assert.True(!m.endDoor.activeSelf && SteamManager.Unlocked.Contains("WAVE5_2"));
-		Walk(2);
-		Play("wait 1.5");
-		Assert.True(PlayerPrefs.HasKey("Autosave2-5") && InterfaceController.instance.levelEnded);
-		Assert.Contains("[label] enemiesKilledLabel: 36/36", Out.ToString());
-		Assert.Contains("LEVEL2", SteamManager.Unlocked);
+		End(2, 2, "Autosave2-5", "36/36");
 	}
 
 	[Fact]
@@ -154,11 +160,7 @@ public class Level1to3Tests : MenuTest
 		m.bossScript.Damage(5000f);
 		Play("wait 20");
 		Assert.Contains("ELEMENTALBOSS", SteamManager.Unlocked);
-		Walk(2);
-		Play("wait 1.5");
-		Assert.True(PlayerPrefs.HasKey("Autosave3-9") && InterfaceController.instance.levelEnded);
-		Assert.Contains("[label] enemiesKilledLabel: 10/10", Out.ToString());
-		Assert.Contains("LEVEL3", SteamManager.Unlocked);
+		End(2, 3, "Autosave3-9", "10/10");
 	}
 
 	[Fact]

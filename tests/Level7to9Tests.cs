@@ -95,48 +95,44 @@ public class Level7to9Tests : MenuTest
 		Clean();
 	}
 
+	/// <summary>
+	/// Through the level invincible: for each wave i walks walk[i] s, kills the wave and checks check[i]; then the stats and the achievement.
+	/// </summary>
+	void Flow(int level, int achievement, string[] walk, params System.Func<bool>[] check)
+	{
+		Enter(level, true);
+		for (int i = 0; i < walk.Length; i++)
+		{
+			Play("hold W " + walk[i]);
+			Kill(i);
+			Assert.True(check[i]());
+		}
+		Play("hold W 2", "wait 1.2");
+		Assert.Contains("[label] enemiesKilledLabel: ", Out.ToString());
+		Assert.Contains(Ach(achievement), SteamManager.Unlocked);
+		Clean();
+	}
+
+	static bool Saved(params string[] keys) => keys.All(PlayerPrefs.HasKey);
+
 	[Fact]
 	public void Level7Flow()
 	{
-		Enter(7, true);
-		Play("hold W 8.2");
-		Kill(0);
-		Assert.True(PlayerPrefs.HasKey("Autosave7-1") && !M.allGos[4].activeSelf);
-		Play("hold W 4.2");
-		Kill(1);
-		Assert.True(PlayerPrefs.HasKey("Autosave7-2") && PlayerPrefs.HasKey("Autosave7-3"));
-		Play("hold W 2");
-		Kill(2);
-		Assert.True(PlayerPrefs.HasKey("Autosave7-4") && M.allGos[8].activeSelf);
-		Play("hold W 2");
-		Kill(3);
-		Assert.True(M.allGos[9].activeSelf);
-		Play("hold W 2", "wait 1.2");
-		Assert.Contains("[label] enemiesKilledLabel: ", Out.ToString());
-		Assert.Contains(Ach(122), SteamManager.Unlocked);
-		Clean();
+		Flow(7, 122, new[] {"8.2", "4.2", "2", "2"},
+			() => Saved("Autosave7-1") && !M.allGos[4].activeSelf,
+			() => Saved("Autosave7-2", "Autosave7-3"),
+			() => Saved("Autosave7-4") && M.allGos[8].activeSelf,
+			() => M.allGos[9].activeSelf);
 	}
 
 	[Fact]
 	public void Level8Flow()
 	{
-		Enter(8, true);
-		Play("hold W 6.2");
-		Kill(0);
-		Assert.False(M.allGos[8].activeSelf);
-		Play("hold W 6.2");
-		Kill(1);
-		Assert.True(PlayerPrefs.HasKey("Autosave8-3") && !M.allGos[3].activeSelf);
-		Play("hold W 2");
-		Kill(2);
-		Assert.True(PlayerPrefs.HasKey("Autosave8-5") && !M.allGos[2].activeSelf);
-		Play("hold W 4");
-		Kill(3);
-		Assert.False(M.allGos[0].activeSelf);
-		Play("hold W 2", "wait 1.2");
-		Assert.Contains("[label] enemiesKilledLabel: ", Out.ToString());
-		Assert.Contains(Ach(131), SteamManager.Unlocked);
-		Clean();
+		Flow(8, 131, new[] {"6.2", "6.2", "2", "4"},
+			() => !M.allGos[8].activeSelf,
+			() => Saved("Autosave8-3") && !M.allGos[3].activeSelf,
+			() => Saved("Autosave8-5") && !M.allGos[2].activeSelf,
+			() => !M.allGos[0].activeSelf);
 	}
 
 	[Fact]

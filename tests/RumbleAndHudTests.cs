@@ -18,6 +18,16 @@ public class RumbleAndHudTests : MenuTest
 	bool Saw(string s) => Out.ToString().Contains(s);
 
 	/// <summary>
+	/// Walks for `walk` s to the end: the stats screen after the given autosave, with `killed` enemies.
+	/// </summary>
+	void End(string walk, string save, string killed)
+	{
+		Play("hold W " + walk, "wait 1.5");
+		Assert.True(PlayerPrefs.HasKey(save) && InterfaceController.instance.levelEnded);
+		Assert.True(Saw("[label] enemiesKilledLabel: " + killed));
+	}
+
+	/// <summary>
 	/// For s seconds, kills every enemy that appears (but a boss) as a shot would.
 	/// </summary>
 	void Kill(float s)
@@ -73,7 +83,7 @@ public class RumbleAndHudTests : MenuTest
 		Rumble(3);
 		Assert.True(Saw("[label] missions0: Find the way to the source of invasion.") && Active("missionsGos0"));
 		P.m_Player.Armor.Set(10f);
-		P.gameObject.SendMessage("Damage", new vp_DamageInfo(30f, LevelKit13.Point(null, "Shooter", 0f, 10f)));
+		P.gameObject.SendMessage("Damage", new vp_DamageInfo(30f, LevelKit.Point(null, "Shooter", 0f, 10f)));
 		Assert.True(Saw("[label] healthLabel: 80") && Saw("[label] armorLabel: 0"));
 		Assert.True(InterfaceController.instance.damageDirections[0].enabled);
 		Play("key Mouse0", "wait 0.6", "key Mouse0");
@@ -144,9 +154,8 @@ public class RumbleAndHudTests : MenuTest
 		Play("hold W 5");
 		Kill(12);
 		Assert.True(Saw("[label] missions0: Go to the sewers.") && !Active("allGos10"));
-		Play("hold W 5", "wait 1.5");
-		Assert.True(PlayerPrefs.HasKey("Autosave11-4") && InterfaceController.instance.levelEnded);
-		Assert.True(Saw("[label] enemiesKilledLabel: 12/12") && Saw("[label] secretsFoundLabel: 0/4"));
+		End("5", "Autosave11-4", "12/12");
+		Assert.True(Saw("[label] secretsFoundLabel: 0/4"));
 	}
 
 	[Fact]
@@ -160,9 +169,7 @@ public class RumbleAndHudTests : MenuTest
 		Play("hold W 4");
 		Kill(8);
 		Assert.False(Active("allGos15") || Active("allGos16"));
-		Play("hold W 1.2", "wait 1.5");
-		Assert.True(PlayerPrefs.HasKey("Autosave12-5") && InterfaceController.instance.levelEnded);
-		Assert.True(Saw("[label] enemiesKilledLabel: 8/8"));
+		End("1.2", "Autosave12-5", "8/8");
 	}
 
 	[Fact]
@@ -176,9 +183,7 @@ public class RumbleAndHudTests : MenuTest
 		Play("hold W 2");
 		Kill(8);
 		Assert.False(Active("allGos1"));
-		Play("hold W 2", "wait 1.5");
-		Assert.True(PlayerPrefs.HasKey("Autosave13-4") && InterfaceController.instance.levelEnded);
-		Assert.True(Saw("[label] enemiesKilledLabel: 6/6"));
+		End("2", "Autosave13-4", "6/6");
 	}
 
 	[Fact]

@@ -127,9 +127,9 @@ public class WeaponTests : MenuTest
 		ps.weapons[slot].secondaryType = mode.EndsWith("Rage") ? 0 : mode.EndsWith("Haste") ? 1 : 2;
 		m.enabled = true;
 		Play("wait 0.6");
+		int ammo = ps.weapons[slot].ammoTotal;
 		Play(input.Split('|'));
 		shots = mode.EndsWith("Haste") ? shots : 0;
-		int ammo = ps.weapons[slot].ammoTotal;
 		Func<float> measure = effect switch
 		{
 			"burn" or "slow" => () => (bool)typeof(BaseEnemy).GetField(effect == "burn" ? "burning" : "slowed", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(enemy) ? 1f : 0f,
@@ -155,6 +155,8 @@ public class WeaponTests : MenuTest
 		}
 		Assert.InRange(shown, cooldown - 0.5f, cooldown + 0.1f);
 		Assert.True(cooldown == 0f || fill > 0.95f);
+		// The haste bursts give shots back to their own weapon: revolver 3 of 6 (4 of 7), shotgun 1 of 3 (2 of 4).
+		if (effect == "shots") Assert.Equal(ammo - shots + (slot == 0 ? (upgraded ? 4 : 3) : slot == 1 ? (upgraded ? 2 : 1) : 0), ps.weapons[slot].ammoTotal);
 		Assert.InRange(effect == "burn" || effect == "stun" || effect == "slow" || effect == "rage" || effect == "fire" ? lasts : count, value - 0.5f, value + 0.5f);
 	}
 }
