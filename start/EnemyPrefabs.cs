@@ -282,7 +282,7 @@ public static class EnemyPrefabs
 		case "AlienEye":
 		case "InsectFlying":
 		case "NaziDrone":
-			Set(e, "health 60 attackCooldown 2.5 dropKoefficent 0.8");
+			Set(e, "health 60 attackCooldown 2.5 dropKoefficent 0.8 standartSpeed 4");
 			Put(e, "projectile", Shot<Projectile>("EnemyShot").gameObject);
 			Put(e, "spawnPoint", spawn);
 			if (cls != "AlienEye") Put(e, "parts", Pieces(root, 3));

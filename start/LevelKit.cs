@@ -34,10 +34,10 @@ public static class LevelKit
 		for (int i = 0; i < sounds.Length; i++) m.levelSounds[i] = AudioClip.Create(sounds[i], 44100, 1, 44100, false);
 		m.spawnEffect = Effect("SpawnEffect", alien ? 1.5f : 2f);
 		int[] a = alien ? new[] {1, 10, 6, 4, 1, 30, 2, 50} : new[] {5, 25, 12, 8, 2, 50, 3, 60};
-		m.energyDrop = Drop("EnergyDrop", Pickup.PickupType.Energy, 0, a[0], alien ? null : "+5 energy", !alien);
-		m.healthDrop = Drop("HealthDrop", Pickup.PickupType.Health, 0, a[1], alien ? null : "+25 health", !alien);
+		m.energyDrop = Drop("EnergyDrop", Pickup.PickupType.Energy, 0, a[0], "+" + a[0] + " energy", !alien);
+		m.healthDrop = Drop("HealthDrop", Pickup.PickupType.Health, 0, a[1], "+" + a[1] + " health", !alien);
 		m.ammoDrop = new GameObject[6];
-		for (int i = 0; i < 6; i++) m.ammoDrop[i] = Drop("AmmoDrop" + i, Pickup.PickupType.Ammo, i, a[i + 2], alien ? null : "Ammo", !alien);
+		for (int i = 0; i < 6; i++) m.ammoDrop[i] = Drop("AmmoDrop" + i, Pickup.PickupType.Ammo, i, a[i + 2], "Ammo", !alien);
 		m.secrets = new GameObject[0];
 		m.stageEnemies = new BaseEnemy[0];
 		return m;
@@ -82,7 +82,7 @@ public static class LevelKit
 	}
 
 	/// <summary>
-	/// A pickup prefab; message null: its name, with no Russian message.
+	/// A pickup prefab showing message when picked up.
 	/// </summary>
 	public static GameObject Drop(string name, Pickup.PickupType type, int weapon, int amount, string message, bool destroyOnPick)
 	{
@@ -94,8 +94,7 @@ public static class LevelKit
 		p.weaponType = (Pickup.WeaponType)weapon;
 		p.ammoAmount = amount;
 		p.mesh = Wiring.Child(go, "mesh");
-		p.message = message ?? name;
-		p.ruMessage = message;
+		p.message = p.ruMessage = message;
 		p.destroyOnPick = destroyOnPick;
 		return go;
 	}

@@ -1,5 +1,7 @@
+using System;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// Enemy groups: each enemy, 10 m ahead of the player in an arena, notices the player and closes in or attacks.
@@ -19,12 +21,54 @@ public class EnemyTests : MenuTest
 		enemy = Object.FindObjectOfType<BaseEnemy>();
 		Play("wait " + seconds);
 		Assert.DoesNotContain("Exception", Out.ToString());
+		return Health();
+	}
+
+	static float Health()
+	{
 		return PlayerScript.instance.m_Player.Health.Get();
 	}
 
 	float Distance()
 	{
 		return Vector3.Distance(enemy.transform.position, PlayerScript.instance.transform.position);
+	}
+
+	/// <summary>
+	/// Plays 10 s in steps of 0.1 s, calling look after each step.
+	/// </summary>
+	void Watch(Action look)
+	{
+		for (int i = 0; i < 100; i++)
+		{
+			Play("wait 0.1");
+			look();
+		}
+	}
+
+	/// <summary>
+	/// Fights 10 s, the fightPositions 10 m from the player at -60, -20, 20 and 60 degrees and lift m high; true when
+	/// a Projectile flew and the player was hurt.
+	/// </summary>
+	bool ShootsFromFightPosition(string cls, float lift)
+	{
+		Fight(cls, 0f);
+		Transform[] fp = (Transform[])enemy.GetType().GetField("fightPositions").GetValue(enemy);
+		for (int i = 0; i < 4; i++) fp[i].position = Quaternion.Euler(0f, i * 40f - 60f, 0f) * new Vector3(0f, lift, 10f);
+		bool shot = false;
+		Watch(() => shot |= Object.FindObjectOfType<Projectile>());
+		return shot && Health() < 100f;
+	}
+
+	/// <summary>
+	/// Kills the enemy: its death reaches LevelManagerBase.EnemyDied, which drops energy.
+	/// </summary>
+	void DeathDropsEnergy()
+	{
+		Assert.False(Active("EnergyDrop(Clone)"));
+		enemy.Damage(1000f);
+		Play("wait 0.1");
+		Assert.True(Active("EnergyDrop(Clone)"));
 	}
 
 	[Fact]
@@ -35,9 +79,29 @@ public class EnemyTests : MenuTest
 	}
 
 	[Fact]
-	public void BullCharges()
+	public void BullChargesAndItsDeathIsReported()
 	{
 		Assert.True(Fight("BullAi") < 100f);
+		DeathDropsEnergy();
+	}
+
+	/// <summary>
+	/// A wall at z 5 between bull and player: the charge stops at it, and the bull pauses there.
+	/// </summary>
+	[Fact]
+	public void BullStopsAtWall()
+	{
+		Fight("BullAi", 0f);
+		BoxCollider wall = new GameObject("Wall").AddComponent<BoxCollider>();
+		wall.size = new Vector3(10f, 4f, 0.4f);
+		wall.transform.position = new Vector3(0f, 2f, 5f);
+		enemy.OnAggro();
+		Play("wait 0.3");
+		BullAi bull = (BullAi)enemy;
+		Assert.True(bull.isCharging);
+		Play("wait 1.5");
+		Assert.True(bull.isCharging && bull.chargeSpeed == 0f && bull.transform.position.z > 5.5f);
+		Assert.Equal(100f, Health());
 	}
 
 	[Theory]
@@ -45,32 +109,69 @@ public class EnemyTests : MenuTest
 	[InlineData("AssassinAI")]
 	[InlineData("Teethy")]
 	[InlineData("NaziRider")]
-	public void CloseCombatStrikes(string cls)
+	public void CloseCombatClosesInAndStrikes(string cls)
 	{
 		Assert.True(Fight(cls) < 100f);
+		Assert.True(Distance() < 4f);
 	}
 
+	/// <summary>
+	/// Facing the player, the shield takes what a shot from the player's side meets; broken (by the damage a bullet sends), it is gone,
+	/// the wielder's animator knows "noShield", it slows to 3.5, and the shot meets its body. The soldier blocks (animator "blocking") while aimed at.
+	/// </summary>
 	[Theory]
 	[InlineData("ShielderMeleeAI")]
 	[InlineData("ShielderSoldierAi")]
-	public void ShieldEnemiesAttack(string cls)
+	public void ShieldBlocksUntilItBreaks(string cls)
 	{
 		Assert.True(Fight(cls) < 100f);
+		GameObject shield = (GameObject)enemy.GetType().GetField("shieldGo").GetValue(enemy);
+		Func<GameObject> shot = () =>
+		{
+			Vector3 to = PlayerScript.instance.transform.position - enemy.transform.position;
+			to.y = 0f;
+			RaycastHit hit;
+			Physics.Raycast(enemy.transform.position + Vector3.up * 1.2f + to.normalized * 1.5f, -to, out hit, 3f);
+			return hit.collider.gameObject;
+		};
+		Assert.Same(shield, shot());
+		Assert.False(enemy.anim.GetBool("noShield"));
+		Assert.Equal(enemy is ShielderSoldierAi, enemy.anim.GetBool("blocking"));
+		shield.SendMessage("Damage", 30f);
+		Play("wait 0.1");
+		Assert.False(shield.activeSelf);
+		Assert.True(enemy.anim.GetBool("noShield"));
+		Assert.Equal(3.5f, enemy._agent.speed);
+		Assert.NotNull(shot().GetComponent<Bodypart>());
 	}
 
 	[Fact]
-	public void BruteSmashes()
+	public void BruteLeapsAndSmashes()
 	{
-		Assert.True(Fight("BruteSoldierAi") < 100f);
+		Fight("BruteSoldierAi", 0f);
+		enemy.OnAggro();
+		// The player keeps 8.5 m away, inside the 6 to 10 m leap window, until the brute leaps.
+		Transform player = PlayerScript.instance.transform;
+		float top = 0f;
+		bool leapt = false;
+		Watch(() =>
+		{
+			leapt |= !enemy._agent.enabled;
+			if (!leapt && Distance() < 7f) player.position = enemy.transform.position + (player.position - enemy.transform.position).normalized * 8.5f;
+			if (leapt) top = Mathf.Max(top, enemy.transform.position.y);
+		});
+		Assert.True(leapt && top > 0.5f);
+		Assert.True(Health() < 100f);
 		Assert.True(Distance() < 5f);
 	}
 
 	[Theory]
 	[InlineData("ShooterSoldierAi")]
 	[InlineData("AlienDaemon")]
-	public void RangedSoldiersFireVolleys(string cls)
+	[InlineData("ShooterRocketFlyer")]
+	public void RangedSoldiersTakeFightPositionsAndFire(string cls)
 	{
-		Assert.True(Fight(cls) < 100f);
+		Assert.True(ShootsFromFightPosition(cls, 0f));
 	}
 
 	[Theory]
@@ -79,7 +180,30 @@ public class EnemyTests : MenuTest
 	[InlineData("NaziDrone")]
 	public void HoveringShootersShoot(string cls)
 	{
-		Assert.True(Fight(cls) < 100f);
+		Assert.True(ShootsFromFightPosition(cls, 3f));
+		DeathDropsEnergy();
+	}
+
+	/// <summary>
+	/// The insect flyer waits, inactive, in a cocoon; the cocoon bursts when shot and lets it out with the cocoon's fight positions.
+	/// </summary>
+	[Fact]
+	public void CocoonReleasesInsect()
+	{
+		Fight("InsectFlying", 0f);
+		InsectFlying fly = (InsectFlying)enemy;
+		Cocoon c = Wiring.Add<Cocoon>(null, "Cocoon");
+		c.gameObject.AddComponent<BoxCollider>();
+		Wiring.Fill(c.gameObject);
+		c.flyerIn = fly;
+		c.fighPositions = new[] {c.transform};
+		fly.transform.parent = c.transform;
+		fly.gameObject.SetActive(false);
+		c.Damage(10f);
+		Assert.False(fly.gameObject.activeSelf);
+		c.Damage(10f);
+		Assert.True(fly.gameObject.activeSelf && fly.transform.parent == null && fly.fightPositions[0] == c.transform);
+		Play("wait 1");
 	}
 
 	/// <summary>

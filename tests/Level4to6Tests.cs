@@ -129,7 +129,10 @@ public class Level4to6Tests : MenuTest
 		Load(6);
 		Level6Manager m = (Level6Manager)M;
 		Walk(1f, 0);
-		Walk(2f, 1);
+		Walk(2f);
+		MusicManager mm = MusicManager.instance;
+		Assert.True(m.levelDoors[2].isLocked && !mm.drums.start && mm.rockFast.med && !mm.rockFast.soft && !mm.rockFast.forte);
+		Walk(0f, 1);
 		Walk(4f);
 		Play("wait 2");
 		Walk(0.1f, -1, All<BruteSoldierAi>());

@@ -54,9 +54,12 @@ public class SurvivalTests : MenuTest
 	public void ProgressWaves()
 	{
 		Arena("Survival");
-		Play("click OnStartProgressNew");
+		Play("click OnStartProgressNew", "wait 4");
+		m.currentEnemies[0].Damage(1000f);
+		Play("wait 0.5");
+		Assert.False(Has("completed!"));
 		Fight(1);
-		Assert.True(Has("[hud] Wave 1 completed!") && Has("[hud] +6 energy.") && SteamManager.Unlocked.Contains("SURVIVAL1"));
+		Assert.True(Has("[hud] Wave 1 completed!") && !Has("Wave 2 c") && m.currentProgressWave == 2 && Has("[hud] +6 energy.") && SteamManager.Unlocked.Contains("SURVIVAL1"));
 		Assert.EndsWith("+2;" + string.Concat(Enumerable.Repeat("n;", 35)), PlayerPrefs.GetString("SurvivalProgress"));
 		Play("hold W 1.2", "click StartNextProgressWave");
 		int energy = m.currentEnergy;
@@ -98,7 +101,7 @@ public class SurvivalTests : MenuTest
 	[Fact]
 	public void ShopBetweenWaves()
 	{
-		Arena("Survival");
+		Arena("SurvivalVillage");
 		Play("click OnStartProgressNew");
 		Fight(1);
 		Play("hold W 1.2");
