@@ -17,25 +17,12 @@ public class vp_DamageInfo
 	}
 }
 
-public class vp_FPPlayerDamageHandler : MonoBehaviour
+public class vp_FPPlayerDamageHandler : vp_Component
 {
 	public float MaxHealth = 100f, CurrentHealth = 100f;
 	public float MaxArmor = 100f, CurrentArmor = 0f;
 
-	vp_PlayerEventHandler m_Player;
 
-	protected virtual void OnEnable()
-	{
-		m_Player = GetComponent<vp_PlayerEventHandler>();
-		if (m_Player != null)
-			m_Player.Register(this);
-	}
-
-	protected virtual void OnDisable()
-	{
-		if (m_Player != null)
-			m_Player.Unregister(this);
-	}
 
 	public virtual void Damage(float damage)
 	{

@@ -1,12 +1,11 @@
 // Stand-in for UFPS (Ultimate FPS): vp_FPCamera, pitches the camera and yaws the player; field of view.
 using UnityEngine;
 
-public class vp_FPCamera : MonoBehaviour
+public class vp_FPCamera : vp_Component
 {
 	public float RenderingFieldOfView = 60f;
 	public float PitchLimit = 80f;
 
-	vp_PlayerEventHandler m_Player;
 	Camera m_Camera;
 	float m_Pitch, m_Yaw, m_AppliedFov = -1f;
 
@@ -17,18 +16,6 @@ public class vp_FPCamera : MonoBehaviour
 			m_Yaw = transform.parent.eulerAngles.y;
 	}
 
-	protected virtual void OnEnable()
-	{
-		m_Player = vp_PlayerEventHandler.Find(transform);
-		if (m_Player != null)
-			m_Player.Register(this);
-	}
-
-	protected virtual void OnDisable()
-	{
-		if (m_Player != null)
-			m_Player.Unregister(this);
-	}
 
 	// look delta in degrees: x turns the player, y raises the view
 	public void Look(Vector2 delta)

@@ -1,7 +1,7 @@
 // Stand-in for UFPS (Ultimate FPS): vp_FPController, moves the player (the engine's CharacterController if any, else the transform), jumps, pushes.
 using UnityEngine;
 
-public class vp_FPController : MonoBehaviour
+public class vp_FPController : vp_Component
 {
 	public float MotorSpeed = 5f;		// metres per second at state "Agile0"
 	public float JumpSpeed = 6f;		// with Gravity 20: up and down in 0.6 s
@@ -10,22 +10,13 @@ public class vp_FPController : MonoBehaviour
 	[System.NonSerialized]
 	public Vector2 InputMove;
 
-	vp_PlayerEventHandler m_Player;
 	Vector3 m_Velocity, m_External;
 	float m_FallSpeed, m_GroundY;
 	bool m_Grounded = true, m_Floor;
 
-	protected virtual void OnEnable()
+	protected override void OnDisable()
 	{
-		m_Player = GetComponent<vp_PlayerEventHandler>();
-		if (m_Player != null)
-			m_Player.Register(this);
-	}
-
-	protected virtual void OnDisable()
-	{
-		if (m_Player != null)
-			m_Player.Unregister(this);
+		base.OnDisable();
 		m_Velocity = Vector3.zero;
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for UFPS (Ultimate FPS): vp_WeaponShooter / vp_FPWeaponShooter, fires the wielded weapon (rays or a projectile prefab).
 using UnityEngine;
 
-public class vp_WeaponShooter : MonoBehaviour
+public class vp_WeaponShooter : vp_Component
 {
 	public float ProjectileFiringRate = 0.3f;		// seconds between shots while Attack is held
 	public float ProjectileTapFiringRate = 0.1f;	// seconds between shots when Attack starts again
@@ -15,7 +15,6 @@ public class vp_WeaponShooter : MonoBehaviour
 	public Transform ProjectileSpawnPoint;		// default: 0.5 m in front of the camera
 	public float RecoilPitch = 1f;				// degrees the view kicks up on ApplyRecoil
 
-	protected vp_PlayerEventHandler m_Player;
 	Animation m_WeaponAnimation;
 	float m_LastFire = -100f;
 
@@ -34,18 +33,6 @@ public class vp_WeaponShooter : MonoBehaviour
 	// the camera the weapon hangs under
 	protected Transform Cam { get { return transform.parent != null ? transform.parent : transform; } }
 
-	protected virtual void OnEnable()
-	{
-		m_Player = vp_PlayerEventHandler.Find(transform);
-		if (m_Player != null)
-			m_Player.Register(this);
-	}
-
-	protected virtual void OnDisable()
-	{
-		if (m_Player != null)
-			m_Player.Unregister(this);
-	}
 
 	protected virtual void OnStart_Attack()
 	{
