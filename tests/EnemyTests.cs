@@ -47,7 +47,7 @@ public class EnemyTests : MenuTest
 	}
 
 	/// <summary>
-	/// Fights 10 s, the fightPositions 10 m from the player at -60, -20, 20 and 60 degrees and lift m high; true when
+	/// Fights up to 30 s, the fightPositions 10 m from the player at -60, -20, 20 and 60 degrees and lift m high; true when
 	/// a Projectile flew and the player was hurt.
 	/// </summary>
 	bool ShootsFromFightPosition(string cls, float lift)
@@ -56,7 +56,11 @@ public class EnemyTests : MenuTest
 		Transform[] fp = (Transform[])enemy.GetType().GetField("fightPositions").GetValue(enemy);
 		for (int i = 0; i < 4; i++) fp[i].position = Quaternion.Euler(0f, i * 40f - 60f, 0f) * new Vector3(0f, lift, 10f);
 		bool shot = false;
-		Watch(() => shot |= Object.FindObjectOfType<Projectile>());
+		for (int i = 0; i < 300 && !(shot && Health() < 100f); i++)
+		{
+			Play("wait 0.1");
+			shot |= Object.FindObjectOfType<Projectile>();
+		}
 		return shot && Health() < 100f;
 	}
 

@@ -104,7 +104,7 @@ public class Level1to3Tests : MenuTest
 	[Fact]
 	public void Job13_Level1FromStartToStats()
 	{
-		Load(1);
+		Load(1, true);
 		Walk(2, 0);
 		Walk(2, 1, ((Level1Manager)M).pack2Melees);
 		Assert.Contains("WAVE2_1", SteamManager.Unlocked);
@@ -119,7 +119,7 @@ public class Level1to3Tests : MenuTest
 	[Fact]
 	public void Job13_Level2TotemsToStats()
 	{
-		Load(2);
+		Load(2, true);
 		Level2Manager m = (Level2Manager)M;
 		Walk(1, 0);
 		Assert.Contains("[label] voiceText: The temple is locked from invasion.", Out.ToString());
@@ -138,7 +138,7 @@ public class Level1to3Tests : MenuTest
 	[Fact]
 	public void Job13_Level3TabletAndBossToStats()
 	{
-		Load(3);
+		Load(3, true);
 		Level3Manager m = (Level3Manager)M;
 		Walk(1);
 		Play("wait 15");
@@ -154,7 +154,6 @@ public class Level1to3Tests : MenuTest
 		Walk(1);
 		Assert.Contains("[label] missions1: Plate parts assembled: 4/4", Out.ToString());
 		Assert.True(m.finalDoor.GetBool("isOpen"));
-		PlayerScript.instance.invincible = true;
 		Walk(1);
 		Play("wait 21");
 		m.bossScript.Damage(5000f);

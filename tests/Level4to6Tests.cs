@@ -87,7 +87,7 @@ public class Level4to6Tests : MenuTest
 	[Fact]
 	public void Job13_Level4FromStartToStats()
 	{
-		Load(4);
+		Load(4, true);
 		Walk(4.2f, 0, M.stageEnemies[0], M.stageEnemies[1]);
 		Walk(2f, -1, M.stageEnemies[2], M.stageEnemies[3]);
 		Walk(4.5f);
@@ -100,7 +100,7 @@ public class Level4to6Tests : MenuTest
 	[Fact]
 	public void Job13_Level5LiftDescentToStats()
 	{
-		Load(5);
+		Load(5, true);
 		Level5Manager m = (Level5Manager)M;
 		Walk(1f, -1, M.stageEnemies);
 		Assert.Equal("Autosave5-1", PlayerPrefs.GetString("LastSave"));
@@ -126,7 +126,7 @@ public class Level4to6Tests : MenuTest
 	[Fact]
 	public void Job13_Level6TempleBossToStats()
 	{
-		Load(6);
+		Load(6, true);
 		Level6Manager m = (Level6Manager)M;
 		Walk(1f, 0);
 		Walk(2f);

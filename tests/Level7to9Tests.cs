@@ -8,12 +8,6 @@ public class Level7to9Tests : MenuTest
 	static Transform Player => PlayerScript.instance.transform;
 	static string Ach(int id) => System.Enum.GetName(typeof(PlayerScript).Assembly.GetType("Achievement"), id);
 
-	void Enter(int level, bool invincible = false)
-	{
-		Load(level);
-		PlayerScript.instance.invincible = invincible;
-	}
-
 	/// <summary>
 	/// Shoots every living enemy of wave n (all living ones when n is -1) until the wave is over or `until` shows.
 	/// </summary>
@@ -41,7 +35,7 @@ public class Level7to9Tests : MenuTest
 	[Fact]
 	public void EndScreenNextReturnAndExit()
 	{
-		Enter(7);
+		Load(7);
 		At(85f);
 		Play("hold W 1.5", "wait 1.2");
 		Assert.Contains("[label] secretsFoundLabel: 0/4", Out.ToString());
@@ -61,7 +55,7 @@ public class Level7to9Tests : MenuTest
 	[Fact]
 	public void DeathThenContinueFromCheckpoint()
 	{
-		Enter(8);
+		Load(8);
 		Play("hold W 2.2");
 		Assert.True(PlayerPrefs.HasKey("Autosave8-1"));
 		PlayerScript.instance.SendMessage("Damage", 500f);
@@ -78,18 +72,18 @@ public class Level7to9Tests : MenuTest
 	[Fact]
 	public void MusicMoods()
 	{
-		Enter(8);
+		Load(8);
 		AudioSource[] s = MusicManager.instance.selfSources;
 		Play("wait 1.5");
 		Assert.True(s[0].isPlaying && !s[1].isPlaying);
 		Play("hold W 4.2", "wait 1.5");
 		Assert.True(s[1].isPlaying && !s[0].isPlaying);
-		Enter(7);
+		Load(7);
 		s = MusicManager.instance.selfSources;
 		At(38f);
 		Play("hold W 0.6", "wait 1.5");
 		Assert.True(s[1].isPlaying && !s[0].isPlaying);
-		Enter(9);
+		Load(9);
 		Play("wait 1.5");
 		Assert.True(MusicManager.instance.selfSources[0].isPlaying && !MusicManager.instance.rockFast.start);
 		Clean();
@@ -100,7 +94,7 @@ public class Level7to9Tests : MenuTest
 	/// </summary>
 	void Flow(int level, int achievement, string[] walk, params System.Func<bool>[] check)
 	{
-		Enter(level, true);
+		Load(level, true);
 		for (int i = 0; i < walk.Length; i++)
 		{
 			Play("hold W " + walk[i]);
@@ -138,7 +132,7 @@ public class Level7to9Tests : MenuTest
 	[Fact]
 	public void Level9GuardiansBossCredits()
 	{
-		Enter(9, true);
+		Load(9, true);
 		Play("hold W 10.2");
 		Kill(-1, "It's over now");
 		Assert.Contains("It's over now", Out.ToString());

@@ -30,11 +30,15 @@ public abstract class MenuTest : IDisposable
 		Load(0);
 	}
 
-	protected void Load(int scene)
+	/// <summary>
+	/// Loads the scene; an invincible player lives through a level's fights while a test walks its flow.
+	/// </summary>
+	protected void Load(int scene, bool invincible = false)
 	{
 		EngineHost.Reset();
 		EngineHost.LoadScene(scene);
 		EngineHost.Step();
+		if (invincible) PlayerScript.instance.invincible = true;
 	}
 
 	protected void Play(params string[] lines)

@@ -3,6 +3,5 @@ namespace DigitalOpus.MB.Core
 {
 	public class ShaderTextureProperty
 	{
-		public string name;
 	}
 }

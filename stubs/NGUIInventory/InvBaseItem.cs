@@ -7,7 +7,6 @@ public class InvBaseItem
 	public enum Slot { None, Weapon, Shield, Body, Shoulders, Bracers, Boots, Trinket, _LastDoNotUse }
 
 	public int id16;
-	public string name;
 	public Slot slot = Slot.None;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
@@ -22,8 +21,6 @@ public class InvGameItem
 	public int itemLevel = 1;
 	[SerializeField] int mBaseItemID;
 	InvBaseItem mBaseItem;
-
-	public int baseItemID { get { return mBaseItemID; } }
 
 	public InvBaseItem baseItem { get { if (mBaseItem == null) mBaseItem = InvDatabase.FindByID(mBaseItemID); return mBaseItem; } }
 

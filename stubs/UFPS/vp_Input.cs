@@ -33,12 +33,6 @@ public static class vp_Input
 		return s_Buttons.TryGetValue(button, out k) && Input.GetKeyDown(k);
 	}
 
-	public static bool GetButtonUp(string button)
-	{
-		KeyCode k;
-		return s_Buttons.TryGetValue(button, out k) && Input.GetKeyUp(k);
-	}
-
 	// the bound keys; when none is held, the engine's own axis (so a value set by the host still counts)
 	public static float GetAxisRaw(string axis)
 	{
@@ -47,11 +41,6 @@ public static class vp_Input
 			return Input.GetAxis(axis);
 		float v = (Input.GetKey(k[0]) ? 1f : 0f) - (Input.GetKey(k[1]) ? 1f : 0f);
 		return v != 0f ? v : Input.GetAxis(axis);
-	}
-
-	public static float GetAxis(string axis)
-	{
-		return GetAxisRaw(axis);
 	}
 
 	public static void ChangeButtonKey(string button, KeyCode keyCode, bool save = false)

@@ -10,7 +10,6 @@ namespace UnityEngine.AI
 	{
 		public Vector3 position { get; set; }
 		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 		public bool hit { get; set; }
 		public int mask { get; set; }
 	}
@@ -19,8 +18,6 @@ namespace UnityEngine.AI
 	{
 		public Vector3 startPos { get; set; }
 		public Vector3 endPos { get; set; }
-		public bool valid { get; set; }
-		public bool activated { get; set; }
 	}
 
 	public sealed class NavMeshPath
@@ -28,13 +25,10 @@ namespace UnityEngine.AI
 		internal Vector3[] m_Corners = new Vector3[0];
 		public Vector3[] corners { get { return (Vector3[])m_Corners.Clone(); } }
 		public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-		public void ClearCorners() { m_Corners = new Vector3[0]; }
-		public int GetCornersNonAlloc(Vector3[] results) { int n = Math.Min(results.Length, m_Corners.Length); Array.Copy(m_Corners, results, n); return n; }
 	}
 
 	public static class NavMesh
 	{
-		public const int AllAreas = -1;
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
 			hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, hit = true, mask = 1 };
@@ -45,8 +39,8 @@ namespace UnityEngine.AI
 	public class NavMeshAgent : Behaviour
 	{
 		internal static readonly List<NavMeshAgent> s_All = new List<NavMeshAgent>();
-		public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f, height = 2f, baseOffset;
-		public bool updatePosition = true, updateRotation = true, autoBraking = true, autoTraverseOffMeshLink = true;
+		public float speed = 3.5f, angularSpeed = 120f, stoppingDistance, radius = 0.5f, baseOffset;
+		public bool updatePosition = true, updateRotation = true;
 		[NonSerialized] Vector3 m_Next, m_Velocity, m_Destination;
 		[NonSerialized] bool m_HasPath, m_Stopped, m_Synced;
 
@@ -58,16 +52,10 @@ namespace UnityEngine.AI
 
 		public Vector3 nextPosition { get { return Pos; } set { m_Next = value; m_Synced = true; if (updatePosition) transform.position = value; } }
 		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-		public Vector3 desiredVelocity { get { return m_HasPath && !m_Stopped && remainingDistance > stoppingDistance ? (m_Destination - Pos).normalized * speed : Vector3.zero; } }
 		public Vector3 destination { get { return m_HasPath ? m_Destination : Pos; } set { SetDestination(value); } }
-		public Vector3 steeringTarget { get { return destination; } }
-		public bool hasPath { get { return m_HasPath; } }
-		public bool pathPending { get { return false; } }
-		public bool isOnNavMesh { get { return isActiveAndEnabled; } }
 		public bool isOnOffMeshLink { get { return false; } }
 		public OffMeshLinkData currentOffMeshLinkData { get { return new OffMeshLinkData { startPos = Pos, endPos = destination }; } }
 		public void CompleteOffMeshLink() { }
-		public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
 		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(Pos, m_Destination) : 0f; } }
 		public bool isStopped { get { return m_Stopped; } set { m_Stopped = value; if (value) m_Velocity = Vector3.zero; } }
 		public void Stop() { isStopped = true; }
@@ -83,11 +71,6 @@ namespace UnityEngine.AI
 			path.m_Corners = new[] { Pos, targetPosition };
 			path.status = NavMeshPathStatus.PathComplete;
 			return true;
-		}
-		public bool SetPath(NavMeshPath path)
-		{
-			if (path.m_Corners.Length == 0) return false;
-			return SetDestination(path.m_Corners[path.m_Corners.Length - 1]);
 		}
 		public void ResetPath() { m_HasPath = false; m_Velocity = Vector3.zero; }
 		public void Move(Vector3 offset) { nextPosition = Pos + offset; }

@@ -11,12 +11,6 @@ namespace UnityEngine
 		internal int m_FullPath, m_Short;
 		internal float m_Time;
 		public int nameHash { get { return m_FullPath; } }
-		public int fullPathHash { get { return m_FullPath; } }
-		public int shortNameHash { get { return m_Short; } }
-		public float normalizedTime { get { return m_Time; } }
-		public float length { get { return 1f; } }
-		public bool loop { get { return true; } }
-		public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Short; }
 	}
 
 	public class Animator : Behaviour
@@ -24,7 +18,6 @@ namespace UnityEngine
 		internal static readonly List<Animator> s_All = new List<Animator>();
 		static readonly Dictionary<Type, MethodInfo> s_Move = new Dictionary<Type, MethodInfo>();
 		public float speed = 1f;
-		public bool applyRootMotion;
 		[NonSerialized] Dictionary<int, object> m_Params;
 		[NonSerialized] string m_State = "Base Layer.Idle";
 		[NonSerialized] float m_StateTime;
@@ -41,29 +34,11 @@ namespace UnityEngine
 		Dictionary<int, object> P { get { return m_Params ??= new Dictionary<int, object>(); } }
 		T Get<T>(int id) { return P.TryGetValue(id, out object v) && v is T t ? t : default(T); }
 		public void SetTrigger(string name) { P[StringToHash(name)] = true; }
-		public void SetTrigger(int id) { P[id] = true; }
-		public void ResetTrigger(string name) { P[StringToHash(name)] = false; }
-		public void ResetTrigger(int id) { P[id] = false; }
 		public void SetBool(string name, bool value) { P[StringToHash(name)] = value; }
-		public void SetBool(int id, bool value) { P[id] = value; }
 		public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-		public bool GetBool(int id) { return Get<bool>(id); }
 		public void SetFloat(string name, float value) { P[StringToHash(name)] = value; }
-		public void SetFloat(int id, float value) { P[id] = value; }
-		public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
-		public float GetFloat(int id) { return Get<float>(id); }
 		public void SetInteger(string name, int value) { P[StringToHash(name)] = value; }
-		public void SetInteger(int id, int value) { P[id] = value; }
-		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-		public int GetInteger(int id) { return Get<int>(id); }
 
-		// Play/CrossFade set the state that GetCurrentAnimatorStateInfo reports ("Hit" means "Base Layer.Hit")
-		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
-		{
-			m_State = stateName.Contains(".") ? stateName : "Base Layer." + stateName;
-			m_StateTime = Time.time - Mathf.Max(0f, normalizedTime);
-		}
-		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = 0f) { Play(stateName, layer, normalizedTime); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			int dot = m_State.LastIndexOf('.');
@@ -94,20 +69,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
 	// legacy animation: a clip plays until Stop (clips are not modelled)
 	public class Animation : Behaviour
 	{
-		public bool playAutomatically = true;
 		[NonSerialized] string m_Playing;
-		public bool isPlaying { get { return m_Playing != null; } }
-		public bool IsPlaying(string name) { return m_Playing == name; }
-		public bool Play() { return Play("Default"); }
 		public bool Play(string animation) { m_Playing = animation; return true; }
-		public bool Play(string animation, PlayMode mode) { return Play(animation); }
-		public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
-		public void Stop() { m_Playing = null; }
 		public void Stop(string name) { if (m_Playing == name) m_Playing = null; }
 	}
 }

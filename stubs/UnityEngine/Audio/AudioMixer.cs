@@ -10,8 +10,6 @@ namespace UnityEngine.Audio
 		public AudioMixer() : this("AudioMixer") { }
 		public AudioMixer(string name) { m_Name = name; }
 		public bool SetFloat(string name, float value) { m_Params[name] = value; return true; }
-		public bool GetFloat(string name, out float value) { return m_Params.TryGetValue(name, out value); }
-		public bool ClearFloat(string name) { return m_Params.Remove(name); }
 		// groups whose name contains subPath; when none matches, a group of that name is made (so [0] always works)
 		public AudioMixerGroup[] FindMatchingGroups(string subPath)
 		{
@@ -25,6 +23,5 @@ namespace UnityEngine.Audio
 	public class AudioMixerGroup : Object
 	{
 		internal AudioMixer m_Mixer;
-		public AudioMixer audioMixer { get { return m_Mixer; } }
 	}
 }

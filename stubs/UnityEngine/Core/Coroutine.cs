@@ -36,6 +36,5 @@ namespace UnityEngine
 		public bool isDone { get { return m_Done; } }
 		public float progress { get { return m_Progress; } }
 		public bool allowSceneActivation { get { return m_Allow; } set { m_Allow = value; } }
-		public int priority { get; set; }
 	}
 }

@@ -26,15 +26,9 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Engine.time; } }
 		public static float deltaTime { get { return Engine.inFixed ? Engine.fixedDeltaTime : Engine.deltaTime; } }
-		public static float smoothDeltaTime { get { return Engine.deltaTime; } }
 		public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = Math.Max(0f, value); } }
-		public static float unscaledTime { get { return (float)Engine.unscaledTime; } }
 		public static float unscaledDeltaTime { get { return Engine.frameCount > 0 ? EngineHost.FrameTime : 0f; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.unscaledTime; } }
 		public static float fixedDeltaTime { get { return Engine.fixedDeltaTime; } set { Engine.fixedDeltaTime = Math.Max(0.0001f, value); } }
-		public static float fixedTime { get { return (float)Engine.time; } }
-		public static float timeSinceLevelLoad { get { return (float)(Engine.time - Engine.levelLoadTime); } }
-		public static int frameCount { get { return Engine.frameCount; } }
 	}
 
 	internal sealed class TypeMessages

@@ -13,7 +13,6 @@ namespace UnityEngine
 		[NonSerialized] internal int m_Layer;
 		[NonSerialized] internal bool m_ActiveSelf = true, m_IsAsset, m_DontDestroy;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		internal GameObject(string name, bool clone)
 		{
@@ -76,22 +75,12 @@ namespace UnityEngine
 			for (int i = 0; i < l.Count; i++) if (type.IsInstanceOfType(l[i])) return l[i];
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (var c in m_Components) if (c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { var r = new List<T>(); foreach (var c in m_Components) if (c is T t) r.Add(t); return r.ToArray(); }
-		public Component[] GetComponents(Type type) { return (Component[])Collect(type, false, true, false); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { var a = Collect(type, includeInactive, true, true); return a.Length > 0 ? (Component)a.GetValue(0) : null; }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return (T[])Collect(typeof(T), includeInactive, true, true); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return (Component[])Collect(type, includeInactive, true, true); }
 		public T GetComponentInParent<T>() { var a = GetComponentsInParent<T>(false); return a.Length > 0 ? a[0] : default(T); }
-		public Component GetComponentInParent(Type type) { var a = Collect(type, false, false, false); return a.Length > 0 ? (Component)a.GetValue(0) : null; }
 		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return (T[])Collect(typeof(T), includeInactive, false, false); }
 
 		Array Collect(Type type, bool includeInactive, bool down, bool recurse)
@@ -117,18 +106,12 @@ namespace UnityEngine
 		}
 
 		// ---- messages ----
-		public void SendMessage(string methodName) { Messages.Send(this, methodName, Messages.NoValue, SendMessageOptions.RequireReceiver, 0); }
 		public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, SendMessageOptions.RequireReceiver, 0); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, Messages.NoValue, options, 0); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, options, 0); }
-		public void SendMessageUpwards(string methodName) { Messages.Send(this, methodName, Messages.NoValue, SendMessageOptions.RequireReceiver, 1); }
-		public void SendMessageUpwards(string methodName, object value) { Messages.Send(this, methodName, value, SendMessageOptions.RequireReceiver, 1); }
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, Messages.NoValue, options, 1); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, options, 1); }
-		public void BroadcastMessage(string methodName) { Messages.Send(this, methodName, Messages.NoValue, SendMessageOptions.RequireReceiver, 2); }
-		public void BroadcastMessage(string methodName, object parameter) { Messages.Send(this, methodName, parameter, SendMessageOptions.RequireReceiver, 2); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, Messages.NoValue, options, 2); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Messages.Send(this, methodName, parameter, options, 2); }
 
 		// ---- find ----
 		public static GameObject Find(string name)
@@ -146,14 +129,6 @@ namespace UnityEngine
 				if (ok && (!rooted || t == null)) return g;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var r = new List<GameObject>();
-			foreach (var g in s_All) if (!g.m_Destroyed && !g.m_IsAsset && g.m_Tag == tag && g.activeInHierarchy) r.Add(g);
-			return r.ToArray();
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
 		static float s_PendingX, s_PendingY, s_PendingScroll, s_MouseX, s_MouseY, s_Scroll;
 		static Vector3 s_MousePosition;
 		static string s_InputString = "";
-		static bool s_AnyKey, s_AnyKeyDown;
+		static bool s_AnyKey;
 
 		// ---- host side ----
 		public static void SetKey(KeyCode key, bool down) { s_Next[(int)key] = down; }
@@ -36,13 +36,12 @@ namespace UnityEngine
 			s_MouseX = s_PendingX; s_MouseY = s_PendingY; s_Scroll = s_PendingScroll;
 			s_PendingX = s_PendingY = s_PendingScroll = 0f;
 			var sb = new StringBuilder();
-			s_AnyKey = s_AnyKeyDown = false;
+			s_AnyKey = false;
 			for (int k = 1; k < N; k++)
 			{
 				if (!s_Cur[k]) continue;
 				s_AnyKey = true;
 				if (s_Prev[k]) continue;
-				s_AnyKeyDown = true;
 				if (k >= 'a' && k <= 'z' || k >= '0' && k <= '9' || k == ' ') sb.Append((char)k);
 			}
 			s_InputString = sb.ToString();
@@ -52,19 +51,16 @@ namespace UnityEngine
 			Array.Clear(s_Next, 0, N); Array.Clear(s_Cur, 0, N); Array.Clear(s_Prev, 0, N);
 			s_NextButtons.Clear(); s_Buttons.Clear(); s_PrevButtons.Clear(); s_Axes.Clear();
 			s_PendingX = s_PendingY = s_PendingScroll = s_MouseX = s_MouseY = s_Scroll = 0f;
-			s_MousePosition = Vector3.zero; s_InputString = ""; s_AnyKey = s_AnyKeyDown = false;
+			s_MousePosition = Vector3.zero; s_InputString = ""; s_AnyKey = false;
 		}
 
 		// ---- game side ----
 		public static bool GetKey(KeyCode key) { return s_Cur[(int)key]; }
 		public static bool GetKeyDown(KeyCode key) { return s_Cur[(int)key] && !s_Prev[(int)key]; }
-		public static bool GetKeyUp(KeyCode key) { return !s_Cur[(int)key] && s_Prev[(int)key]; }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static bool GetButton(string buttonName) { return s_Buttons.TryGetValue(buttonName, out bool b) && b; }
 		public static bool GetButtonDown(string buttonName) { return GetButton(buttonName) && !(s_PrevButtons.TryGetValue(buttonName, out bool b) && b); }
-		public static bool GetButtonUp(string buttonName) { return !GetButton(buttonName) && s_PrevButtons.TryGetValue(buttonName, out bool b) && b; }
 		public static float GetAxis(string axisName)
 		{
 			switch (axisName)
@@ -78,10 +74,8 @@ namespace UnityEngine
 			if (axisName == "Vertical") return Dir(KeyCode.W, KeyCode.UpArrow) - Dir(KeyCode.S, KeyCode.DownArrow);
 			return 0f;
 		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		static float Dir(KeyCode a, KeyCode b) { return s_Cur[(int)a] || s_Cur[(int)b] ? 1f : 0f; }
 		public static bool anyKey { get { return s_AnyKey; } }
-		public static bool anyKeyDown { get { return s_AnyKeyDown; } }
 		public static string inputString { get { return s_InputString; } }
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
 	}

@@ -19,7 +19,6 @@ namespace UnityEngine
 			get { return this is Component c ? (c.m_GameObject != null ? c.m_GameObject.m_Name : "") : m_Name; }
 			set { if (this is Component c) c.m_GameObject.m_Name = value; else m_Name = value; }
 		}
-		public int GetInstanceID() { return m_Id; }
 		public override string ToString() { return m_Destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object o) { return o is Object other ? this == other : (o == null && m_Destroyed); }
 		public override int GetHashCode() { return m_Id; }
@@ -70,16 +69,7 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original) { return Clone(original, null, false, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, false, (position, rotation)); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, (position, rotation)); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, null); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, false, (position, rotation)); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, true, (position, rotation)); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, null); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent, worldPositionStays, null); }
 
 		static Object Clone(Object original, Transform parent, bool worldStays, (Vector3 p, Quaternion r)? pose)
 		{

@@ -26,11 +26,9 @@ namespace UnityEngine
 		internal static int s_Level = -1;
 		internal static string s_LevelName = "";
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static int loadedLevel { get { return s_Level; } }
 		public static string loadedLevelName { get { return s_LevelName; } }
 		public static void LoadLevel(int index) { var s = Engine.FindScene(index, null); if (s.HasValue) Engine.pendingLoad = s; }
-		public static void LoadLevel(string name) { var s = Engine.FindScene(-1, name); if (s.HasValue) Engine.pendingLoad = s; }
 		public static AsyncOperation LoadLevelAsync(int index) { return Async(index, null); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return Async(-1, levelName); }
 		static AsyncOperation Async(int index, string name)
@@ -39,7 +37,6 @@ namespace UnityEngine
 			if (Engine.FindScene(index, name).HasValue) Engine.asyncOps.Add(op);
 			return op;
 		}
-		public static void Quit() { EngineHost.QuitRequested = true; }
 	}
 
 	public static class PlayerPrefs
@@ -82,7 +79,6 @@ namespace UnityEngine
 		static void Remove(string key) { D.ints.Remove(key); D.floats.Remove(key); D.strings.Remove(key); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return D.ints.TryGetValue(key, out int v) ? v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return D.floats.TryGetValue(key, out float v) ? v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return D.strings.TryGetValue(key, out string v) ? v : defaultValue; }
@@ -90,9 +86,7 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Remove(key); D.floats[key] = value; Write(); }
 		public static void SetString(string key, string value) { Remove(key); D.strings[key] = value ?? ""; Write(); }
 		public static bool HasKey(string key) { return D.ints.ContainsKey(key) || D.floats.ContainsKey(key) || D.strings.ContainsKey(key); }
-		public static void DeleteKey(string key) { Remove(key); Write(); }
 		public static void DeleteAll() { s_Data = new Data(); Write(); }
-		public static void Save() { Write(); }
 	}
 
 	public struct Resolution
@@ -140,17 +134,9 @@ namespace UnityEngine
 	{
 		static string S(object message) { return message == null ? "Null" : message.ToString(); }
 		public static void Log(object message) { EngineHost.Print("[log] " + S(message)); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Log(message); }
-		public static void LogWarning(object message, Object context) { Log(message); }
 		public static void LogError(object message) { Log(message); }
-		public static void LogError(object message, Object context) { Log(message); }
 		public static void LogException(Exception exception) { Messages.LogException(exception); }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 }

@@ -72,7 +72,6 @@ namespace UnityEngine
 			Vector3 c = Physics.OnSegment(w_A, w_B, p), d = p - c;
 			return d.sqrMagnitude <= w_R * w_R ? p : c + d.normalized * w_R;
 		}
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Physics.RayCollider(this, ray.origin, ray.direction, maxDistance, out hitInfo); }
 	}
 
 	public class BoxCollider : Collider
@@ -83,7 +82,6 @@ namespace UnityEngine
 
 	public class MeshCollider : Collider
 	{
-		public bool convex;
 		public Vector3 center, size = Vector3.one;
 		internal override void Shape(out Vector3 a, out Vector3 b, out float r, out bool box) { a = transform.TransformPoint(center); b = Vector3.Scale(size * 0.5f, AbsScale(transform)); r = 0f; box = true; }
 	}
@@ -120,11 +118,10 @@ namespace UnityEngine
 	public class CharacterController : Collider
 	{
 		public Vector3 center;
-		public float radius = 0.5f, height = 2f, slopeLimit = 45f, stepOffset = 0.3f, skinWidth = 0.08f;
+		public float radius = 0.5f, height = 2f, stepOffset = 0.3f, skinWidth = 0.08f;
 		[NonSerialized] bool m_Grounded;
 		[NonSerialized] Vector3 m_Velocity;
 		public bool isGrounded { get { return m_Grounded; } }
-		public Vector3 velocity { get { return m_Velocity; } }
 		internal override void Shape(out Vector3 a, out Vector3 b, out float r, out bool box) { CapsuleCollider.Capsule(transform, center, radius, height, 1, out a, out b, out r); box = false; }
 		// moves the transform; falling stops on the first non-trigger collider below, not its own (no collider below at all: the height is kept)
 		public CollisionFlags Move(Vector3 motion)
@@ -152,7 +149,6 @@ namespace UnityEngine
 			t.position = p;
 			return f;
 		}
-		public bool SimpleMove(Vector3 speed) { Move((speed + Physics.gravity * 0.5f) * Time.deltaTime); return m_Grounded; }
 	}
 
 	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }

@@ -7,8 +7,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		internal static readonly List<Camera> s_All = new List<Camera>();
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-		public int cullingMask = -1;
+		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
 		internal override void Internal_OnCreated() { base.Internal_OnCreated(); s_All.Add(this); }
 		internal override void Internal_OnDestroyed() { base.Internal_OnDestroyed(); s_All.Remove(this); }
 		public static Camera main
@@ -20,8 +19,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		float Tan { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
 
@@ -34,12 +31,6 @@ namespace UnityEngine
 			return new Vector3((l.x / (z * t * aspect) + 1f) * 0.5f, (l.y / (z * t) + 1f) * 0.5f, l.z);
 		}
 		public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
-		public Vector3 ViewportToWorldPoint(Vector3 v)
-		{
-			float t = Tan;
-			return transform.position + transform.rotation * new Vector3((2f * v.x - 1f) * t * aspect * v.z, (2f * v.y - 1f) * t * v.z, v.z);
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(ScreenToViewportPoint(p)); }
 		public Ray ViewportPointToRay(Vector3 v)
 		{
 			float t = Tan;

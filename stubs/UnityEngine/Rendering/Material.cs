@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public sealed class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { m_Name = name }; }
 	}
 
 	public class Material : Object
@@ -20,26 +19,11 @@ namespace UnityEngine
 			m_Props = new Dictionary<string, object>(source.m_Props);
 		}
 		T Get<T>(string name, T def) { return m_Props.TryGetValue(name, out object v) && v is T t ? t : def; }
-		public bool HasProperty(string name) { return m_Props.ContainsKey(name) || name == "_Color" || name == "_MainTex"; }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-		public Color GetColor(string name) { return Get(name, name == "_Color" ? Color.white : Color.black); }
 		public void SetColor(string name, Color value) { m_Props[name] = value; }
-		public float GetFloat(string name) { return Get(name, 0f); }
-		public void SetFloat(string name, float value) { m_Props[name] = value; }
-		public int GetInt(string name) { return (int)GetFloat(name); }
-		public void SetInt(string name, int value) { SetFloat(name, value); }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
 		public void SetTexture(string name, Texture value) { m_Props[name] = value; }
-		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
 		public void SetTextureOffset(string name, Vector2 value) { m_Props[name + "_ST.offset"] = value; }
-		public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
-		public void SetTextureScale(string name, Vector2 value) { m_Props[name + "_ST.scale"] = value; }
-		public void EnableKeyword(string keyword) { m_Props["#" + keyword] = true; }
-		public void DisableKeyword(string keyword) { m_Props.Remove("#" + keyword); }
-		public bool IsKeywordEnabled(string keyword) { return m_Props.ContainsKey("#" + keyword); }
 	}
 
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
@@ -76,13 +60,11 @@ namespace UnityEngine
 		public Color32[] GetPixels32() { return Array.ConvertAll(m_Pixels, c => (Color32)c); }
 		public void SetPixels32(Color32[] colors) { for (int i = 0; i < Math.Min(colors.Length, m_Pixels.Length); i++) m_Pixels[i] = colors[i]; }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 	}
 
 	public static class RenderSettings
 	{
-		public static bool fog;
-		public static Color fogColor = Color.gray, ambientLight = Color.gray;
-		public static float fogDensity = 0.01f, fogStartDistance, fogEndDistance = 300f;
+		public static Color fogColor = Color.gray;
+		public static float fogDensity = 0.01f;
 	}
 }
