@@ -73,7 +73,7 @@ public class drums_script_150 : MonoBehaviour
 		{
 			if (!running)
 			{
-				// The first measure is counted about one second from now.
+				// The first measure is counted two seconds from now.
 				singleMeasureTime = AudioSettings.dspTime + 2.0;
 				running = true;
 				y = 0;

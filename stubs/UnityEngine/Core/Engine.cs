@@ -489,6 +489,7 @@ namespace UnityEngine
 			EngineHost.QuitRequested = false;
 			Input.Reset();
 			Settings.Reset();
+			Random.Reset();
 		}
 	}
 }

@@ -4,6 +4,8 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
+		// A reset host starts from the same seed, so that a run of the same input plays the same game.
+		internal static void Reset() { rng = new System.Random(1); }
 		public static float value { get { return (float)(rng.Next(0, 16777217) / 16777216.0); } }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 		public static int Range(int min, int max)
