@@ -129,6 +129,10 @@ public class BossAndHazardTests : MenuTest
 		Shoot(b, 1500f, 0.09f);
 		Assert.True(b.currentPhase == 2 && !b.shieldCollider.activeSelf && Within(10f, () => Object.FindObjectsOfType<BossHomingEnergy>().Length > 0));
 		BossHomingEnergy[] spheres = Object.FindObjectsOfType<BossHomingEnergy>();
+		// A sphere hit with the revolver counts toward the 50 blasts of ENERGYBLASTS.
+		typeof(Level6Manager).GetField("currentBlastedWithP", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(lm, 49);
+		spheres[0].Damage(4.5f);
+		Assert.True(Got(115));
 		Shoot(b, 1500f, 0f);
 		Play("wait 0.1");
 		Assert.True(Got(114) && Seen("EnergyGunPickup") && spheres.All(x => !x));

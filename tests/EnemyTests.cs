@@ -48,20 +48,23 @@ public class EnemyTests : MenuTest
 
 	/// <summary>
 	/// Fights up to 30 s, the fightPositions 10 m from the player at -60, -20, 20 and 60 degrees and lift m high; true when
-	/// a Projectile flew and the player was hurt.
+	/// a Projectile flew, the enemy came within 1.5 m (across the ground) of one of its fightPositions, hovering when they are lifted,
+	/// and the player was hurt.
 	/// </summary>
 	bool ShootsFromFightPosition(string cls, float lift)
 	{
 		Fight(cls, 0f);
 		Transform[] fp = (Transform[])enemy.GetType().GetField("fightPositions").GetValue(enemy);
 		for (int i = 0; i < 4; i++) fp[i].position = Quaternion.Euler(0f, i * 40f - 60f, 0f) * new Vector3(0f, lift, 10f);
-		bool shot = false;
-		for (int i = 0; i < 300 && !(shot && Health() < 100f); i++)
+		bool shot = false, posed = false;
+		for (int i = 0; i < 300 && !(shot && posed && Health() < 100f); i++)
 		{
 			Play("wait 0.1");
 			shot |= Object.FindObjectOfType<Projectile>();
+			Vector3 e = enemy.transform.position;
+			foreach (Transform p in fp) posed |= Vector3.Distance(new Vector3(p.position.x, 0f, p.position.z), new Vector3(e.x, 0f, e.z)) < 1.5f && e.y > lift - 1.5f;
 		}
-		return shot && Health() < 100f;
+		return shot && posed && Health() < 100f;
 	}
 
 	/// <summary>
