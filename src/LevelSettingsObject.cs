@@ -53,7 +53,7 @@ public class LevelSettingsObject : MonoBehaviour {
 		else 
 		{ 
 			// In scene 1 the string is only the difficulty number that OnStartNewCampaign passes.
-			if (Application.loadedLevel == 1) LevelManagerBase.instance.currentDifficulty = System.Convert.ToInt32(savedData);
+			if (Application.loadedLevel == 1) LevelManagerBase.instance.currentDifficulty = LevelManagerBase.instance.newDifficulty = System.Convert.ToInt32(savedData);
 			else LevelManagerBase.SetPlayerState(savedData);
 			
 			LevelManagerBase.instance.StartCutscene();

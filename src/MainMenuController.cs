@@ -239,6 +239,7 @@ public class MainMenuController : MonoBehaviour {
 	public void OnStartNewCampaign()
 	{
 		ActivatePanel(0);
+		PlayerPrefs.DeleteKey("LastSave");
 
 		StartCoroutine(LoadingGame(1));
 
@@ -572,6 +573,15 @@ public class MainMenuController : MonoBehaviour {
 				break;
 			case "MMB":
 				vp_Input.ChangeButtonKey(controlsNames[i], KeyCode.Mouse2, false);
+				break;
+			case "MB4":
+				vp_Input.ChangeButtonKey(controlsNames[i], KeyCode.Mouse3, false);
+				break;
+			case "MB5":
+				vp_Input.ChangeButtonKey(controlsNames[i], KeyCode.Mouse4, false);
+				break;
+			case "MB6":
+				vp_Input.ChangeButtonKey(controlsNames[i], KeyCode.Mouse5, false);
 				break;
 			case "WheelUp":
 			case "WheelDown":

@@ -101,6 +101,42 @@ public class MainMenuTests : MenuTest
 	}
 
 	[Fact]
+	public void MouseButton4BindsAWeaponKeptAfterRestart()
+	{
+		Play("click OnOptionsButton", "click OnVControlsOptions", "click OnPickKeyToChange 12", "key Mouse3", "click SaveAndReturnControls");
+		Assert.Equal("MB4", PlayerPrefs.GetString("SetWeapon1"));
+		Load(1);
+		PlayerScript.instance.weapons[1].have = true;
+		Play("wait 0.5", "key Alpha2", "wait 0.3");
+		Assert.Equal(2, PlayerScript.instance.m_Player.CurrentWeaponIndex.Get());
+		Play("key Mouse3", "wait 0.3");
+		Assert.Equal(1, PlayerScript.instance.m_Player.CurrentWeaponIndex.Get());
+	}
+
+	[Fact]
+	public void NewCampaignForgetsTheOldGamesSave()
+	{
+		PlayerPrefs.SetString("Autosave3-2", "s32");
+		PlayerPrefs.SetString("LastSave", "Autosave3-2");
+		Play("click OnStageSelect", "click NextDifficulty", "click OnStartNewCampaign", "wait 2", "click StartAlready", "wait 1");
+		Assert.False(PlayerPrefs.HasKey("LastSave"));
+		PlayerScript.instance.m_Player.Dead.Start(0f);
+		Play("wait 1", "click OnContinueFromLastCheckpoint", "wait 2");
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(2, LevelManagerBase.instance.currentDifficulty);
+	}
+
+	[Fact]
+	public void OneRaiseInANewCampaignReachesLevel2()
+	{
+		Play("click OnStageSelect", "click OnStartNewCampaign", "wait 2", "click StartAlready", "wait 1", "key Escape", "click OnOptionsButton", "click RaiseDifficulty");
+		Assert.EndsWith("[label] difficultyLabel: Normal(Hard)\n", Out.ToString().Replace("\r", ""));
+		Play("click SaveAndReturn", "key Escape", "click OnNextLevel", "wait 2");
+		Assert.Equal(2, Application.loadedLevel);
+		Assert.Equal(2, LevelManagerBase.instance.currentDifficulty);
+	}
+
+	[Fact]
 	public void ExitEndsTheProgram()
 	{
 		string dll = Path.Combine(Path.GetDirectoryName(typeof(Hands).Assembly.Location), "Start.dll");
