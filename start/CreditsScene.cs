@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Scene 10: the credits text in both languages over the rock track, and the button back to the menu.
+/// Scene 10 (5 in the Rumble game): the credits text in both languages over the rock track, and the button back to the menu.
 /// </summary>
 public static class CreditsScene
 {

@@ -7,7 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts at scene 0 with empty PlayerPrefs (a temp file) and plays lines as a player does.
+/// Each test starts at scene 0 of the campaign (or of the Rumble game) with empty PlayerPrefs (a temp file) and plays
+/// lines as a player does.
 /// </summary>
 public abstract class MenuTest : IDisposable
 {
@@ -20,13 +21,13 @@ public abstract class MenuTest : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", PrefsFile);
 	}
 
-	protected MenuTest()
+	protected MenuTest(bool rumble = false)
 	{
 		PlayerPrefs.DeleteAll();
 		SteamManager.Unlocked.Clear();
 		EngineHost.Out = Out;
 		hands = new Hands {Err = Err};
-		Scenes.RegisterAll();
+		Scenes.RegisterAll(rumble);
 		Load(0);
 	}
 

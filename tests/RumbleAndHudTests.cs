@@ -2,20 +2,27 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rumble levels played through, and the HUD, menus, melee, ammo, slow motion and pickups in them.
+/// The Rumble game (its menu, Rumble 1-4 at 1-4 and the credits at 5) played through, and the HUD, menus, melee, ammo,
+/// slow motion and pickups in its levels.
 /// </summary>
 public class RumbleAndHudTests : MenuTest
 {
+	public RumbleAndHudTests() : base(true)
+	{
+	}
+
 	static PlayerScript P => PlayerScript.instance;
 	static LevelManagerBase M => LevelManagerBase.instance;
 
 	void Rumble(int n)
 	{
-		Load(10 + n);
+		Load(n);
 		Play("wait 1.5");
 	}
 
 	bool Saw(string s) => Out.ToString().Contains(s);
+
+	int Count(string s) => Out.ToString().Split(s).Length - 1;
 
 	/// <summary>
 	/// Walks for `walk` s to the end: the stats screen after the given autosave, with `killed` enemies.
@@ -154,8 +161,10 @@ public class RumbleAndHudTests : MenuTest
 		Play("hold W 5");
 		Kill(12);
 		Assert.True(Saw("[label] missions0: Go to the sewers.") && !Active("allGos10"));
-		End("5", "Autosave11-4", "12/12");
+		End("5", "Autosave1-4", "12/12");
 		Assert.True(Saw("[label] secretsFoundLabel: 0/4"));
+		Play("click OnNextLevel", "wait 1");
+		Assert.True(Saw("[scene] 2 Rumble2"));
 	}
 
 	[Fact]
@@ -169,7 +178,9 @@ public class RumbleAndHudTests : MenuTest
 		Play("hold W 4");
 		Kill(8);
 		Assert.False(Active("allGos15") || Active("allGos16"));
-		End("1.2", "Autosave12-5", "8/8");
+		End("1.2", "Autosave2-5", "8/8");
+		Play("click OnNextLevel", "wait 1");
+		Assert.True(Saw("[scene] 3 Rumble3"));
 	}
 
 	[Fact]
@@ -183,11 +194,13 @@ public class RumbleAndHudTests : MenuTest
 		Play("hold W 2");
 		Kill(8);
 		Assert.False(Active("allGos1"));
-		End("2", "Autosave13-4", "6/6");
+		End("2", "Autosave3-4", "6/6");
+		Play("click OnNextLevel", "wait 1");
+		Assert.True(Saw("[scene] 4 Rumble4"));
 	}
 
 	[Fact]
-	public void Rumble4PointsBossBarAndHandOver()
+	public void Rumble4PointsBossBarCreditsAndMenu()
 	{
 		Rumble(4);
 		Play("hold W 5");
@@ -201,6 +214,34 @@ public class RumbleAndHudTests : MenuTest
 		Assert.Equal(1400f / 1500f, InterfaceController.instance.bossHealth.value, 3);
 		boss.Damage(2000f);
 		Play("wait 7");
-		Assert.True(Saw("[scene] 5 Level5"));
+		Assert.True(Saw("[scene] 5 Credits"));
+		Play("wait 1", "click OnExit");
+		Assert.Equal(2, Count("[scene] 0 MainMenu"));
+	}
+
+	[Fact]
+	public void NewGameStartsRumble1WithIntro()
+	{
+		Play("click OnStageSelect", "click OnStartNewCampaign", "wait 2", "click StartAlready", "wait 0.5");
+		Assert.True(Saw("[scene] 1 Rumble1") && Saw("[label] voiceText: What's up with all this noise outside?"));
+		Assert.True(Saw("[label] missions0: Find out where enemies are coming from."));
+	}
+
+	[Fact]
+	public void Rumble2CheckpointListedAndContinued()
+	{
+		Rumble(2);
+		Play("hold W 4.5");
+		Assert.Equal("Autosave2-1", PlayerPrefs.GetString("LastSave"));
+		string saved = PlayerPrefs.GetString("Autosave2-1");
+		P.gameObject.SendMessage("Damage", 1000f);
+		Play("wait 1", "click OnContinueFromLastCheckpoint", "wait 0.1");
+		Assert.Equal(2, Count("[scene] 2 Rumble2"));
+		Assert.Equal(saved, HandedOver());
+		Load(0);
+		Play("click OnLoadMenu");
+		Assert.True(Saw("[label] name: Autosave2-1"));
+		Play("click OnChooseSave 0", "click ConfirmLoad", "wait 2", "click StartAlready", "wait 0.02");
+		Assert.True(Count("[scene] 2 Rumble2") == 3 && HandedOver() == saved);
 	}
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static TextWriter Out = Console.Out;
 		public static bool QuitRequested;
 		public static void Print(string line) { (Out ?? Console.Out).WriteLine(line); }
-		public static void RegisterScene(int buildIndex, string name, Action build) { Engine.scenes.RemoveAll(s => s.name == name); Engine.scenes.Add((buildIndex, name, build)); }
+		public static void RegisterScene(int buildIndex, string name, Action build) { Engine.scenes.RemoveAll(s => s.name == name || buildIndex >= 0 && s.index == buildIndex); Engine.scenes.Add((buildIndex, name, build)); }
 		public static void LoadScene(int buildIndex) { var s = Engine.FindScene(buildIndex, null); if (s.HasValue) Engine.LoadSceneNow(s.Value); }
 		public static void LoadScene(string name) { var s = Engine.FindScene(-1, name); if (s.HasValue) Engine.LoadSceneNow(s.Value); }
 		public static void Step() { Engine.Step(); }
