@@ -127,7 +127,9 @@ public static class EnemyPrefabs
 		root.AddComponent<Animator>();
 		if (!NoAgent.Contains(" " + cls + " "))
 		{
-			NavMeshAgent a = root.AddComponent<NavMeshAgent>();
+			// DogAi, BruteSoldierAi and BullAi already have theirs from [RequireComponent].
+			NavMeshAgent a = root.GetComponent<NavMeshAgent>();
+			if (a == null) a = root.AddComponent<NavMeshAgent>();
 			a.speed = 4f;
 			a.stoppingDistance = 1f;
 		}

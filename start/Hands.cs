@@ -5,7 +5,8 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// The player's hands: one action a line (click Handler [arg], key K, hold K s, mouse dx dy, scroll v, wait s, quit).
+/// The player's hands: one action a line (click Handler [arg], slide Slider v, key K, hold K s, mouse dx dy, scroll v, wait s,
+/// look, quit).
 /// </summary>
 public class Hands
 {
@@ -26,6 +27,12 @@ public class Hands
 				return false;
 			case "click":
 				if (Click(w[1], w.Length > 2 ? w[2] : null)) EngineHost.Step();
+				break;
+			case "slide":
+				if (Slide(w[1], Num(w[2]))) EngineHost.Step();
+				break;
+			case "look":
+				Look();
 				break;
 			case "key":
 				SetKey(Key(w[1]), true);
@@ -80,6 +87,57 @@ public class Hands
 	{
 		if (k >= KeyCode.Mouse0 && k <= KeyCode.Mouse6) Input.SetMouseButton(k - KeyCode.Mouse0, down);
 		else Input.SetKey(k, down);
+	}
+
+	/// <summary>
+	/// Sets the shown slider's value as a drag does (its change handler runs).
+	/// </summary>
+	bool Slide(string name, float value)
+	{
+		GameObject go = GameObject.Find(name);
+		UISlider s = go != null ? go.GetComponent<UISlider>() : null;
+		if (s == null)
+		{
+			Err.WriteLine("no slider: " + name);
+			return false;
+		}
+		s.value = value;
+		return true;
+	}
+
+	/// <summary>
+	/// Prints what is on screen now: each shown UI object (active, on the screen, and neither disabled nor at alpha 0 up its parents) with
+	/// its value, and each music source that plays, with its clip (and its mixer's music volume once set).
+	/// </summary>
+	static void Look()
+	{
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			if (t.parent == null && (t.gameObject.GetComponentInChildren<UIRect>(true) != null || t.gameObject.GetComponentInChildren<UIWidgetContainer>(true) != null)) Look(t, t.name);
+		foreach (MusicManager mm in UnityEngine.Object.FindObjectsOfType<MusicManager>())
+			foreach (AudioSource a in mm.GetComponentsInChildren<AudioSource>())
+			{
+				float db;
+				if (a.isPlaying && a.volume > 0f)
+					EngineHost.Print("[look] music " + a.name + ": " + a.clip.name + (a.outputAudioMixerGroup != null && a.outputAudioMixerGroup.audioMixer.GetFloat("musicVol", out db) ? " at " + db.ToString("0.#", CultureInfo.InvariantCulture) + " dB" : ""));
+			}
+	}
+
+	static void Look(Transform t, string path)
+	{
+		UIRect r = t.GetComponent<UIRect>();
+		Vector3 p = t.localPosition;
+		if (!t.gameObject.activeSelf || r != null && (!r.enabled || r.alpha <= 0f) || Mathf.Abs(p.x) * 2f >= Screen.width || Mathf.Abs(p.y) * 2f >= Screen.height) return;
+		string v = "";
+		UILabel l = t.GetComponent<UILabel>();
+		UISprite s = t.GetComponent<UISprite>();
+		UIProgressBar b = t.GetComponent<UIProgressBar>();
+		if (l != null) v += " " + l.text;
+		if (s != null) v += " " + s.spriteName + (s.fillAmount < 1f ? " " + s.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : "");
+		if (b != null) v += " " + b.value.ToString("0.##", CultureInfo.InvariantCulture);
+		float z = t.localEulerAngles.z;
+		if (p != Vector3.zero || z != 0f) v += string.Format(CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##}) rot {2:0}", p.x, p.y, z);
+		EngineHost.Print("[look] " + path + (v == "" ? "" : ":" + v));
+		for (int i = 0; i < t.childCount; i++) Look(t.GetChild(i), path + "/" + t.GetChild(i).name);
 	}
 
 	/// <summary>

@@ -165,7 +165,8 @@ public static class LevelKit
 	}
 
 	/// <summary>
-	/// A door: trigger volume, animator, occlusion portal and sound (Door reads the portal from its own object).
+	/// A door: trigger volume, animator, occlusion portal and sound (Door reads the portal from its own object), and a solid leaf across
+	/// the path that blocks while the door is closed.
 	/// </summary>
 	public static Door Door(GameObject parent, string name, float x, float z)
 	{
@@ -175,6 +176,8 @@ public static class LevelKit
 		d.anim = go.AddComponent<Animator>();
 		d._audio = go.AddComponent<AudioSource>();
 		d.doorGo = Wiring.Child(go, "doorModel");
+		d.doorGo.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 0.2f);
+		d.doorGo.AddComponent<DoorLeaf>().door = d;
 		d.comparisonSpace = 2;
 		d.closedMessage = "The door is locked";
 		return d;
@@ -313,5 +316,18 @@ public static class LevelKit
 		}
 		Set(m, "pointsParticles", points);
 		Set(m, "branchesParticles", branches);
+	}
+}
+
+/// <summary>
+/// A door's leaf: solid while its Door is closed, swung out of the way while it is open.
+/// </summary>
+public class DoorLeaf : MonoBehaviour
+{
+	public Door door;
+
+	void Update()
+	{
+		GetComponent<Collider>().enabled = !door.isOpen;
 	}
 }

@@ -13,14 +13,17 @@ public class LevelRig
 	public InterfaceController Hud;
 	public MusicManager Music;
 	public BloodDecalsManager Blood;
+	/// <summary>
+	/// The game's mixers, assets shared by every scene: what the main menu's options set, the levels play through.
+	/// </summary>
+	public static readonly AudioMixer Main = new AudioMixer("Main"), Drums = new AudioMixer("Drums"), Rock = new AudioMixer("Rock");
 
 	public static LevelRig Build()
 	{
-		AudioMixer drums = new AudioMixer("Drums"), rock = new AudioMixer("Rock");
 		LevelRig r = new LevelRig();
 		r.Player = PlayerRig.Build();
-		r.Hud = global::Hud.Build(new AudioMixer("Main"), drums, rock);
-		r.Music = MusicRig.Build(r.Player.transform, drums, rock);
+		r.Hud = global::Hud.Build(Main, Drums, Rock);
+		r.Music = MusicRig.Build(r.Player.transform, Drums, Rock);
 		r.Blood = new GameObject("BloodDecalsManager").AddComponent<BloodDecalsManager>();
 		// One reference puppet (enemy type 0) with the body parts every enemy prefab has, and one decal texture per shot type.
 		GameObject puppet = Wiring.Child(r.Blood.gameObject, "Puppet");

@@ -1,6 +1,5 @@
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Audio;
 
 /// <summary>
 /// Scene 0: the main menu, MainMenuController with every object it reads.
@@ -69,6 +68,8 @@ public static class MainMenu
 		mm.bloomSprite = Wiring.Add<UISprite>(sub[1], "bloomSprite");
 		mm.fovSlider = Wiring.Add<UISlider>(sub[1], "fovSlider");
 		mm.fovLabel = Wiring.Label(sub[1], "fovLabel");
+		mm.fovSlider.eventReceiver = root;
+		mm.fovSlider.functionName = "OnFOVChange";
 		mm.musicSlider = Wiring.Add<UISlider>(sub[2], "musicSlider");
 		mm.soundSlider = Wiring.Add<UISlider>(sub[2], "soundSlider");
 		mm.voiceSlider = Wiring.Add<UISlider>(sub[2], "voiceSlider");
@@ -85,9 +86,9 @@ public static class MainMenu
 		// 5: arena choice.
 		mm.startGameChosen = Wiring.Add<UISprite>(panels[5], "startGameChosen");
 
-		mm.mainAudio = new AudioMixer();
-		mm.drumsAudio = new AudioMixer();
-		mm.rockAudio = new AudioMixer();
+		mm.mainAudio = LevelRig.Main;
+		mm.drumsAudio = LevelRig.Drums;
+		mm.rockAudio = LevelRig.Rock;
 
 		Wiring.Fill(root, row);
 	}

@@ -82,7 +82,9 @@ public class EnemyTests : MenuTest
 	public void DogChasesAndBites()
 	{
 		Assert.True(Fight("DogAi") < 100f);
-		Assert.True(Distance() < 4f);
+		// It stops short of the player, by its own (the only) agent's stopping distance.
+		Assert.InRange(Distance(), 0.9f, 4f);
+		foreach (string c in new[] {"DogAi", "BruteSoldierAi", "BullAi"}) Assert.Single(EnemyPrefabs.Get(c).GetComponents<UnityEngine.AI.NavMeshAgent>());
 	}
 
 	[Fact]

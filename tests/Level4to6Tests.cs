@@ -49,7 +49,8 @@ public class Level4to6Tests : MenuTest
 		Load(5);
 		Play("hold W 3.5");
 		Assert.True(Active("Floor2"));
-		Play("hold W 4.5");
+		// Door 0 is locked ahead: the player leaves the zone the way it came.
+		Play("hold S 4.5");
 		Assert.False(Active("Floor2"));
 		Has();
 	}
@@ -107,16 +108,20 @@ public class Level4to6Tests : MenuTest
 		Play("hold W 1.4", "wait 20");
 		Walk(1.4f);
 		Play("hold W 0.6");
-		Assert.True(m.levelDoors[0].isLocked);
+		Assert.True(m.levelDoors[0].isLocked && P.transform.position.z < 21.5f);
 		Has("[hud] The door is locked");
 		Walk(0.1f, 0);
 		Assert.False(m.levelDoors[0].isLocked);
-		Walk(2.8f, 1);
-		Walk(1.4f);
+		// An unlocked door opens as the player comes again: back off, then through.
+		Play("hold S 0.6");
+		Walk(3.4f, 1);
+		Play("hold S 0.6");
+		Walk(2f);
 		Assert.Equal("Autosave5-3", PlayerPrefs.GetString("LastSave"));
 		Play("hold W 1.4", "wait 20");
 		Walk(1.4f, 2);
-		Walk(1.4f);
+		Play("hold S 0.6");
+		Walk(2f);
 		Play("hold W 1.4", "wait 40");
 		Walk(1.4f);
 		Play("wait 1.5");
@@ -128,24 +133,29 @@ public class Level4to6Tests : MenuTest
 	{
 		Load(6, true);
 		Level6Manager m = (Level6Manager)M;
+		// Each door locked while the player stood at it opens when the player comes again: back off, then through.
 		Walk(1f, 0);
-		Walk(2f);
+		Play("hold S 0.4");
+		Walk(2.4f);
 		MusicManager mm = MusicManager.instance;
 		Assert.True(m.levelDoors[2].isLocked && !mm.drums.start && mm.rockFast.med && !mm.rockFast.soft && !mm.rockFast.forte);
 		Walk(0f, 1);
-		Walk(4f);
+		Play("hold S 0.4");
+		Walk(4.4f);
 		Play("wait 2");
 		Walk(0.1f, -1, All<BruteSoldierAi>());
 		foreach (Level6Generator g in All<Level6Generator>()) g.Damage(20f);
 		Assert.False(m.levelDoors[4].isLocked);
-		Walk(3f, 2);
+		Play("hold S 0.4");
+		Walk(3.4f, 2);
 		for (int i = 0; i < 150; i++)
 		{
 			Play("wait 0.5");
 			foreach (BaseEnemy e in m.tubeTeethies) if (e.enabled && !e.isDead) e.Damage(5000f);
 		}
 		Assert.True(m.tubeTeethies.All(e => e.isDead && !e.enabled));
-		Walk(1f, 3);
+		Play("hold S 0.4");
+		Walk(1.4f, 3);
 		Walk(2f);
 		Assert.False(m.allGos[0].activeSelf);
 		Walk(1f);

@@ -76,14 +76,18 @@ public class MainMenuTests : MenuTest
 	{
 		Play("click OnOptionsButton", "click OnVideoOptions", "click OnQualityMinus", "click FullscreenClick", "click OnAAPlus", "click SaveAndReturnVideo");
 		Assert.Equal(new[] {4, 0, 3}, new[] {PlayerPrefs.GetInt("Quality"), PlayerPrefs.GetInt("fullScreen"), PlayerPrefs.GetInt("AA")});
-		Play("click OnAudioOptions");
-		GameObject.Find("musicSlider").GetComponent<UISlider>().value = 0.5f;
-		Play("click SaveAndReturnAudio", "click OnVControlsOptions", "click OnPickKeyToChange 9");
+		Play("click OnVideoOptions", "slide fovSlider 0.5", "click SaveAndReturnVideo");
+		Assert.True(Out.ToString().Contains("[label] fovLabel: 85") && PlayerPrefs.GetInt("fov") == 85);
+		Play("click OnAudioOptions", "slide musicSlider 0.5", "click SaveAndReturnAudio");
+		float db;
+		Assert.True(LevelRig.Drums.GetFloat("musicVol", out db) && db == -7f && PlayerPrefs.GetFloat("musicVol", 0f) == 0.5f);
+		Play("click OnVControlsOptions", "slide mouseSensitivity 0.9", "click OnPickKeyToChange 9");
 		Assert.Contains("[label] Jump: Press button", Out.ToString());
 		Play("key G");
 		Assert.EndsWith("[label] Jump: G\n", Out.ToString().Replace("\r", ""));
 		Play("click OnPickKeyToChange 0", "scroll -1", "click SaveAndReturnControls", "click OnGamepadControlScheme");
 		Assert.Equal(new[] {"G", "WheelDown"}, new[] {PlayerPrefs.GetString("Jump"), PlayerPrefs.GetString("Attack")});
+		Assert.Equal(10, PlayerPrefs.GetInt("mouseSensitivity"));
 		Input.SetKey(KeyCode.G, true);
 		Input.SetKey(KeyCode.JoystickButton19, true);
 		EngineHost.Step();
@@ -98,6 +102,19 @@ public class MainMenuTests : MenuTest
 		MainMenuController mm = Object.FindObjectOfType<MainMenuController>();
 		Assert.Equal(0.5f, mm.musicSlider.value);
 		Assert.False(mm.keyboardChosen.enabled);
+	}
+
+	[Fact]
+	public void RebindingForwardRetiresW()
+	{
+		Play("click OnOptionsButton", "click OnVControlsOptions", "click OnPickKeyToChange 2", "key I", "click SaveAndReturnControls");
+		Load(1);
+		Play("wait 0.3", "hold W 1");
+		Assert.Equal(0f, PlayerScript.instance.transform.position.z, 3);
+		Play("hold I 1");
+		Assert.Equal(5f, PlayerScript.instance.transform.position.z, 1);
+		// The bindings outlive the scene: W again for the next tests.
+		vp_Input.ChangeAxis("Vertical", KeyCode.W, KeyCode.S);
 	}
 
 	[Fact]

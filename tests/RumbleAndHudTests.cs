@@ -18,6 +18,16 @@ public class RumbleAndHudTests : MenuTest
 	bool Saw(string s) => Out.ToString().Contains(s);
 
 	/// <summary>
+	/// What `look` prints now.
+	/// </summary>
+	string Look()
+	{
+		int n = Out.ToString().Length;
+		Play("look");
+		return Out.ToString().Substring(n);
+	}
+
+	/// <summary>
 	/// Walks for `walk` s to the end: the stats screen after the given autosave, with `killed` enemies.
 	/// </summary>
 	void End(string walk, string save, string killed)
@@ -57,8 +67,11 @@ public class RumbleAndHudTests : MenuTest
 		Rumble(1);
 		M.currentEnergy = 300;
 		M.currentEnergyCores = 1;
-		Play("key Tab");
+		Play("key Tab", "wait 1.1");
 		Assert.True(Saw("[label] typeOfSubpanel: MAP") && Active("levelsMaps8"));
+		string seen = Look();
+		Assert.Contains("[look] UI Root/panel1/upgradesSubPanels0/mapTransformDrag/playerIcon", seen);
+		Assert.DoesNotContain("panel0", seen);
 		Play("click OnWeaponsPanel", "click OnPumpEnergyButton");
 		Assert.Equal(255, M.currentEnergy);
 		Assert.Equal(5.5f, P.weapons[0].damage);
@@ -70,8 +83,10 @@ public class RumbleAndHudTests : MenuTest
 		Play("click OnPlayerPanel", "click OnStatsAdd 0", "click OnRunesPanel");
 		Assert.Equal(120f, P.m_Player.MaxHealth.Get());
 		Assert.True(Active("upgradesSubPanels3"));
-		Play("key Tab", "key Escape");
+		Play("key Tab", "key Escape", "wait 1.1");
 		Assert.Equal(0f, Time.timeScale);
+		seen = Look();
+		Assert.True(seen.Contains("[look] UI Root/panel2/menuSubPanels0") && !seen.Contains("panel1"));
 		Play("click OnOptionsButton", "click LowerDifficulty", "click SaveAndReturn", "key Escape");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(0, M.currentDifficulty);
@@ -85,7 +100,9 @@ public class RumbleAndHudTests : MenuTest
 		P.m_Player.Armor.Set(10f);
 		P.gameObject.SendMessage("Damage", new vp_DamageInfo(30f, LevelKit.Point(null, "Shooter", 0f, 10f)));
 		Assert.True(Saw("[label] healthLabel: 80") && Saw("[label] armorLabel: 0"));
-		Assert.True(InterfaceController.instance.damageDirections[0].enabled);
+		Play("wait 1");
+		string seen = Look();
+		Assert.True(seen.Contains("[look] UI Root/panel0/damageDirections0") && !seen.Contains("damageDirections1"));
 		Play("key Mouse0", "wait 0.6", "key Mouse0");
 		Assert.True(Saw("[label] ammoLabel: 22"));
 		Assert.Equal(0.2f * 12f, InterfaceController.instance.crosshairParts[0].localPosition.y, 3);
@@ -94,7 +111,7 @@ public class RumbleAndHudTests : MenuTest
 		P.weapons[0].secondaryType = 0;
 		Play("wait 0.6", "hold Mouse1 1.2", "wait 0.5");
 		Assert.Equal(Color.red, InterfaceController.instance.cooldownSprite.color);
-		Assert.True(InterfaceController.instance.cooldownSprite.enabled && InterfaceController.instance.cooldownSprite.fillAmount > 0f);
+		Assert.Matches(@"\[look\] UI Root/panel0/cooldownSprite: \S* 0\.\d+", Look());
 	}
 
 	[Fact]

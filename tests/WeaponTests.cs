@@ -59,6 +59,18 @@ public class WeaponTests : MenuTest
 		Assert.Equal(1, LevelManagerBase.instance.wavesDatabase[0].currentSubWave);
 	}
 
+	[Fact]
+	public void HasteSphereBurstsOnAnEnemyAtTheMuzzle()
+	{
+		// Fired into the enemy's body: it touches it in the frame it appears, after its Start.
+		Arena(5, 0.3f, 1.5f);
+		ps.WeaponShooters[5].GetComponent<EnergyGunHaste>().enabled = true;
+		ps.weapons[5].secondaryType = 1;
+		float health = enemy.health;
+		Play("wait 0.6", "key Mouse1");
+		Assert.True(enemy.health < health && Active("Explosion5(Clone)"));
+	}
+
 	[Theory]
 	[InlineData(0, 10f, 1, 4.5f, 0)]
 	[InlineData(0, 10f, 1, 5.5f, 1)]

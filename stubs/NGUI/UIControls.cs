@@ -1,4 +1,4 @@
-// Stand-in for NGUI: UIWidgetContainer, UIProgressBar, UISlider, UIButtonColor, UIButton, UIScrollView.
+// Stand-in for NGUI: UIWidgetContainer, UIProgressBar (with its change handler), UISlider, UIButtonColor, UIButton, UIScrollView.
 using UnityEngine;
 
 public abstract class UIWidgetContainer : MonoBehaviour { }
@@ -6,8 +6,33 @@ public abstract class UIWidgetContainer : MonoBehaviour { }
 public class UIProgressBar : UIWidgetContainer
 {
 	[SerializeField] float mValue = 1f;
+	// the change handler: functionName on eventReceiver, called once at Start and whenever the value changes after it
+	public GameObject eventReceiver;
+	public string functionName;
+	bool mStarted;
 
-	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
+	public float value
+	{
+		get { return mValue; }
+		set
+		{
+			float v = Mathf.Clamp01(value);
+			if (mValue == v) return;
+			mValue = v;
+			if (mStarted) Notify();
+		}
+	}
+
+	void Start()
+	{
+		mStarted = true;
+		Notify();
+	}
+
+	void Notify()
+	{
+		if (eventReceiver != null && isActiveAndEnabled) eventReceiver.SendMessage(functionName, SendMessageOptions.DontRequireReceiver);
+	}
 }
 
 public class UISlider : UIProgressBar { }

@@ -33,14 +33,13 @@ public static class vp_Input
 		return s_Buttons.TryGetValue(button, out k) && Input.GetKeyDown(k);
 	}
 
-	// the bound keys; when none is held, the engine's own axis (so a value set by the host still counts)
+	// the bound keys only, as for buttons
 	public static float GetAxisRaw(string axis)
 	{
 		KeyCode[] k;
 		if (!s_Axes.TryGetValue(axis, out k))
-			return Input.GetAxis(axis);
-		float v = (Input.GetKey(k[0]) ? 1f : 0f) - (Input.GetKey(k[1]) ? 1f : 0f);
-		return v != 0f ? v : Input.GetAxis(axis);
+			return 0f;
+		return (Input.GetKey(k[0]) ? 1f : 0f) - (Input.GetKey(k[1]) ? 1f : 0f);
 	}
 
 	public static void ChangeButtonKey(string button, KeyCode keyCode, bool save = false)

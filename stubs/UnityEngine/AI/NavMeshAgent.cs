@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.dll): NavMeshAgent and NavMesh (no mesh: agents walk straight toward their destination).
+// Stand-in for the Unity engine (UnityEngine.dll): NavMeshAgent and NavMesh (no mesh: agents walk straight along the ground toward their destination).
 using System;
 using System.Collections.Generic;
 
@@ -87,7 +87,9 @@ namespace UnityEngine.AI
 			Vector3 p = Pos;
 			m_Velocity = Vector3.zero;
 			if (!m_HasPath || m_Stopped || dt <= 0f) return;
+			// along the ground: a raised destination is not climbed to
 			Vector3 to = m_Destination - p;
+			to.y = 0f;
 			float dist = to.magnitude, step = Mathf.Min(speed * dt, dist - stoppingDistance);
 			if (step <= 0f) return;
 			Vector3 dir = to / dist, np = p + dir * step;

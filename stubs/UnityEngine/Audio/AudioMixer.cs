@@ -10,6 +10,7 @@ namespace UnityEngine.Audio
 		public AudioMixer() : this("AudioMixer") { }
 		public AudioMixer(string name) { m_Name = name; }
 		public bool SetFloat(string name, float value) { m_Params[name] = value; return true; }
+		public bool GetFloat(string name, out float value) { return m_Params.TryGetValue(name, out value); }
 		// groups whose name contains subPath; when none matches, a group of that name is made (so [0] always works)
 		public AudioMixerGroup[] FindMatchingGroups(string subPath)
 		{
@@ -23,5 +24,6 @@ namespace UnityEngine.Audio
 	public class AudioMixerGroup : Object
 	{
 		internal AudioMixer m_Mixer;
+		public AudioMixer audioMixer { get { return m_Mixer; } }
 	}
 }

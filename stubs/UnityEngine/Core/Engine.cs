@@ -348,6 +348,8 @@ namespace UnityEngine
 			deltaTime = (float)(Dt * timeScale);
 			time += Dt * timeScale;
 			Input.NextFrame();
+			// Start runs before the physics step (and again before Update for what that step made).
+			RunStarts();
 			fixedAccum += Dt * timeScale;
 			bool fixedRan = false;
 			for (int k = 0; k < 10 && fixedAccum >= fixedDeltaTime - 1e-7; k++)

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.dll): Collider and its shapes (Box, Sphere, Capsule, Mesh as a box), CharacterController.
+// Stand-in for the Unity engine (UnityEngine.dll): Collider and its shapes (Box, Sphere, Capsule, Mesh as a box), CharacterController
+// (stopped by solid colliders at its sides, standing on those below).
 using System;
 using System.Collections.Generic;
 
@@ -123,12 +124,14 @@ namespace UnityEngine
 		[NonSerialized] Vector3 m_Velocity;
 		public bool isGrounded { get { return m_Grounded; } }
 		internal override void Shape(out Vector3 a, out Vector3 b, out float r, out bool box) { CapsuleCollider.Capsule(transform, center, radius, height, 1, out a, out b, out r); box = false; }
-		// moves the transform; falling stops on the first non-trigger collider below, not its own (no collider below at all: the height is kept)
+		// moves the transform among the solid colliders that are not its own nor moving bodies (with a Rigidbody: enemies, debris):
+		// sideways it stops at those the capsule meets above the step (and slides along them); falling stops on the first one
+		// below (none below at all: the height is kept)
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Transform t = transform;
 			Vector3 p = t.position + new Vector3(motion.x, 0f, motion.z);
-			CollisionFlags f = CollisionFlags.None;
+			CollisionFlags f = Sides(ref p) ? CollisionFlags.Sides : CollisionFlags.None;
 			m_Grounded = false;
 			if (motion.y > 0f) p.y += motion.y;
 			else
@@ -136,18 +139,53 @@ namespace UnityEngine
 				Shape(out Vector3 a, out Vector3 b, out float r, out bool box);
 				float foot = Mathf.Min(a.y, b.y) - r - t.position.y;
 				Vector3 o = new Vector3(p.x, p.y + foot + stepOffset + skinWidth, p.z);
-				if (Physics.ClosestHit(new Ray(o, Vector3.down), float.PositiveInfinity, -5, t, false, out RaycastHit hit))
+				RaycastHit hit = default(RaycastHit);
+				bool any = false;
+				foreach (Collider c in s_All)
+					if (Solid(c) && Physics.RayCollider(c, o, Vector3.down, any ? hit.distance : float.PositiveInfinity, out RaycastHit h)) { hit = h; any = true; }
+				if (any)
 				{
 					float ground = hit.point.y - foot;
-					if (p.y + motion.y <= ground + skinWidth) { p.y = ground; m_Grounded = true; f = CollisionFlags.Below; }
+					if (p.y + motion.y <= ground + skinWidth) { p.y = ground; m_Grounded = true; f |= CollisionFlags.Below; }
 					else p.y += motion.y;
 				}
-				else { m_Grounded = true; f = CollisionFlags.Below; }
+				else { m_Grounded = true; f |= CollisionFlags.Below; }
 			}
 			float dt = Time.deltaTime;
 			m_Velocity = dt > 0f ? (p - t.position) / dt : Vector3.zero;
 			t.position = p;
 			return f;
+		}
+
+		bool Solid(Collider c)
+		{
+			return c.Live && !c.isTrigger && !c.transform.IsChildOf(transform) && !Physics.Ignored(gameObject.layer, c.gameObject.layer) && c.attachedRigidbody == null;
+		}
+
+		// pushes p (moved sideways) out of the solid colliders that the capsule above the step overlaps there; a collider met
+		// mostly above or below is a ceiling or a floor, one the capsule is deep inside lets it out
+		bool Sides(ref Vector3 p)
+		{
+			Shape(out Vector3 a, out Vector3 b, out float r, out bool box);
+			Vector3 off = p - transform.position;
+			a += off; b += off;
+			a.y = Mathf.Min(a.y + stepOffset, b.y);
+			bool met = false;
+			foreach (Collider c in s_All)
+			{
+				if (!Solid(c)) continue;
+				c.Refresh();
+				Vector3 s = Physics.OnSegment(a, b, c.w_Bounds.center), q = s;
+				for (int i = 0; i < 4; i++) { q = c.Closest(s); s = Physics.OnSegment(a, b, q); }
+				q = c.Closest(s);
+				Vector3 d = s - q, side = new Vector3(d.x, 0f, d.z);
+				float gap = d.magnitude;
+				if (gap >= r || gap < 1E-04f || side.magnitude < 0.5f * gap) continue;
+				p += side.normalized * (r - gap);
+				a += side.normalized * (r - gap); b += side.normalized * (r - gap);
+				met = true;
+			}
+			return met;
 		}
 	}
 

@@ -22,6 +22,11 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public static bool queriesHitTriggers = true;
 		internal static int s_Step;
+		static readonly bool[,] s_Ignored = new bool[32, 32];
+
+		// the layer collision matrix (Project Settings > Physics): what a CharacterController passes through
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { s_Ignored[layer1, layer2] = s_Ignored[layer2, layer1] = ignore; }
+		internal static bool Ignored(int layer1, int layer2) { return s_Ignored[layer1, layer2]; }
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers)
 		{
