@@ -412,6 +412,29 @@ public static class EnemyPrefabs
 	}
 
 	/// <summary>
+	/// A cocoon hanging at pos (a solid 1.2 m box that shots hurt) holding an InsectFlying, inactive until the cocoon bursts;
+	/// the insect then takes the given fight positions.
+	/// </summary>
+	public static Cocoon Cocoon(Vector3 pos, Transform[] fight)
+	{
+		GameObject go = new GameObject("Cocoon");
+		go.transform.position = pos;
+		go.AddComponent<BoxCollider>().size = Vector3.one * 1.2f;
+		Cocoon c = go.AddComponent<Cocoon>();
+		c.debris = Pieces(go, 3);
+		c.destroyedMesh = Child(go, "destroyedMesh", 0f, 0f, 0f, false);
+		c.explosion = Child(go, "explosion", 0f, 0f, 0f, false);
+		c.bloodCloud = EngineHost.CreatePrefab("BloodCloud");
+		c.bloodCloud.AddComponent<DestroyAfter>().timeD = 1f;
+		c.fighPositions = fight;
+		c.flyerIn = ((GameObject)UnityEngine.Object.Instantiate(Get("InsectFlying"), pos, Quaternion.identity)).GetComponent<InsectFlying>();
+		c.flyerIn.transform.parent = go.transform;
+		c.flyerIn.gameObject.SetActive(false);
+		Wiring.Fill(go);
+		return c;
+	}
+
+	/// <summary>
 	/// A Teethy carrying a NaziRider ("Rider", with its own Animator) that reads the mount's agent.
 	/// </summary>
 	static GameObject Rider()

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Scene 1: the arrival. Temple start (intro cutscene), wave 0, checkpoint 1, the melee pack and wave 1, wave 2,
-/// checkpoint 2, the calm zone and the end; secrets off the path at x = 20.
+/// checkpoint 2, the calm zone, a tornado and the end; secrets off the path at x = 20, each with an energy core.
+/// Revolver ammo after waves 0 and 2, health after wave 2, armour by checkpoint 2.
 /// </summary>
 public static class Level1Scene
 {
@@ -23,6 +24,12 @@ public static class Level1Scene
 			LevelKit.Wave(go, 20f, "EndWave2", LevelKit.Prefabs("MeleeSoldierAi", "DogAi")),
 			LevelKit.Wave(go, 25f, "EndWave3", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi")),
 		};
+		LevelKit.Cores(m);
+		LevelKit.Ammo(go, 0, 24, 0f, 18f);
+		LevelKit.Ammo(go, 0, 24, 0f, 29f);
+		LevelKit.Health(go, 0f, 27f);
+		LevelKit.Item(go, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, 32f);
+		LevelKit.Tornado(go, 37f, 43f);
 		Wiring.Fill(go);
 	}
 }

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Scene 2: the village. Wave 0, checkpoint 1, the blue, green and yellow totems (their triggers are allGos 60, 59, 61),
-/// the temple door, the blocked wave 3, the end door, checkpoint 5 and the end; the dog cages stand at x = -12.
+/// the temple door, the blocked wave 3 (a bull among it), the end door, checkpoint 5 and the end; the dog cages stand at x = -12.
+/// The shotgun lies at the start; ammo, health and armour along the path; an energy core at each secret (x = 20).
 /// </summary>
 public static class Level2Scene
 {
@@ -54,8 +55,16 @@ public static class Level2Scene
 			LevelKit.Wave(go, 5f, "EndWave1", LevelKit.Prefabs("MeleeSoldierAi", "MeleeSoldierAi")),
 			LevelKit.Wave(go, 15f, "FinishBlueWave", LevelKit.Prefabs("MeleeSoldierAi", "ShooterSoldierAi")),
 			LevelKit.Wave(go, 25f, "FinishYellowWave", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi")),
-			LevelKit.Wave(go, 30f, "EndLastWave", LevelKit.Prefabs("MeleeSoldierAi", "ShooterSoldierAi", "DogAi")),
+			LevelKit.Wave(go, 30f, "EndLastWave", LevelKit.Prefabs("MeleeSoldierAi", "ShooterSoldierAi", "DogAi", "BullAi")),
 		};
+		LevelKit.Cores(m);
+		LevelKit.Item(go, Pickup.PickupType.Weapon, 1, 12, "Shotgun", 0f, 3f);
+		LevelKit.Ammo(go, 0, 24, 0f, 12f);
+		LevelKit.Ammo(go, 1, 12, 0f, 18f);
+		LevelKit.Ammo(go, 1, 12, 0f, 23f);
+		LevelKit.Ammo(go, 1, 12, 0f, 28f);
+		LevelKit.Item(go, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, 33f);
+		LevelKit.Health(go, 0f, 37f);
 		Wiring.Fill(go);
 	}
 }

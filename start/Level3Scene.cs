@@ -4,6 +4,8 @@ using UnityEngine;
 /// Scene 3: the caves. Checkpoint 1, waves 0-2, the green rune, the tablet pieces 1-3, piece 4 with wave 3, the altar
 /// (armed by a piece), the boss hall and the end portal (on after the boss); doors and the boss stand off the path.
 /// allGos: 0-2 pieces 1-3, 3 green rune, 4 altar, 5-8 tablets, 9 end, 10 boss hall, 11 boss, 12 piece 4, then the rest.
+/// A cocoon with a flying insect hangs beside the path by piece 2; dynamite lies after the altar, more dynamite and a slow-motion
+/// pickup in the boss hall; ammo, health and armour along the path; an energy core at each secret (x = 20).
 /// </summary>
 public static class Level3Scene
 {
@@ -38,6 +40,21 @@ public static class Level3Scene
 			LevelKit.Wave(go, 20f, "EndWave3", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi")),
 			LevelKit.Wave(go, 45f, "EndWave4", LevelKit.Prefabs("MeleeSoldierAi", "DogAi", "ShooterSoldierAi")),
 		};
+		EnemyPrefabs.Cocoon(new Vector3(4f, 2.5f, 37f), LevelKit.Points(go, "insectFight", 3, 32f, 8f, Vector3.up * 3f));
+		LevelKit.Cores(m);
+		LevelKit.Health(go, 0f, 3f);
+		LevelKit.Ammo(go, 0, 24, 0f, 12f);
+		LevelKit.Ammo(go, 0, 24, 0f, 27f);
+		LevelKit.Ammo(go, 0, 24, 0f, 42f);
+		LevelKit.Health(go, 0f, 49f);
+		LevelKit.Ammo(go, 1, 12, 0f, 22f);
+		LevelKit.Ammo(go, 1, 12, 0f, 32f);
+		LevelKit.Item(go, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, 48f);
+		LevelKit.Item(go, Pickup.PickupType.Weapon, 2, 4, "Dynamite", 0f, 51f);
+		LevelKit.Ammo(go, 2, 4, 0f, 53f);
+		LevelKit.Ammo(go, 2, 4, -6f, 57f);
+		LevelKit.Ammo(go, 2, 4, -6f, 61f);
+		LevelKit.Slowmo(go, 6f, 61f);
 		Wiring.Fill(go);
 	}
 }

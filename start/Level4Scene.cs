@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Scene 4: the Nazi camp and the bunker, along +z. Tension, checkpoint 1, the gate (checkpoint 4),
-/// the first camp, wave 0 (opens the bunker door), checkpoint 2, the second camp, checkpoint 3, the bunker door, the end;
-/// secrets off the path at x = 20.
+/// the first camp (off to the right, over 25 m from the start, so it does not see the intro), wave 0 with a rider on a Teethy (opens
+/// the bunker door), checkpoint 2, the second camp with a drone, checkpoint 3, the bunker door, the end inside the bunker behind it;
+/// secrets off the path at x = 20, each with an energy core; ammo and armour along the path.
 /// </summary>
 public static class Level4Scene
 {
@@ -17,32 +18,44 @@ public static class Level4Scene
 		m.gateLocked = LevelKit.Point(Wiring.Child(go, "Gate"), "gateLocked", 0f, 17f);
 		// Path order: tension 7, checkpoint 3, gate 0, wave 1, checkpoint 4, checkpoint 5, end 6 (behind the bunker door at 45).
 		GameObject[] t = LevelKit.Triggers(m, 41, new[] {7, 3, 0, 1, 4, 5}, new[] {2, 8, 9, 10, 11});
-		t[6] = LevelKit.Trigger(go, 6, new Vector3(0f, 1f, 50f));
+		t[6] = LevelKit.Trigger(go, 6, new Vector3(0f, 1f, 50f), 3f);
 		for (int i = 12; i < 40; i++) t[i] = Wiring.Child(go, "allGo" + i);
 		t[40] = t[0];
 		m.allGos = t;
 		m.endLevelTrigger = t[6];
 		m.endBunkerDoor = LevelKit.Door(go, "BunkerDoor", 0f, 45f);
 		m.endBunkerDoor.isLocked = true;
-		BaseEnemy[] camp1 = {LevelKit.Enemy("ShooterSoldierAi", 12f, 20f), LevelKit.Enemy("MeleeSoldierAi", 14f, 20f)};
-		BaseEnemy[] camp2 = {LevelKit.Enemy("ShooterSoldierAi", 12f, 35f), LevelKit.Enemy("DogAi", 14f, 35f)};
+		// The bunker: walls beside the door's 4 m and behind the end, so the way in is through the door.
+		LevelKit.Wall(go, -2.3f, 50f, 0.4f, 10f);
+		LevelKit.Wall(go, 2.3f, 50f, 0.4f, 10f);
+		LevelKit.Wall(go, 0f, 55.2f, 5f, 0.4f);
+		BaseEnemy[] camp1 = {LevelKit.Enemy("ShooterSoldierAi", 18f, 22f), LevelKit.Enemy("MeleeSoldierAi", 20f, 22f)};
+		BaseEnemy drone = LevelKit.Enemy("NaziDrone", 10f, 38f, y: 3f);
+		((NaziDrone)drone).fightPositions = LevelKit.Points(go, "droneFight", 4, 38f, 10f, Vector3.up * 3f);
+		BaseEnemy[] camp2 = {LevelKit.Enemy("ShooterSoldierAi", 12f, 35f), LevelKit.Enemy("DogAi", 14f, 35f), drone};
 		m.firstCampEnemies = new List<GameObject>();
 		m.secondCampEnemies = new List<GameObject>();
 		foreach (BaseEnemy e in camp1) m.firstCampEnemies.Add(e.gameObject);
 		foreach (BaseEnemy e in camp2) m.secondCampEnemies.Add(e.gameObject);
-		m.stageEnemies = new[] {camp1[0], camp1[1], camp2[0], camp2[1]};
+		m.stageEnemies = new[] {camp1[0], camp1[1], camp2[0], camp2[1], drone};
 		// The second camp wakes when the player passes its alarm.
 		EnemyActivationTrigger alarm = LevelKit.Volume(go, "CampAlarm", new Vector3(0f, 1f, 27.5f)).AddComponent<EnemyActivationTrigger>();
 		alarm.activationObjects = m.secondCampEnemies.ToArray();
 		foreach (GameObject e in alarm.activationObjects) e.SetActive(false);
-		m.wavesDatabase = new[] {LevelKit.Wave(go, 20f, "OpenEndDoor", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi", "DogAi"))};
-		// Wave 0 in two sub-waves: two enemies, then one.
-		m.wavesDatabase[0].subWaves = new[] {2, 1};
+		m.wavesDatabase = new[] {LevelKit.Wave(go, 20f, "OpenEndDoor", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi", "DogAi", "NaziRider"))};
+		// Wave 0 in two sub-waves of two enemies.
+		m.wavesDatabase[0].subWaves = new[] {2, 2};
 		// A Jumper pad and a DeathTrigger pit to the left of the start.
 		LevelKit.Volume(go, "Pit", new Vector3(-30f, 1f, 0f)).AddComponent<DeathTrigger>();
 		Jumper j = LevelKit.Volume(go, "JumpPad", new Vector3(-10f, 1f, 0f)).AddComponent<Jumper>();
 		j.force = new Vector3(0f, 1f, 0f);
 		j.gameObject.AddComponent<AudioSource>();
+		LevelKit.Cores(m);
+		LevelKit.Ammo(go, 1, 12, 0f, 12f);
+		LevelKit.Ammo(go, 0, 24, 0f, 18f);
+		LevelKit.Ammo(go, 2, 4, 0f, 23f);
+		LevelKit.Ammo(go, 1, 12, 0f, 27f);
+		LevelKit.Item(go, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, 32f);
 		Wiring.Fill(go);
 	}
 }

@@ -40,6 +40,8 @@ public static class LevelKit
 		for (int i = 0; i < 6; i++) m.ammoDrop[i] = Drop("AmmoDrop" + i, Pickup.PickupType.Ammo, i, a[i + 2], "Ammo", !alien);
 		m.secrets = new GameObject[0];
 		m.stageEnemies = new BaseEnemy[0];
+		// Six runes, all open: the runes page shows rune i's button while entry i is set (InterfaceController.OnRunesPanel).
+		m.currentRunesOpen = new[] {true, true, true, true, true, true};
 		return m;
 	}
 
@@ -86,9 +88,22 @@ public static class LevelKit
 	/// </summary>
 	public static GameObject Drop(string name, Pickup.PickupType type, int weapon, int amount, string message, bool destroyOnPick)
 	{
-		GameObject go = EngineHost.CreatePrefab(name);
-		go.AddComponent<SphereCollider>().isTrigger = true;
-		go.AddComponent<AudioSource>();
+		return Make(EngineHost.CreatePrefab(name), 0.5f, type, weapon, amount, message, destroyOnPick).gameObject;
+	}
+
+	/// <summary>
+	/// A level's own pickup at (x, y + 1, z), 1.5 m round, left in place (hidden) once picked up.
+	/// </summary>
+	public static void Item(GameObject parent, Pickup.PickupType type, int weapon, int amount, string message, float x, float z, float y = 0f)
+	{
+		GameObject go = Wiring.Child(parent, type + "Pickup");
+		go.transform.position = new Vector3(x, y + 1f, z);
+		Make(go, 1.5f, type, weapon, amount, message, false);
+	}
+
+	static Pickup Make(GameObject go, float r, Pickup.PickupType type, int weapon, int amount, string message, bool destroyOnPick)
+	{
+		Take(go, r);
 		Pickup p = go.AddComponent<Pickup>();
 		p.type = type;
 		p.weaponType = (Pickup.WeaponType)weapon;
@@ -96,7 +111,76 @@ public static class LevelKit
 		p.mesh = Wiring.Child(go, "mesh");
 		p.message = p.ruMessage = message;
 		p.destroyOnPick = destroyOnPick;
-		return go;
+		return p;
+	}
+
+	/// <summary>
+	/// What a pickup is picked up by: a trigger sphere of radius r, and its sound's source.
+	/// </summary>
+	static void Take(GameObject go, float r)
+	{
+		SphereCollider c = go.AddComponent<SphereCollider>();
+		c.isTrigger = true;
+		c.radius = r;
+		go.AddComponent<AudioSource>();
+	}
+
+	/// <summary>
+	/// Ammo for the weapon in slot at (x, y + 1, z).
+	/// </summary>
+	public static void Ammo(GameObject parent, int slot, int amount, float x, float z, float y = 0f)
+	{
+		Item(parent, Pickup.PickupType.Ammo, slot, amount, "Ammo", x, z, y);
+	}
+
+	/// <summary>
+	/// A health pack (+50) at (x, y + 1, z).
+	/// </summary>
+	public static void Health(GameObject parent, float x, float z, float y = 0f)
+	{
+		Item(parent, Pickup.PickupType.Health, 0, 50, "+50 health", x, z, y);
+	}
+
+	/// <summary>
+	/// An energy core (one stats-menu upgrade) at each of m's secrets.
+	/// </summary>
+	public static void Cores(LevelManagerBase m)
+	{
+		foreach (GameObject s in m.secrets)
+			Item(m.gameObject, Pickup.PickupType.EnergyCore, 0, 1, "Energy core", s.transform.position.x, s.transform.position.z, s.transform.position.y - 1f);
+	}
+
+	/// <summary>
+	/// A slow-motion pickup at (x, y + 1, z), gone once picked up.
+	/// </summary>
+	public static void Slowmo(GameObject parent, float x, float z, float y = 0f)
+	{
+		GameObject go = Wiring.Child(parent, "SlowmoPickup");
+		go.transform.position = new Vector3(x, y + 1f, z);
+		Take(go, 1.5f);
+		SlowmoPickup s = go.AddComponent<SlowmoPickup>();
+		s.mesh = Wiring.Child(go, "mesh");
+		s.message = s.ruMessage = "Slow motion";
+		s.isDeactivating = true;
+	}
+
+	/// <summary>
+	/// A solid wall, 4 m high, width by depth, standing on the ground at (x, z).
+	/// </summary>
+	public static void Wall(GameObject parent, float x, float z, float width, float depth)
+	{
+		BoxCollider c = Wiring.Add<BoxCollider>(parent, "Wall");
+		c.transform.position = new Vector3(x, 2f, z);
+		c.size = new Vector3(width, 4f, depth);
+	}
+
+	/// <summary>
+	/// A tornado (a 2 m trigger) going to and fro along the path between z0 and z1.
+	/// </summary>
+	public static void Tornado(GameObject parent, float z0, float z1)
+	{
+		GameObject go = Volume(parent, "Tornado", new Vector3(0f, 1f, z0), 2f, 2f, 2f);
+		go.AddComponent<Tornado>().patrolPositions = new[] {Point(parent, "tornadoFrom", 0f, z0), Point(parent, "tornadoTo", 0f, z1)};
 	}
 
 	public static Transform Point(GameObject parent, string name, float x, float z)
@@ -238,11 +322,11 @@ public static class LevelKit
 	}
 
 	/// <summary>
-	/// An enemy placed in the scene from its prefab, its script disabled when asleep is set.
+	/// An enemy placed in the scene from its prefab at (x, y, z), its script disabled when asleep is set.
 	/// </summary>
-	public static BaseEnemy Enemy(string prefab, float x, float z, bool asleep = false)
+	public static BaseEnemy Enemy(string prefab, float x, float z, bool asleep = false, float y = 0f)
 	{
-		GameObject go = (GameObject)Object.Instantiate(EnemyPrefabs.Get(prefab), new Vector3(x, 0f, z), Quaternion.identity);
+		GameObject go = (GameObject)Object.Instantiate(EnemyPrefabs.Get(prefab), new Vector3(x, y, z), Quaternion.identity);
 		BaseEnemy e = go.GetComponent<BaseEnemy>();
 		e.enabled = !asleep;
 		return e;
@@ -276,7 +360,6 @@ public static class LevelKit
 		t = Triggers(m, 16, path, secrets, secretBase: secrets[0]);
 		m.endLevelTrigger = t[path[path.Length - 1]];
 		m.allGos = Objects(m.gameObject, "allGos", gos, true);
-		m.currentRunesOpen = new bool[6];
 		return m;
 	}
 

@@ -130,7 +130,11 @@ public static class SurvivalArena
 				pre.tag = "Destructible";
 				pre.AddComponent<BoxCollider>().center = Vector3.up * 0.5f;
 				ExplosiveBarrel b = pre.AddComponent<ExplosiveBarrel>();
+				// Its explosion hurts what is around it, as dynamite's does.
 				b.explosion = LevelKit.Effect("BarrelExplosion", 1.5f);
+				vp_Explosion blast = b.explosion.AddComponent<vp_Explosion>();
+				blast.Radius = 5f;
+				blast.Damage = 60f;
 				b.desbris = new[] {Wiring.Child(pre, "debris", false)};
 			}
 			Wiring.Fill(pre);

@@ -192,28 +192,6 @@ public class EnemyTests : MenuTest
 	}
 
 	/// <summary>
-	/// The insect flyer waits, inactive, in a cocoon; the cocoon bursts when shot and lets it out with the cocoon's fight positions.
-	/// </summary>
-	[Fact]
-	public void CocoonReleasesInsect()
-	{
-		Fight("InsectFlying", 0f);
-		InsectFlying fly = (InsectFlying)enemy;
-		Cocoon c = Wiring.Add<Cocoon>(null, "Cocoon");
-		c.gameObject.AddComponent<BoxCollider>();
-		Wiring.Fill(c.gameObject);
-		c.flyerIn = fly;
-		c.fighPositions = new[] {c.transform};
-		fly.transform.parent = c.transform;
-		fly.gameObject.SetActive(false);
-		c.Damage(10f);
-		Assert.False(fly.gameObject.activeSelf);
-		c.Damage(10f);
-		Assert.True(fly.gameObject.activeSelf && fly.transform.parent == null && fly.fightPositions[0] == c.transform);
-		Play("wait 1");
-	}
-
-	/// <summary>
 	/// The scorpion bursts from the ground, the spider comes at once; both close in and strike. Then the player backs off
 	/// and keeps 25 m away: the scorpion sprays a slime zone on them, the spider fires its laser, and both burn.
 	/// </summary>

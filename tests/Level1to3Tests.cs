@@ -132,7 +132,7 @@ public class Level1to3Tests : MenuTest
 		Assert.Contains("[label] missions1: Totems activated: 3/3", Out.ToString());
 		Walk(1, 3);
 		Assert.True(!m.endDoor.activeSelf && SteamManager.Unlocked.Contains("WAVE5_2"));
-		End(2, 2, "Autosave2-5", "36/36");
+		End(2, 2, "Autosave2-5", "37/37");
 	}
 
 	[Fact]
@@ -160,6 +160,62 @@ public class Level1to3Tests : MenuTest
 		Play("wait 20");
 		Assert.Contains("ELEMENTALBOSS", SteamManager.Unlocked);
 		End(2, 3, "Autosave3-9", "10/10");
+	}
+
+	/// <summary>
+	/// The shotgun lies at level 2's start; a secret of level 1 holds an energy core; the dynamite lies before level 3's boss hall.
+	/// </summary>
+	[Fact]
+	public void Job14_PickupsAlongThePaths()
+	{
+		Load(2);
+		Play("hold W 0.8");
+		Assert.True(P.weapons[1].have && Out.ToString().Contains("[hud] Shotgun") && Out.ToString().Contains("[sprite] weaponSprite: Shotgun"));
+		Load(1);
+		P.transform.position = new Vector3(20f, 0f, 12f);
+		Play("hold W 0.6");
+		Assert.Equal(1, M.currentEnergyCores);
+		Load(3);
+		P.transform.position = new Vector3(0f, 0f, 47f);
+		Play("hold W 0.8");
+		Assert.True(P.weapons[2].have && P.m_Player.CurrentWeaponIndex.Get() == 3);
+	}
+
+	/// <summary>
+	/// Level 1's tornado goes to and fro on the path: meeting it costs 20 health and throws the player up.
+	/// </summary>
+	[Fact]
+	public void Job14_TornadoOnLevel1Path()
+	{
+		Load(1);
+		P.transform.position = new Vector3(0f, 0f, 35f);
+		float top = 0f;
+		for (int i = 0; i < 10; i++)
+		{
+			Play("hold W 0.2");
+			top = Mathf.Max(top, P.transform.position.y);
+		}
+		Assert.Equal(80f, P.m_Player.Health.Get());
+		Assert.True(top > 0.5f);
+	}
+
+	/// <summary>
+	/// The cocoon by level 3's second piece, shot from the path, bursts and lets out its insect, which flies off to the cocoon's
+	/// fight positions and spits at the player.
+	/// </summary>
+	[Fact]
+	public void Job14_CocoonShotReleasesItsFlyer()
+	{
+		Load(3);
+		Cocoon c = Object.FindObjectOfType<Cocoon>();
+		InsectFlying fly = c.flyerIn;
+		Assert.False(fly.gameObject.activeSelf);
+		P.transform.position = new Vector3(0f, 0f, 34f);
+		Play("wait 0.5", "mouse 10.626 2.041");
+		for (int i = 0; i < 5; i++) Play("key Mouse0", "wait 0.3");
+		Assert.True(fly.gameObject.activeSelf && fly.transform.parent == null && fly.fightPositions == c.fighPositions);
+		Play("wait 6");
+		Assert.True(Vector3.Distance(fly.transform.position, c.transform.position) > 2f && P.m_Player.Health.Get() < 100f);
 	}
 
 	[Fact]

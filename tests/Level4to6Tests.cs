@@ -47,9 +47,10 @@ public class Level4to6Tests : MenuTest
 		Play("hold A 4.5", "wait 1");
 		Assert.True(P.m_Player.Dead.Active && Active("panel4"));
 		Load(5);
-		Play("hold W 3.5");
+		P.transform.position = new Vector3(0f, -34.67f, -7f);
+		Play("hold S 1");
 		Assert.True(Active("Floor2"));
-		Play("hold W 4.5");
+		Play("hold W 1.5");
 		Assert.False(Active("Floor2"));
 		Has();
 	}
@@ -84,43 +85,75 @@ public class Level4to6Tests : MenuTest
 		Has();
 	}
 
+	/// <summary>
+	/// Level 4's intro plays out of the first camp's sight; the second camp's drone, woken by the alarm, hovers and shoots.
+	/// </summary>
+	[Fact]
+	public void Job14_IntroOutOfCampSightAndDrone()
+	{
+		Load(4);
+		Level4Manager m = (Level4Manager)M;
+		M.StartCutscene();
+		Play("wait 8");
+		Assert.True(m.firstCampEnemies.All(e => !e.GetComponent<BaseEnemy>().aggro) && P.m_Player.Health.Get() == 100f);
+		P.transform.position = new Vector3(0f, 0f, 26f);
+		Play("hold W 0.5");
+		foreach (GameObject e in m.secondCampEnemies.ToArray()) if (!e.GetComponent<NaziDrone>()) e.GetComponent<BaseEnemy>().Damage(5000f);
+		NaziDrone d = All<NaziDrone>()[0];
+		Play("wait 6");
+		Assert.True(d.aggro && d.transform.position.y == 3f && P.m_Player.Health.Get() < 100f);
+	}
+
 	[Fact]
 	public void Job13_Level4FromStartToStats()
 	{
 		Load(4, true);
 		Walk(4.2f, 0, M.stageEnemies[0], M.stageEnemies[1]);
-		Walk(2f, -1, M.stageEnemies[2], M.stageEnemies[3]);
+		Walk(2f, -1, M.stageEnemies.Skip(2).ToArray());
 		Walk(4.5f);
 		Play("wait 1.5");
-		Has("[label] enemiesKilledLabel: 7/7", "[label] secretsFoundLabel: 0/5", "[achievement] LEVEL4");
+		Has("[label] enemiesKilledLabel: 9/9", "[label] secretsFoundLabel: 0/5", "[achievement] LEVEL4");
 		Play("click OnNextLevel", "wait 1", "wait 0.2");
 		Has("[scene] 5 Level5");
 	}
 
+	/// <summary>
+	/// Level 5 along its floors: the lift carries the player down to each stop (the map's floor page follows the height);
+	/// turning round (mouse 36 0) at each floor, the player walks back to the lift; the rock music stops before the end.
+	/// </summary>
 	[Fact]
 	public void Job13_Level5LiftDescentToStats()
 	{
 		Load(5, true);
 		Level5Manager m = (Level5Manager)M;
+		GameObject[] map = InterfaceController.instance.level5MapParts;
 		Walk(1f, -1, M.stageEnemies);
 		Assert.Equal("Autosave5-1", PlayerPrefs.GetString("LastSave"));
-		Play("hold W 1.4", "wait 20");
-		Walk(1.4f);
+		Assert.True(map[0].activeSelf);
+		Play("mouse 36 0", "hold W 5", "wait 20");
+		Assert.Equal(-34.67f, P.transform.position.y, 1);
+		Assert.True(map[1].activeSelf && !map[0].activeSelf);
+		Play("mouse 36 0");
+		Walk(2f);
 		Play("hold W 0.6");
 		Assert.True(m.levelDoors[0].isLocked);
 		Has("[hud] The door is locked");
 		Walk(0.1f, 0);
 		Assert.False(m.levelDoors[0].isLocked);
-		Walk(2.8f, 1);
+		Walk(2f, 1);
+		Assert.Contains(m.wavesDatabase[1].enemies, e => e.GetComponent<ShooterRocketFlyer>());
 		Walk(1.4f);
 		Assert.Equal("Autosave5-3", PlayerPrefs.GetString("LastSave"));
-		Play("hold W 1.4", "wait 20");
-		Walk(1.4f, 2);
+		Play("mouse 36 0", "hold W 6.2", "wait 20", "mouse 36 0");
+		Assert.True(map[2].activeSelf);
+		Walk(2f, 2);
 		Walk(1.4f);
-		Play("hold W 1.4", "wait 40");
-		Walk(1.4f);
+		Play("mouse 36 0", "hold W 3.4", "wait 40", "mouse 36 0");
+		Assert.True(map[3].activeSelf && !MusicManager.instance.rockFast.stop_music);
+		Walk(2.5f);
 		Play("wait 1.5");
-		Has("[label] enemiesKilledLabel: 9/9", "[achievement] WAVE3_5", "[achievement] LEVEL5");
+		Assert.True(MusicManager.instance.rockFast.stop_music);
+		Has("[label] enemiesKilledLabel: 10/10", "[achievement] WAVE3_5", "[achievement] LEVEL5");
 	}
 
 	[Fact]

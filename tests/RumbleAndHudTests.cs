@@ -69,12 +69,26 @@ public class RumbleAndHudTests : MenuTest
 		Assert.Equal(255 - 30 - 20, M.currentEnergy);
 		Play("click OnPlayerPanel", "click OnStatsAdd 0", "click OnRunesPanel");
 		Assert.Equal(120f, P.m_Player.MaxHealth.Get());
-		Assert.True(Active("upgradesSubPanels3"));
+		Assert.True(Active("upgradesSubPanels3") && System.Array.TrueForAll(InterfaceController.instance.runeAvailableButtons, b => b.activeSelf));
 		Play("key Tab", "key Escape");
 		Assert.Equal(0f, Time.timeScale);
 		Play("click OnOptionsButton", "click LowerDifficulty", "click SaveAndReturn", "key Escape");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(0, M.currentDifficulty);
+	}
+
+	/// <summary>
+	/// A campaign level's runes page offers all six runes; the one chosen and confirmed takes the rune slot, uncharged.
+	/// </summary>
+	[Fact]
+	public void RunesPageOffersEveryRune()
+	{
+		Load(1);
+		Play("key Tab", "click OnRunesPanel", "click OnRuneChoose 4", "click OnRuneConfirm");
+		Assert.True(System.Array.TrueForAll(InterfaceController.instance.runeAvailableButtons, b => b.activeSelf));
+		Assert.True(Saw("[label] runeNameLabel: Invincibility") && Saw("[sprite] runeTypeSprite: Rune6"));
+		Assert.Equal(4, M.currentRunePicked);
+		Assert.Equal(0f, M.currentRuneCharge);
 	}
 
 	[Fact]

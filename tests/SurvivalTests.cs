@@ -135,6 +135,22 @@ public class SurvivalTests : MenuTest
 		Assert.Contains(m.currentEnemies, e => e.health < 100f);
 	}
 
+	/// <summary>
+	/// A barrel placed by an enemy, shot, explodes and hurts it.
+	/// </summary>
+	[Fact]
+	public void BarrelExplosionHurts()
+	{
+		Arena("Survival");
+		Play("click OnStartProgressNew", "wait 4");
+		BaseEnemy e = m.currentEnemies[0];
+		float health = e.health;
+		GameObject barrel = Object.Instantiate(m.pickupsPrefabs[6], e.transform.position + Vector3.right, Quaternion.identity);
+		barrel.SendMessage("Damage", 10f);
+		Play("wait 0.1");
+		Assert.True(e.health <= health - 60f);
+	}
+
 	[Fact]
 	public void MusicByWave()
 	{

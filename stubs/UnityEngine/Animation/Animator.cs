@@ -38,6 +38,7 @@ namespace UnityEngine
 		public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
 		public void SetFloat(string name, float value) { P[StringToHash(name)] = value; }
 		public void SetInteger(string name, int value) { P[StringToHash(name)] = value; }
+		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
