@@ -286,6 +286,8 @@ public static class EnemyPrefabs
 			Put(e, "projectile", Shot<Projectile>("EnemyShot").gameObject);
 			Put(e, "spawnPoint", spawn);
 			if (cls != "AlienEye") Put(e, "parts", Pieces(root, 3));
+			// The drone's shots leave from its gun, which NaziDrone turns to the player.
+			if (e is NaziDrone nd) spawn.parent = (nd.gunPoint1 = Child(root, "GunPoint", 0f, 1.2f, 0.4f).transform);
 			if (cls == "InsectFlying") rootCol = root.AddComponent<CapsuleCollider>();
 			break;
 		case "InsectScorpion":

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Scene 4: the Nazi camp and the bunker, along +z. Tension, checkpoint 1, the gate (checkpoint 4),
 /// the first camp (off to the right, over 25 m from the start, so it does not see the intro), wave 0 with a rider on a Teethy (opens
 /// the bunker door), checkpoint 2, the second camp with a drone, checkpoint 3, the bunker door, the end inside the bunker behind it;
-/// secrets off the path at x = 20, each with an energy core; ammo and armour along the path.
+/// secrets off the path at x = 20, each with an energy core; ammo, health and armour along the path.
 /// </summary>
 public static class Level4Scene
 {
@@ -54,6 +54,7 @@ public static class Level4Scene
 		LevelKit.Ammo(go, 1, 12, 0f, 12f);
 		LevelKit.Ammo(go, 0, 24, 0f, 18f);
 		LevelKit.Ammo(go, 2, 4, 0f, 23f);
+		LevelKit.Health(go, 0f, 25f);
 		LevelKit.Ammo(go, 1, 12, 0f, 27f);
 		LevelKit.Item(go, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, 32f);
 		Wiring.Fill(go);

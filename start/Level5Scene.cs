@@ -7,7 +7,7 @@ using UnityEngine;
 /// each floor runs along +z from the lift. Floor 1: tension, the first-floor enemies (then lift 0, back at the lift); floor 2: wave 0
 /// behind door 0, checkpoint 2, wave 1 (a rocket flyer among it) behind door 1, barrier 1 (checkpoint 3), then lift 5; floor 3:
 /// wave 2 behind doors 2-5, barrier 2 (checkpoint 4), then lift 7; the bottom: the music stop and the end. Floors 2 and 3 are shown
-/// by occlusion zones; secrets at x = 20, each with an energy core; ammo, armour and a slow-motion pickup along the way.
+/// by occlusion zones; secrets at x = 20, each with an energy core; ammo, health, armour and a slow-motion pickup along the way.
 /// </summary>
 public static class Level5Scene
 {
@@ -66,10 +66,11 @@ public static class Level5Scene
 		// allGos: 0-2 the lift triggers (on while the lift waits at a floor), 3-4 floors 2 and 3 (shown by their occlusion zones), 54 the bottom.
 		GameObject[] all = LevelKit.Objects(go, "allGo", 55, true);
 		all[0] = t[0]; all[1] = t[5]; all[2] = t[7];
+		// A zone is a slab on its floor, round the player's feet, so that the shots flying over the floor do not end in it.
 		for (int f = 3; f < 5; f++)
 		{
 			all[f] = Wiring.Child(go, "Floor" + (f - 1), false);
-			ManualOcclusionZone zone = LevelKit.Volume(go, "Zone" + (f - 1), new Vector3(0f, H[f - 2] + 1f, -28f), 60f, 4f, 36f).AddComponent<ManualOcclusionZone>();
+			ManualOcclusionZone zone = LevelKit.Volume(go, "Zone" + (f - 1), new Vector3(0f, H[f - 2] + 0.2f, -28f), 60f, 0.4f, 36f).AddComponent<ManualOcclusionZone>();
 			zone.occludedGO = all[f];
 		}
 		m.allGos = all;
@@ -82,10 +83,12 @@ public static class Level5Scene
 		LevelKit.Volume(go, "MusicStop", new Vector3(0f, H[3] + 1f, -43f), 20f).AddComponent<stop_180>().rock_180_script = rig.Music.rockFast;
 		LevelKit.Cores(m);
 		LevelKit.Ammo(go, 0, 24, 0f, -44f, H[1]);
+		LevelKit.Health(go, 0f, -35f, H[1]);
 		LevelKit.Ammo(go, 1, 12, 0f, -30f, H[1]);
 		LevelKit.Ammo(go, 2, 4, 0f, -21f, H[1]);
 		LevelKit.Item(go, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, -44f, H[2]);
 		LevelKit.Ammo(go, 1, 12, 0f, -35f, H[2]);
+		LevelKit.Health(go, 0f, -31f, H[2]);
 		LevelKit.Slowmo(go, 3f, -42f, H[2]);
 		LevelKit.Finish(rig, m);
 	}

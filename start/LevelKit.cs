@@ -115,10 +115,11 @@ public static class LevelKit
 	}
 
 	/// <summary>
-	/// What a pickup is picked up by: a trigger sphere of radius r, and its sound's source.
+	/// What a pickup is picked up by: a trigger sphere of radius r (on the Ignore Raycast layer, as a trigger volume), and its sound's source.
 	/// </summary>
 	static void Take(GameObject go, float r)
 	{
+		go.layer = 2;
 		SphereCollider c = go.AddComponent<SphereCollider>();
 		c.isTrigger = true;
 		c.radius = r;
@@ -210,11 +211,13 @@ public static class LevelKit
 	}
 
 	/// <summary>
-	/// A trigger box (4 m high, 2 m deep unless given) at pos, without a script.
+	/// A trigger box (4 m high, 2 m deep unless given) at pos, without a script; on the Ignore Raycast layer, so that the enemies'
+	/// sight lines (their fight positions' rays) pass through it.
 	/// </summary>
 	public static GameObject Volume(GameObject parent, string name, Vector3 pos, float width = 8f, float height = 4f, float depth = 2f)
 	{
 		GameObject go = Wiring.Child(parent, name);
+		go.layer = 2;
 		go.transform.position = pos;
 		BoxCollider c = go.AddComponent<BoxCollider>();
 		c.isTrigger = true;
