@@ -288,6 +288,8 @@ public static class EnemyPrefabs
 			Put(e, "projectile", Shot<Projectile>("EnemyShot").gameObject);
 			Put(e, "spawnPoint", spawn);
 			if (cls != "AlienEye") Put(e, "parts", Pieces(root, 3));
+			// The drone's shots leave from its gun, which NaziDrone turns to the player.
+			if (e is NaziDrone nd) spawn.parent = (nd.gunPoint1 = Child(root, "GunPoint", 0f, 1.2f, 0.4f).transform);
 			if (cls == "InsectFlying") rootCol = root.AddComponent<CapsuleCollider>();
 			break;
 		case "InsectScorpion":
@@ -411,6 +413,29 @@ public static class EnemyPrefabs
 			for (int i = 0; i < 4; i++) t[i] = Child(null, f.Name + i, i * 4f - 6f, 0f, 8f + i * 2f).transform;
 			f.SetValue(e, t);
 		}
+	}
+
+	/// <summary>
+	/// A cocoon hanging at pos (a solid 1.2 m box that shots hurt) holding an InsectFlying, inactive until the cocoon bursts;
+	/// the insect then takes the given fight positions.
+	/// </summary>
+	public static Cocoon Cocoon(Vector3 pos, Transform[] fight)
+	{
+		GameObject go = new GameObject("Cocoon");
+		go.transform.position = pos;
+		go.AddComponent<BoxCollider>().size = Vector3.one * 1.2f;
+		Cocoon c = go.AddComponent<Cocoon>();
+		c.debris = Pieces(go, 3);
+		c.destroyedMesh = Child(go, "destroyedMesh", 0f, 0f, 0f, false);
+		c.explosion = Child(go, "explosion", 0f, 0f, 0f, false);
+		c.bloodCloud = EngineHost.CreatePrefab("BloodCloud");
+		c.bloodCloud.AddComponent<DestroyAfter>().timeD = 1f;
+		c.fighPositions = fight;
+		c.flyerIn = ((GameObject)UnityEngine.Object.Instantiate(Get("InsectFlying"), pos, Quaternion.identity)).GetComponent<InsectFlying>();
+		c.flyerIn.transform.parent = go.transform;
+		c.flyerIn.gameObject.SetActive(false);
+		Wiring.Fill(go);
+		return c;
 	}
 
 	/// <summary>
