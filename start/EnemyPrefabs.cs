@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityStandardAssets.Utility;
 
 /// <summary>
 /// Prefabs of the game's enemies and bosses made of their real classes: the script with an Animator, a NavMeshAgent
@@ -17,6 +18,8 @@ public static class EnemyPrefabs
 
 	// Classes moved by their transform, without an agent.
 	const string NoAgent = " AlienEye InsectFlying NaziDrone NaziRider ";
+	// Bosses: no head to shoot off.
+	const string Bosses = " ElementalBoss HitlerBoss DemonBoss TheHermit ";
 
 	public static GameObject Get(string className)
 	{
@@ -81,7 +84,7 @@ public static class EnemyPrefabs
 	/// <summary>
 	/// A shot prefab: T flying forward, a small trigger sphere and a Rigidbody without gravity.
 	/// </summary>
-	static T Shot<T>(string name) where T : Component
+	public static T Shot<T>(string name) where T : Component
 	{
 		GameObject go = EngineHost.CreatePrefab(name);
 		go.layer = 2;	// Ignore Raycast: the player's shots pass through enemy shots
@@ -135,7 +138,7 @@ public static class EnemyPrefabs
 		FieldInfo af = e.GetType().GetField("audioSource");
 		if (af != null) af.SetValue(e, audio);
 
-		// The standard body: limb type, height, size, limb health (a head can be shot off).
+		// The standard body: limb type, height, size, limb health (a head can be shot off, a boss's cannot).
 		List<Rigidbody> rbs = new List<Rigidbody>();
 		List<Bodypart> parts = new List<Bodypart>();
 		string[] w = "head 1.7 0.3 30 upperBody 1.2 0.6 0 lowerBody 0.8 0.4 0 leg 0.4 0.4 40".Split(' ');
@@ -152,6 +155,7 @@ public static class EnemyPrefabs
 				b.decapitationPart = Child(root, w[i] + "Gib", 0f, c.transform.localPosition.y, 0f, false);
 				b.decapitationPart.AddComponent<Rigidbody>();
 				parts.Add(b);
+				if (b.limbType == BaseEnemy.LimbType.head && Bosses.Contains(" " + cls + " ")) b.currentHealth = 0f;
 			}
 			rbs.Add(c.GetComponent<Rigidbody>());
 		}
@@ -178,9 +182,8 @@ public static class EnemyPrefabs
 	/// </summary>
 	static GameObject Shield(BaseEnemy e)
 	{
-		Collider c = Box(e.gameObject, "Shield", 1.2f, 0.8f, false, 0.6f);
-		// Tagged like the body so that it does not hide the player from its wielder.
-		c.tag = "Enemy";
+		// A trigger, so that it does not hide the player from its wielder (CanSeePlayer looks past triggers); untagged, as "Enemy" marks body parts.
+		Collider c = Box(e.gameObject, "Shield", 1.2f, 0.8f, true, 0.6f);
 		ShieldCollider s = c.gameObject.AddComponent<ShieldCollider>();
 		s.wielder = e;
 		s.health = 30f;
@@ -259,7 +262,8 @@ public static class EnemyPrefabs
 			Set(e, "health 120 attackCooldown 2.5 standartSpeed 4 preAnim 0.5 postAnim 0.5 attackRange 2.5");
 			ShielderSoldierAi ss = (ShielderSoldierAi)e;
 			ss.projectile = Shot<Projectile>("EnemyShot").gameObject;
-			ss.spawnPoint = spawn;
+			// Its shots start ahead of the shield, which would stop them.
+			ss.spawnPoint = Child(root, "ShotPoint", 0f, 1.5f, 1.6f).transform;
 			ss.shieldGo = Shield(e);
 			break;
 		case "ShooterSoldierAi":
@@ -305,8 +309,11 @@ public static class EnemyPrefabs
 		case "ElementalBoss":
 			Set(e, "health 1600 dropKoefficent 0 standartSpeed 4");
 			ElementalBoss eb = (ElementalBoss)e;
-			eb.colliderC = e.allBodyparts[1].GetComponent<Collider>();
-			eb.colliderC.enabled = false;
+			// One collider, the chest's grown over the whole body, takes its hits once the wake ends (the limbs' are off).
+			foreach (Rigidbody r in e.allBodyparts) r.GetComponent<Collider>().enabled = false;
+			BoxCollider body = (BoxCollider)(eb.colliderC = e.allBodyparts[1].GetComponent<Collider>());
+			body.center = new Vector3(0f, -0.2f, 0f);
+			body.size = new Vector3(0.8f, 2f, 0.8f);
 			eb.meleeAttackCollider = Weapon(e, "MeleeBlast", 12f).gameObject;
 			eb.meleeAttackCollider.GetComponent<Collider>().enabled = true;
 			eb.meleeAttackCollider.SetActive(false);
@@ -321,6 +328,8 @@ public static class EnemyPrefabs
 			Set(e, "health 1500 dropKoefficent 0 standartSpeed 3.5");
 			HitlerBoss hb = (HitlerBoss)e;
 			e.enabled = false;
+			// Within 1 m of its tower before it holds it.
+			e.GetComponent<NavMeshAgent>().stoppingDistance = 0.5f;
 			e.decapitateBodyParts = parts.ToArray();
 			(hb.shieldCollider = Box(root, "BossShield", 1.2f, 2.2f, false).gameObject).AddComponent<MeshRenderer>().enabled = false;
 			hb.shieldCollider.tag = "Enemy";
@@ -339,16 +348,29 @@ public static class EnemyPrefabs
 			Set(e, "health 1000 dropKoefficent 0 standartSpeed 4");
 			DemonBoss db = (DemonBoss)e;
 			e.enabled = false;
+			// Within 0.1 m of a wandering point before it waits there.
+			e.GetComponent<NavMeshAgent>().stoppingDistance = 0f;
 			db.projSpawnPos = spawn;
 			db.projectilePrefab = Shot<Projectile>("DemonShot").gameObject;
+			// The trap under the player: a 3 m fire zone, burning once DemonBoss turns its collider on.
 			db.firePrefab = EngineHost.CreatePrefab("FireTrap");
-			Collider fire = db.firePrefab.AddComponent<BoxCollider>();
+			BoxCollider fire = db.firePrefab.AddComponent<BoxCollider>();
 			fire.isTrigger = true;
 			fire.enabled = false;
+			fire.size = new Vector3(3f, 2f, 3f);
 			db.firePrefab.AddComponent<HitlerFloorFire>();
 			db.firePrefab.AddComponent<DestroyAfter>().timeD = 6f;
 			db.addPrefab = Get("MeleeSoldierAi");
-			db.rotatingLaser = Child(root, "RotatingLaser", 0f, 1.5f, 0f, false);
+			// The laser phase's beam: 12 m long at knee height, turning round the boss, burning the player it sweeps over.
+			db.rotatingLaser = Child(root, "RotatingLaser", 0f, 0.5f, 0f, false);
+			db.rotatingLaser.AddComponent<AutoMoveAndRotate>().rotateDegreesPerSecond.value = new Vector3(0f, 60f, 0f);
+			BoxCollider beam = db.rotatingLaser.AddComponent<BoxCollider>();
+			beam.isTrigger = true;
+			beam.center = new Vector3(0f, 0f, 6f);
+			beam.size = new Vector3(0.3f, 0.6f, 12f);
+			SpearCollider burn = db.rotatingLaser.AddComponent<SpearCollider>();
+			burn.parent = e;
+			burn.damage = 10f;
 			root.transform.localScale = Vector3.one * 1.5f;
 			break;
 		case "TheHermit":
@@ -360,15 +382,11 @@ public static class EnemyPrefabs
 			th.fireBall = Shot<HermitFireball>("Fireball").gameObject;
 			th.voiceSource = root.AddComponent<AudioSource>();
 			th.lm = ~0;
-			th.crystals = new HermitCrystal[4];
+			// Its crystals stand in its hall (the scene places them).
 			th.laserToCrystals = new GameObject[4];
 			th.laserToCrystalsRenderers = new LineRenderer[4];
 			for (int i = 0; i < 4; i++)
 			{
-				th.crystals[i] = Box(root, "Crystal" + i, 1f, 1f, false).gameObject.AddComponent<HermitCrystal>();
-				th.crystals[i].transform.localPosition = Quaternion.Euler(0f, 90f * i, 0f) * new Vector3(0f, 1f, 8f);
-				th.crystals[i].hermit = th;
-				th.crystals[i].health = 50f;
 				th.laserToCrystals[i] = Child(root, "CrystalLaser" + i, 0f, 2f, 0f, false);
 				th.laserToCrystalsRenderers[i] = th.laserToCrystals[i].AddComponent<LineRenderer>();
 			}

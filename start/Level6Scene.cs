@@ -5,6 +5,7 @@ using UnityEngine;
 /// checkpoint 3, the brood talk, two brutes, the generators talk and the two generators before door 4 (locked until both
 /// fall), checkpoint 6, horror, the tubes + wave 2 behind doors 4/5, wave 3 (it shows the temple plates 12/13), the temple
 /// barrier allGos[0], the boss trigger 14 and the boss; the exit trigger 15 appears after the boss dies. Secrets at x = 20.
+/// The MP40 lies past wave 1, the grenade launcher before the temple (the boss takes double damage from it and dynamite).
 /// </summary>
 public static class Level6Scene
 {
@@ -26,7 +27,7 @@ public static class Level6Scene
 			if (i < 4) (m.doorsRenderer[i] = m.levelDoors[i].doorGo.AddComponent<MeshRenderer>()).sharedMaterial = new Material((Shader)null);
 		}
 		m.levelDoors[4].isLocked = true;
-		// allGos: 0 the temple barrier, 4/5 the plates (triggers 12/13), 79/80 the generators, 92-94 the Easy extras.
+		// allGos: 0 the temple barrier, 4/5 the plates (triggers 12/13), 79/80 the generators' meshes (hidden when they fall), 92-94 the Easy extras.
 		GameObject[] all = LevelKit.Objects(go, "allGo", 95, true);
 		all[0] = Wiring.Child(go, "TempleBarrier");
 		all[4] = t[12];
@@ -35,15 +36,17 @@ public static class Level6Scene
 		{
 			Level6Generator g = Wiring.Add<Level6Generator>(go, "Generator" + i);
 			g.transform.position = new Vector3(i == 0 ? -6f : 6f, 1f, 35f);
-			g.gameObject.tag = "Destructible";
-			g.gameObject.AddComponent<BoxCollider>();
 			g.levelManager = m;
 			g.number = i;
 			g.explosion = Wiring.Child(g.gameObject, "explosion", false);
+			// The whole generator is its first mesh, which is shot at and hidden when it falls.
+			g.firstMesh = Wiring.Child(g.gameObject, "firstMesh");
+			g.firstMesh.tag = "Destructible";
+			g.firstMesh.AddComponent<BoxCollider>();
 			g.secondMesh = Wiring.Child(g.gameObject, "secondMesh", false);
 			g.debris = LevelKit.Objects(g.gameObject, "debris", 2, false);
 			foreach (GameObject d in g.debris) d.AddComponent<Rigidbody>();
-			all[79 + i] = g.gameObject;
+			all[79 + i] = g.firstMesh;
 		}
 		for (int i = 92; i < 95; i++) all[i].SetActive(false);
 		m.allGos = all;
@@ -71,9 +74,11 @@ public static class Level6Scene
 		m.boss.fightPositions = new[] {LevelKit.Point(go, "bossFight0", -5f, 92f), LevelKit.Point(go, "bossFight1", 5f, 92f)};
 		m.boss.TowerPlaces = new[] {LevelKit.Point(go, "tower", 0f, 98f)};
 		m.boss.spheresPhase3Place = m.boss.fightPositions;
-		m.boss.floorFire = Wiring.Add<HitlerFloorFire>(go, "floorFire");
-		m.boss.fireCollider = m.boss.floorFire.gameObject.AddComponent<BoxCollider>();
-		m.boss.fireCollider.gameObject.AddComponent<AudioSource>();
+		// The boss's floor fire (a trigger zone, off until it holds its tower) burns round the tower.
+		m.boss.fireCollider.transform.parent = null;
+		m.boss.fireCollider.transform.position = m.boss.TowerPlaces[0].position;
+		Weapon(Pickup.WeaponType.Mp40, 50, "MP40", 27f);
+		Weapon(Pickup.WeaponType.GrenadeLauncher, 4, "Grenade launcher", 67f);
 		m.wavesDatabase = new[] {
 			LevelKit.Wave(go, 5f, "EndWave1", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi")),
 			LevelKit.Wave(go, 15f, "EndWave2", LevelKit.Prefabs("ShooterSoldierAi", "ShielderSoldierAi")),
@@ -81,5 +86,13 @@ public static class Level6Scene
 			LevelKit.Wave(go, 55f, "EndWave4", LevelKit.Prefabs("ShooterSoldierAi", "DogAi")),
 		};
 		Wiring.Fill(go);
+	}
+
+	/// <summary>
+	/// A weapon lying on the path at z (its ammo when the player has it already).
+	/// </summary>
+	static void Weapon(Pickup.WeaponType w, int ammo, string message, float z)
+	{
+		Object.Instantiate(LevelKit.Drop(w + "Pickup", Pickup.PickupType.Weapon, (int)w, ammo, message, true), new Vector3(0f, 1f, z), Quaternion.identity);
 	}
 }

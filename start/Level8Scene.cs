@@ -33,16 +33,28 @@ public static class Level8Scene
 			LevelKit.Wave(m.gameObject, 92f, "EndWave4", new GameObject[0], false, 1f, 26),
 		};
 
-		// The platform floats high beside the main room, out of its beam's reach of the path.
+		// The platform patrols the main room 6 m above the path, its local z across the path, so that it rolls round that axis:
+		// its beam strikes a player under it, its two guns (up and down) sweep their shots along the path. Its shots report it
+		// as their source (Projectile reads its parent BaseEnemy's transform; this one does nothing else).
 		GuardPlatform p = m.platform = Wiring.Add<GuardPlatform>(null, "GuardPlatform");
-		p.transform.position = new Vector3(60f, 20f, 55f);
-		p.patrolPositions = LevelKit.Points(m.gameObject, "platformPatrol", 2, 65f, 70f);
-		foreach (Transform t in p.patrolPositions) t.position += new Vector3(60f, 20f, 0f);
+		p.transform.position = new Vector3(0f, 6f, 55f);
+		p.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		p.patrolPositions = new[] {LevelKit.Point(m.gameObject, "platformPatrol0", 0f, 55f), LevelKit.Point(m.gameObject, "platformPatrol1", 0f, 75f)};
+		foreach (Transform t in p.patrolPositions) t.position += Vector3.up * 6f;
 		p.laserR = p.gameObject.AddComponent<LineRenderer>();
 		p.muzzle = Wiring.Child(p.gameObject, "muzzle", false).transform;
 		p.source = Wiring.Child(p.gameObject, "source", false).transform;
-		p.firePoints = LevelKit.Points(p.gameObject, "firePoint", 2, 0f, 1f);
-		p.projectile = LevelKit.Effect("PlatformShot", 1.5f);
+		p.firePoints = new Transform[2];
+		for (int i = 0; i < 2; i++)
+		{
+			p.firePoints[i] = Wiring.Child(p.gameObject, "firePoint" + i).transform;
+			p.firePoints[i].localPosition = new Vector3(0f, i == 0 ? 1.5f : -1.5f, 0f);
+			p.firePoints[i].localRotation = Quaternion.Euler(i == 0 ? -90f : 90f, 0f, 0f);
+		}
+		Projectile shot = EnemyPrefabs.Shot<Projectile>("PlatformShot");
+		shot.parent = p.gameObject.AddComponent<BaseEnemy>();
+		shot.parent.enabled = false;
+		p.projectile = shot.gameObject;
 
 		// checkpoint 1 at 10, first room 20, wave 0 at 30, portal 40, checkpoint 2 at 50, main room 60, skull room 70, checkpoint 4 at 80,
 		// last room 90, the end 100

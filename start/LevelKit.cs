@@ -10,16 +10,14 @@ public static class LevelKit
 {
 	/// <summary>
 	/// The manager on "LevelManager", checkpoint n at (0, 0, checkpointZ[n]), allGos of `gos` active objects (0: none).
-	/// alien: the alien levels' kind (no ground, smaller drops named by their prefab and left in place once picked, 1.5 s spawn effect).
+	/// alien: the alien levels' kind (smaller drops named by their prefab and left in place once picked, 1.5 s spawn effect).
+	/// Every level stands on "Ground", 400 m square, its top at y 0.
 	/// </summary>
 	public static T Manager<T>(bool alien, float[] checkpointZ, float returnZ, int dialogues, int gos, params string[] sounds) where T : LevelManagerBase
 	{
-		if (!alien)
-		{
-			BoxCollider ground = Wiring.Add<BoxCollider>(null, "Ground");
-			ground.transform.position = new Vector3(0f, -0.5f, 0f);
-			ground.size = new Vector3(400f, 1f, 400f);
-		}
+		BoxCollider ground = Wiring.Add<BoxCollider>(null, "Ground");
+		ground.transform.position = new Vector3(0f, -0.5f, 0f);
+		ground.size = new Vector3(400f, 1f, 400f);
 		GameObject go = new GameObject("LevelManager");
 		T m = go.AddComponent<T>();
 		if (gos > 0) m.allGos = Objects(go, "allGos", gos, true);

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.Audio;
 
 /// <summary>
-/// The level music: MusicManager with the drum and rock players (each on its own child, on the given mixers, following the player)
-/// and three own crossfade sources.
+/// The level music: MusicManager with the drum and rock players it drives (each on its own child, on the given mixers, following the player)
+/// and three own crossfade sources, silent until it plays them.
 /// </summary>
 public static class MusicRig
 {
@@ -13,7 +13,7 @@ public static class MusicRig
 	{
 		GameObject root = new GameObject("MusicManager");
 		MusicManager mm = root.AddComponent<MusicManager>();
-		foreach (Type t in new[] {typeof(drums_script_150), typeof(rock_100), typeof(rock_120), typeof(rock_180), typeof(rock_A_135), typeof(rock_B_135)})
+		foreach (Type t in new[] {typeof(drums_script_150), typeof(rock_120), typeof(rock_180), typeof(rock_B_135)})
 		{
 			Component c = Wiring.Child(root, t.Name).AddComponent(t);
 			foreach (FieldInfo f in t.GetFields())
@@ -30,6 +30,7 @@ public static class MusicRig
 		{
 			s.clip = AudioClip.Create(s.name, 1, 1, 44100, false);
 			s.loop = true;
+			s.playOnAwake = false;
 		}
 		return mm;
 	}

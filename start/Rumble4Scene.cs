@@ -31,10 +31,7 @@ public static class Rumble4Scene
 		b.projSpawnPos = Wiring.Child(b.gameObject, "projSpawn").transform;
 		b.projSpawnPos.localPosition = new Vector3(0f, 2f, 1f);
 		b.demonModel = Wiring.Child(b.gameObject, "demonModel");
-		b.rotatingLaser = Wiring.Child(b.gameObject, "rotatingLaser", false);
 		b.teleportIn = b.teleportExit = b.bloodEffect = LevelKit.Effect("TeleportEffect", 3f);
-		b.firePrefab = LevelKit.Effect("FireTrap", 3f);
-		b.firePrefab.AddComponent<BoxCollider>().enabled = false;
 		b.projectilePrefab = EngineHost.CreatePrefab("DemonShot");
 		b.projectilePrefab.AddComponent<SphereCollider>().isTrigger = true;
 		b.projectilePrefab.AddComponent<Rigidbody>().useGravity = false;

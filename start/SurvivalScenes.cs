@@ -41,6 +41,9 @@ public static class SurvivalArena
 		SurvivalManager m = LevelKit.Manager<SurvivalManager>(true, new[] {0f}, 0f, 0, 2, "buy", "choose");
 		GameObject go = m.gameObject;
 		m.checkpointPositions[0].position = O;
+		// The arena's floor, at O's height; the drums play from the start, ActivateSurvivalMood choosing their layers by wave.
+		GameObject.Find("Ground").transform.position = O + new Vector3(0f, -0.5f, 0f);
+		rig.Music.drums.start = true;
 		m.spawnPoints = LevelKit.Points(go, "spawn", 3, 20f, 10f, O);
 		m.fightPositions = LevelKit.Points(go, "fight", 4, 10f, 10f, O);
 		m.progressEnemies = new SurvivalManager.SurvivalEnemyType[enemies.Length];

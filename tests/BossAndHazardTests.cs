@@ -169,6 +169,14 @@ public class BossAndHazardTests : MenuTest
 		{
 			m.finalBossGo = e.gameObject;
 			m.endPortal = Wiring.Child(null, "EndPortal", false);
+			e.crystals = Enumerable.Range(0, 4).Select(i => Wiring.Add<HermitCrystal>(null, "Crystal" + i)).ToArray();
+			foreach (HermitCrystal c in e.crystals)
+			{
+				c.gameObject.AddComponent<BoxCollider>().enabled = false;
+				c.hermit = e;
+				c.health = 50f;
+				Wiring.Fill(c.gameObject);
+			}
 		});
 		Play("wait 13.2");
 		Assert.True(Bar.gameObject.activeSelf);

@@ -21,7 +21,9 @@ public class vp_Explosion : MonoBehaviour
 				continue;
 			Bodypart b = c.GetComponent<Bodypart>();
 			BaseEnemy e = b ? b.baseEnemy : c.GetComponentInParent<BaseEnemy>();
-			if (!e)
+			if (c.GetComponent<ShieldCollider>())
+				c.gameObject.SendMessage("Damage", damage, SendMessageOptions.DontRequireReceiver);	// the shield alone, not its wielder above it
+			else if (!e)
 				c.gameObject.SendMessageUpwards("Damage", damage, SendMessageOptions.DontRequireReceiver);
 			else if (!e.isDead && !hitEnemies.Contains(e))
 			{

@@ -77,19 +77,21 @@ public class vp_WeaponShooter : vp_Component
 			Bodypart b = hit.collider.GetComponent<Bodypart>();
 			if (b != null)
 				b.OnStandartAttack(damage, hit.point, dir, Quaternion.LookRotation(dir));
+			else if (hit.collider.GetComponent<ShieldCollider>() != null)
+				hit.collider.gameObject.SendMessage("Damage", damage, SendMessageOptions.DontRequireReceiver);	// the shield alone, not its wielder above it
 			else
 				hit.collider.gameObject.SendMessageUpwards("Damage", damage, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
-	// nearest hit that is neither the player nor a trigger (triggers with a Bodypart count)
+	// nearest hit that is neither the player nor a trigger (triggers with a Bodypart or a ShieldCollider count)
 	bool Hit(Vector3 origin, Vector3 dir, out RaycastHit best)
 	{
 		best = default(RaycastHit);
 		bool any = false;
 		foreach (RaycastHit h in Physics.RaycastAll(origin, dir, ProjectileRange))
 		{
-			if (h.collider.CompareTag("Player") || (h.collider.isTrigger && h.collider.GetComponent<Bodypart>() == null))
+			if (h.collider.CompareTag("Player") || (h.collider.isTrigger && h.collider.GetComponent<Bodypart>() == null && h.collider.GetComponent<ShieldCollider>() == null))
 				continue;
 			if (!any || h.distance < best.distance)
 				best = h;

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.dll): Rigidbody (no solver: non-kinematic bodies integrate velocity and gravity), ForceMode.
+// Stand-in for the Unity engine (UnityEngine.dll): Rigidbody (no solver: non-kinematic bodies integrate velocity and gravity; a falling one
+// comes to rest on the first solid collider below it that is not part of its own object tree), ForceMode.
 using System;
 using System.Collections.Generic;
 
@@ -34,12 +35,23 @@ namespace UnityEngine
 			float f = explosionRadius > 0f ? explosionForce * (1f - dist / explosionRadius) : explosionForce;
 			AddForce((d.sqrMagnitude > 1E-08f ? d.normalized : Vector3.up) * f, mode);
 		}
+		// the body's lowest point (its solid collider's, else its position) meets a solid collider within a fall of -dy: set down on it
+		bool Land(Transform t, float dy)
+		{
+			Collider c = GetComponent<Collider>();
+			bool solid = c != null && c.enabled && !c.isTrigger;
+			Bounds b = solid ? c.bounds : new Bounds(t.position, Vector3.zero);
+			if (!Physics.ClosestHit(new Ray(b.center + Vector3.up * 0.05f, Vector3.down), b.extents.y + 0.05f - dy, Physics.DefaultRaycastLayers, t.root, false, out RaycastHit hit)) return false;
+			t.position += new Vector3(0f, hit.point.y - b.min.y, 0f);
+			return true;
+		}
 		internal void Integrate(float dt)
 		{
 			if (isKinematic || m_Destroyed || !gameObject.activeInHierarchy || gameObject.m_IsAsset) return;
 			if (useGravity) velocity += Physics.gravity * dt;
 			if (drag > 0f) velocity *= Mathf.Clamp01(1f - drag * dt);
 			Transform t = transform;
+			if (useGravity && velocity.y < 0f && Land(t, velocity.y * dt)) velocity = angularVelocity = Vector3.zero;
 			if (velocity.sqrMagnitude > 0f && t.position.y > -1000f) t.position += velocity * dt;
 			if (angularVelocity.sqrMagnitude > 0f) t.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * Mathf.Rad2Deg * dt, angularVelocity) * t.rotation;
 		}
