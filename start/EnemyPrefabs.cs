@@ -87,7 +87,8 @@ public static class EnemyPrefabs
 	public static T Shot<T>(string name) where T : Component
 	{
 		GameObject go = EngineHost.CreatePrefab(name);
-		go.layer = 2;	// Ignore Raycast: the player's shots pass through enemy shots
+		// Ignore Raycast: the player's shots pass through enemy shots, but blast the bosses' homing spheres and skulls.
+		go.layer = typeof(T) == typeof(BossHomingEnergy) ? 0 : 2;
 		go.AddComponent<SphereCollider>().isTrigger = true;
 		Rigidbody rb = go.AddComponent<Rigidbody>();
 		rb.useGravity = false;

@@ -12,7 +12,8 @@ public static class Level6Scene
 	public static void Build()
 	{
 		LevelRig rig = LevelRig.Build();
-		Level6Manager m = LevelKit.Manager<Level6Manager>(false, new[] {0f, 15f, 20f, 30f, 35f, 45f, 55f, 70f, 80f}, 102f, 10, 0, "levelSound0", "levelSound1");
+		// Each checkpoint stands just past what saves it, clear of the triggers before it.
+		Level6Manager m = LevelKit.Manager<Level6Manager>(false, new[] {0f, 12f, 7f, 22f, 17f, 32f, 42f, 53f, 66.5f}, 102f, 10, 0, "levelSound0", "levelSound1");
 		GameObject go = m.gameObject;
 		GameObject[] t = LevelKit.Triggers(m, 20, new[] {0, 4, 1, 5, 16, 19, 18, 6, 17, 2, 3, 12, 13, 14}, new[] {7, 8, 9, 10, 11}, off: new[] {12, 13});
 		t[15] = LevelKit.Trigger(go, 15, new Vector3(0f, 1f, 100f), active: false);

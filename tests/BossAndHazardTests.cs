@@ -68,6 +68,17 @@ public class BossAndHazardTests : MenuTest
 	}
 
 	/// <summary>
+	/// The mouse move that turns the player's view onto the point.
+	/// </summary>
+	public static string Look(Vector3 at)
+	{
+		Vector3 d = at - P.cameraTr.position;
+		float yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg - P.transform.eulerAngles.y, pitch = P.cameraTr.localEulerAngles.x;
+		pitch = (pitch > 180f ? pitch - 360f : pitch) + Mathf.Asin(d.y / d.magnitude) * Mathf.Rad2Deg;
+		return FormattableString.Invariant($"mouse {((yaw % 360f + 540f) % 360f - 180f) / 5f} {pitch / 5f}");
+	}
+
+	/// <summary>
 	/// Shoots the boss in the chest, 1% of max a shot, one shot a frame, until its health is at most frac * max.
 	/// </summary>
 	static void Shoot(BaseEnemy b, float max, float frac)
@@ -92,9 +103,11 @@ public class BossAndHazardTests : MenuTest
 			m.finalDoor.gameObject.AddComponent<AudioSource>();
 			m.finalDoorOcclusion = m.finalDoor.gameObject.AddComponent<OcclusionPortal>();
 		});
+		// Asleep, it takes no revolver shot, at its head or its legs.
+		Play("mouse 0 2.04", "key Mouse0", "wait 0.5", "mouse 0 -3", "key Mouse0");
 		b.BossAwake();
 		Play("wait 5.5");
-		Assert.True(b.enabled && b.colliderC.enabled);
+		Assert.True(b.enabled && b.colliderC.enabled && b.health == 1600f);
 		Shoot(b, 1600f, 0.5f);
 		Assert.Equal(1, b.currentPhase);
 		Assert.Equal(0.5f, Bar.value, 2);
@@ -129,9 +142,9 @@ public class BossAndHazardTests : MenuTest
 		Shoot(b, 1500f, 0.09f);
 		Assert.True(b.currentPhase == 2 && !b.shieldCollider.activeSelf && Within(10f, () => Object.FindObjectsOfType<BossHomingEnergy>().Length > 0));
 		BossHomingEnergy[] spheres = Object.FindObjectsOfType<BossHomingEnergy>();
-		// A sphere hit with the revolver counts toward the 50 blasts of ENERGYBLASTS.
+		// A sphere shot with the revolver counts toward the 50 blasts of ENERGYBLASTS.
 		typeof(Level6Manager).GetField("currentBlastedWithP", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(lm, 49);
-		spheres[0].Damage(4.5f);
+		Play(Look(spheres[0].transform.position), "key Mouse0");
 		Assert.True(Got(115));
 		Shoot(b, 1500f, 0f);
 		Play("wait 0.1");
@@ -151,15 +164,43 @@ public class BossAndHazardTests : MenuTest
 			e.addSpawnPositions = Points(4f, 6f);
 		});
 		b.StartCoroutine(b.BossAct());
-		Assert.True(Within(20f, () => Object.FindObjectsOfType<MeleeSoldierAi>().Length > 0 && Seen("FireTrap")));
+		// It walks to its first wandering point, waits there and goes on; its fire trap burns the player under it.
+		Assert.True(Within(20f, () => Vector3.Distance(b.transform.position, b.wanderingPositions[1].position) < 0.1f));
+		Assert.True(Within(10f, () => Object.FindObjectsOfType<MeleeSoldierAi>().Length > 0 && Seen("FireTrap") && Object.FindObjectOfType<HitlerFloorFire>().playerisHere));
 		Shoot(b, 1000f, 0.8f);
 		Play("wait 3");
 		Assert.True(b.currentPhase == 1 && !b.demonModel.activeSelf && b.rotatingLaser.activeSelf);
+		// Its turning laser strikes the player for 10 (the adds kept away).
+		P.invincible = false;
+		float h = P.m_Player.Health.Get();
+		bool struck = false;
+		Assert.True(Within(7f, () =>
+		{
+			foreach (MeleeSoldierAi a in Object.FindObjectsOfType<MeleeSoldierAi>()) Object.Destroy(a.gameObject);
+			struck |= h - (h = P.m_Player.Health.Get()) == 10f;
+			return struck;
+		}));
+		P.invincible = true;
 		Assert.Equal(0.8f, Bar.value, 2);
 		Shoot(b, 1000f, 0f);
 		Assert.True(!Bar.gameObject.activeSelf && Object.FindObjectsOfType<MeleeSoldierAi>().All(a => a.isDead));
 		Play("wait 6.5");
 		Assert.Contains("[scene] 5 ", Out.ToString());
+	}
+
+	/// <summary>
+	/// A boss's head takes its hits without coming off: two of Hitler's limbs' worth of damage leave him standing.
+	/// </summary>
+	[Theory]
+	[InlineData("HitlerBoss")]
+	[InlineData("DemonBoss")]
+	[InlineData("TheHermit")]
+	public void Job9_BossesKeepTheirHeads(string boss)
+	{
+		BaseEnemy b = Arena<LevelManagerBase, BaseEnemy>(boss, (m, e) => e.enabled = true);
+		Bodypart head = b.GetComponentsInChildren<Bodypart>().First(p => p.limbType == BaseEnemy.LimbType.head);
+		for (int i = 0; i < 3; i++) head.OnStandartAttack(20f, head.transform.position, Vector3.forward, Quaternion.identity);
+		Assert.True(!b.isDead && head.transform.localScale == Vector3.one);
 	}
 
 	[Fact]

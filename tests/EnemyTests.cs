@@ -123,8 +123,9 @@ public class EnemyTests : MenuTest
 	}
 
 	/// <summary>
-	/// Facing the player, the shield takes what a shot from the player's side meets; broken (by the damage a bullet sends), it is gone,
-	/// the wielder's animator knows "noShield", it slows to 3.5, and the shot meets its body. The soldier blocks (animator "blocking") while aimed at.
+	/// Facing the player, the shield (no "Enemy") takes what a shot from the player's side meets, the player's revolver shot hurting
+	/// it alone; broken (by a grenade's blast, which hurts its wielder once), it is gone, the wielder's animator knows "noShield",
+	/// it slows to 3.5, and the shot meets its body. The soldier blocks (animator "blocking") while aimed at.
 	/// </summary>
 	[Theory]
 	[InlineData("ShielderMeleeAI")]
@@ -144,9 +145,12 @@ public class EnemyTests : MenuTest
 		Assert.Same(shield, shot());
 		Assert.False(enemy.anim.GetBool("noShield"));
 		Assert.Equal(enemy is ShielderSoldierAi, enemy.anim.GetBool("blocking"));
-		shield.SendMessage("Damage", 30f);
+		float hp = enemy.health;
+		Play(BossAndHazardTests.Look(shield.transform.position), "key Mouse0");
+		Assert.True(enemy.health == hp && shield.GetComponent<ShieldCollider>().health == 25.5f && !shield.CompareTag("Enemy"));
+		Object.Instantiate(PlayerScript.instance.WeaponShooters[4].ProjectilePrefab.GetComponent<GrenadeGL>().explosion, shield.transform.position, Quaternion.identity);
 		Play("wait 0.1");
-		Assert.False(shield.activeSelf);
+		Assert.True(!shield.activeSelf && enemy.health == hp - 35f);
 		Assert.True(enemy.anim.GetBool("noShield"));
 		Assert.Equal(3.5f, enemy._agent.speed);
 		Assert.NotNull(shot().GetComponent<Bodypart>());

@@ -123,6 +123,20 @@ public class Level4to6Tests : MenuTest
 		Has("[label] enemiesKilledLabel: 9/9", "[achievement] WAVE3_5", "[achievement] LEVEL5");
 	}
 
+	/// <summary>
+	/// The generators down, the second saving checkpoint 5 before door 4: continued from it after a death, door 4 lets the player on.
+	/// </summary>
+	[Fact]
+	public void Level6GeneratorsCheckpointKeepsDoor4Open()
+	{
+		Load(6);
+		foreach (Level6Generator g in All<Level6Generator>().OrderBy(g => -g.number)) g.Damage(20f);
+		P.SendMessage("Damage", 500f);
+		Play("wait 1", "click OnContinueFromLastCheckpoint", "wait 1", "hold W 1.5");
+		Assert.False(((Level6Manager)M).levelDoors[4].isLocked);
+		Assert.DoesNotContain("The door is locked", Out.ToString());
+	}
+
 	[Fact]
 	public void Job13_Level6TempleBossToStats()
 	{
@@ -134,6 +148,7 @@ public class Level4to6Tests : MenuTest
 		Assert.True(m.levelDoors[2].isLocked && !mm.drums.start && mm.rockFast.med && !mm.rockFast.soft && !mm.rockFast.forte);
 		Walk(0f, 1);
 		Walk(4f);
+		Assert.True(P.weapons[3].have && !P.weapons[4].have);
 		Play("wait 2");
 		Walk(0.1f, -1, All<BruteSoldierAi>());
 		foreach (Level6Generator g in All<Level6Generator>()) g.Damage(20f);
@@ -149,6 +164,7 @@ public class Level4to6Tests : MenuTest
 		Walk(2f);
 		Assert.False(m.allGos[0].activeSelf);
 		Walk(1f);
+		Assert.True(P.weapons[4].have);
 		Play("wait 13");
 		m.boss.Damage(100000f);
 		Play("wait 10.5");

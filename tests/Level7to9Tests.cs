@@ -69,9 +69,49 @@ public class Level7to9Tests : MenuTest
 		Clean();
 	}
 
+	/// <summary>
+	/// The alien ground holds the player and the parts of the dead, which come to rest on it.
+	/// </summary>
+	[Fact]
+	public void GroundHoldsPlayerAndBodies()
+	{
+		Load(7);
+		Play("hold W 2.2");
+		InsectScorpion s = ((Level7Manager)M).scorpions1[0];
+		s.Damage(10000f);
+		Play("wait 3");
+		Assert.All(s.allBodyparts, r => Assert.Equal(0f, r.GetComponent<Collider>().bounds.min.y, 3));
+		Assert.Equal(0f, Player.position.y);
+		Clean();
+	}
+
+	/// <summary>
+	/// The level 8 guard platform patrols above the path: its beam and its shots (6 each) hurt a player standing on its route.
+	/// </summary>
+	[Fact]
+	public void GuardPlatformHurtsPlayerOnItsRoute()
+	{
+		Load(8);
+		At(66f);
+		((Level8Manager)M).platform.Activate();
+		float h = 100f;
+		bool beam = false, shot = false;
+		for (int i = 0; i < 1000 && !(beam && shot); i++)
+		{
+			Play("wait 0.02");
+			float d = h - (h = PlayerScript.instance.m_Player.Health.Get());
+			beam |= d == 1f;
+			shot |= d == 6f;
+		}
+		Assert.True(beam && shot);
+		Clean();
+	}
+
 	[Fact]
 	public void MusicMoods()
 	{
+		Load(7);
+		Assert.True(MusicManager.instance.GetComponentsInChildren<AudioSource>().All(a => !a.isPlaying) && !Object.FindObjectOfType<rock_100>() && !Object.FindObjectOfType<rock_A_135>());
 		Load(8);
 		AudioSource[] s = MusicManager.instance.selfSources;
 		Play("wait 1.5");

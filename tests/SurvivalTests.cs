@@ -129,12 +129,17 @@ public class SurvivalTests : MenuTest
 		m.pickupsPlaced[2].SendMessage("Damage", 10f);
 		Play("wait 0.5");
 		Assert.True(!Active("0Health(Clone)/mesh") && !m.pickupsPlaced[2].GetComponent<Collider>().enabled);
+		// A shield (no "Enemy", whose hits carry a Bodypart) stands before the turret: its shots meet it.
+		Object.Instantiate(EnemyPrefabs.Get("ShielderMeleeAI"), m.pickupsPlaces[1].position + new Vector3(0f, 0f, 5f), Quaternion.Euler(0f, 180f, 0f)).GetComponent<BaseEnemy>().enabled = false;
 		Play("click StartNextProgressWave");
 		Assert.True(Active("0Health(Clone)/mesh") && m.pickupsPlaced[2].GetComponent<Collider>().enabled);
 		Play("wait 6");
 		Assert.Contains(m.currentEnemies, e => e.health < 100f);
 	}
 
+	/// <summary>
+	/// The drums play from the start, their layer chosen by the wave; the arena's floor holds the player and the dead.
+	/// </summary>
 	[Fact]
 	public void MusicByWave()
 	{
@@ -142,7 +147,12 @@ public class SurvivalTests : MenuTest
 		drums_script_150 d = MusicManager.instance.drums;
 		Play("click OnStartProgressNew");
 		Assert.True(d.ambiant && !d.soft);
+		Play("wait 4");
+		Assert.Contains(d.GetComponents<AudioSource>(), a => a.isPlaying);
+		BaseEnemy e = m.currentEnemies[0];
 		Fight(1);
+		Play("wait 3");
+		Assert.True(e.allBodyparts.All(r => r.GetComponent<Collider>().bounds.min.y > 6.29f) && PlayerScript.instance.transform.position.y == 6.3f);
 		m.currentProgressWave = 5;
 		Play("hold W 1.2", "click StartNextProgressWave");
 		Assert.True(d.soft && !d.ambiant);

@@ -84,14 +84,14 @@ public class vp_WeaponShooter : vp_Component
 		}
 	}
 
-	// nearest hit that is neither the player nor a trigger (triggers with a Bodypart or a ShieldCollider count)
+	// nearest hit that is neither the player nor a trigger (triggers with a Bodypart, a ShieldCollider or a boss's homing sphere count)
 	bool Hit(Vector3 origin, Vector3 dir, out RaycastHit best)
 	{
 		best = default(RaycastHit);
 		bool any = false;
 		foreach (RaycastHit h in Physics.RaycastAll(origin, dir, ProjectileRange))
 		{
-			if (h.collider.CompareTag("Player") || (h.collider.isTrigger && h.collider.GetComponent<Bodypart>() == null && h.collider.GetComponent<ShieldCollider>() == null))
+			if (h.collider.CompareTag("Player") || (h.collider.isTrigger && h.collider.GetComponent<Bodypart>() == null && h.collider.GetComponent<ShieldCollider>() == null && h.collider.GetComponent<BossHomingEnergy>() == null))
 				continue;
 			if (!any || h.distance < best.distance)
 				best = h;

@@ -35,13 +35,14 @@ namespace UnityEngine
 			float f = explosionRadius > 0f ? explosionForce * (1f - dist / explosionRadius) : explosionForce;
 			AddForce((d.sqrMagnitude > 1E-08f ? d.normalized : Vector3.up) * f, mode);
 		}
-		// the body's lowest point (its solid collider's, else its position) meets a solid collider within a fall of -dy: set down on it
+		// the body's lowest point (its solid collider's, else its position) meets a solid collider within a fall of -dy, or is sunk
+		// less than 1 m below the body's top into one (as a body killed rising from the ground): set down on its top
 		bool Land(Transform t, float dy)
 		{
 			Collider c = GetComponent<Collider>();
 			bool solid = c != null && c.enabled && !c.isTrigger;
 			Bounds b = solid ? c.bounds : new Bounds(t.position, Vector3.zero);
-			if (!Physics.ClosestHit(new Ray(b.center + Vector3.up * 0.05f, Vector3.down), b.extents.y + 0.05f - dy, Physics.DefaultRaycastLayers, t.root, false, out RaycastHit hit)) return false;
+			if (!Physics.ClosestHit(new Ray(new Vector3(b.center.x, b.max.y + 1f, b.center.z), Vector3.down), 2f * b.extents.y + 1f - dy, Physics.DefaultRaycastLayers, t.root, false, out RaycastHit hit)) return false;
 			t.position += new Vector3(0f, hit.point.y - b.min.y, 0f);
 			return true;
 		}
