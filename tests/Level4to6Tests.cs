@@ -160,6 +160,20 @@ public class Level4to6Tests : MenuTest
 		Has("[label] enemiesKilledLabel: 10/10", "[achievement] WAVE3_5", "[achievement] LEVEL5");
 	}
 
+	/// <summary>
+	/// The generators down, the second saving checkpoint 5 before door 4: continued from it after a death, door 4 lets the player on.
+	/// </summary>
+	[Fact]
+	public void Level6GeneratorsCheckpointKeepsDoor4Open()
+	{
+		Load(6);
+		foreach (Level6Generator g in All<Level6Generator>().OrderBy(g => -g.number)) g.Damage(20f);
+		P.SendMessage("Damage", 500f);
+		Play("wait 1", "click OnContinueFromLastCheckpoint", "wait 1", "hold W 1.5");
+		Assert.False(((Level6Manager)M).levelDoors[4].isLocked);
+		Assert.DoesNotContain("The door is locked", Out.ToString());
+	}
+
 	[Fact]
 	public void Job13_Level6TempleBossToStats()
 	{
@@ -174,6 +188,7 @@ public class Level4to6Tests : MenuTest
 		Walk(0f, 1);
 		Play("hold S 0.4");
 		Walk(4.4f);
+		Assert.True(P.weapons[3].have && !P.weapons[4].have);
 		Play("wait 2");
 		Walk(0.1f, -1, All<BruteSoldierAi>());
 		foreach (Level6Generator g in All<Level6Generator>()) g.Damage(20f);
@@ -191,6 +206,7 @@ public class Level4to6Tests : MenuTest
 		Walk(2f);
 		Assert.False(m.allGos[0].activeSelf);
 		Walk(1f);
+		Assert.True(P.weapons[4].have);
 		Play("wait 13");
 		m.boss.Damage(100000f);
 		Play("wait 10.5");
