@@ -392,6 +392,9 @@ public static class EnemyPrefabs
 				th.laserToCrystalsRenderers[i] = th.laserToCrystals[i].AddComponent<LineRenderer>();
 			}
 			th.rotatingLasers = new[] {Child(root, "RotatingLaser0", 0f, 1.5f, 0f, false), Child(root, "RotatingLaser1", 0f, 1.5f, 0f, false)};
+			// The laser eyes, in front of the head.
+			th.laserEye1 = Child(root, "LaserEye1", -0.1f, 1.75f, 0.3f, false);
+			th.laserEye2 = Child(root, "LaserEye2", 0.1f, 1.75f, 0.3f, false);
 			break;
 		}
 		if (rootCol)

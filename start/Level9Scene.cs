@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Scene 9, the sleep chambers: five sleeping guardians along +z (triggers 0-4), the boss hall (5, also allGos[5]) with TheHermit,
-/// the end portal holding trigger 6 (loads the credits) and the death trigger it replaces.
+/// the end portal holding trigger 6 (loads the credits) and the death trigger it replaces; two walls in the hall give cover.
 /// </summary>
 public static class Level9Scene
 {
@@ -47,6 +47,13 @@ public static class Level9Scene
 			c.centerPos = c.transform;
 			c.activateParticle = Wiring.Child(c.gameObject, "activateParticle", false);
 			Wiring.Fill(c.gameObject);
+		}
+		// Two walls in the hall, beside the path: cover from the boss's laser eyes.
+		for (int i = 0; i < 2; i++)
+		{
+			BoxCollider wall = Wiring.Add<BoxCollider>(null, "HallWall" + i);
+			wall.transform.position = new Vector3(i == 0 ? -5f : 5f, 1.25f, 66f);
+			wall.size = new Vector3(3f, 2.5f, 0.5f);
 		}
 		m.wavesDatabase = new Wave[0];
 		LevelKit.Finish(rig, m);
