@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Scene 9, the sleep chambers: five sleeping guardians along +z (triggers 0-4), the boss hall (5, also allGos[5]) with TheHermit,
-/// the end portal holding trigger 6 (loads the credits) and the death trigger it replaces; two walls in the hall give cover.
+/// the end portal holding trigger 6 (loads the credits) and the death trigger it replaces; two walls in the hall give cover, health,
+/// armour and ammo lie before and in the hall.
 /// </summary>
 public static class Level9Scene
 {
@@ -55,6 +56,18 @@ public static class Level9Scene
 			wall.transform.position = new Vector3(i == 0 ? -5f : 5f, 1.25f, 66f);
 			wall.size = new Vector3(3f, 2.5f, 0.5f);
 		}
+		// Health and armour before the hall; in the hall, behind the walls, health and the energy gun's and launcher's ammo.
+		LevelKit.Health(m.gameObject, -3f, 54f);
+		LevelKit.Health(m.gameObject, 3f, 54f);
+		LevelKit.Item(m.gameObject, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, 56f);
+		LevelKit.Health(m.gameObject, -12f, 60.5f);
+		LevelKit.Health(m.gameObject, 12f, 60.5f);
+		LevelKit.Ammo(m.gameObject, 5, 60, 6f, 62f);
+		LevelKit.Ammo(m.gameObject, 5, 60, -6f, 62f);
+		LevelKit.Ammo(m.gameObject, 4, 4, 10f, 62f);
+		LevelKit.Ammo(m.gameObject, 3, 50, -10f, 62f);
+		LevelKit.Ammo(m.gameObject, 0, 24, 5f, 64.5f);
+		LevelKit.Ammo(m.gameObject, 0, 24, -5f, 64.5f);
 		m.wavesDatabase = new Wave[0];
 		LevelKit.Finish(rig, m);
 	}
