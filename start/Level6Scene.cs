@@ -5,7 +5,8 @@ using UnityEngine;
 /// checkpoint 3, the brood talk, two brutes, the generators talk and the two generators before door 4 (locked until both
 /// fall), checkpoint 6, horror, the tubes + wave 2 behind doors 4/5, wave 3 (it shows the temple plates 12/13), the temple
 /// barrier allGos[0], the boss trigger 14 and the boss; the exit trigger 15 appears after the boss dies. Secrets at x = 20.
-/// The MP40 lies past wave 1, the grenade launcher before the temple (the boss takes double damage from it and dynamite).
+/// The MP40 lies past wave 1, the grenade launcher before the temple (the boss takes double damage from it and dynamite); health
+/// packs at the start, past door 4 and before the temple.
 /// </summary>
 public static class Level6Scene
 {
@@ -86,6 +87,8 @@ public static class Level6Scene
 			LevelKit.Wave(go, 50f, "EndWave3", LevelKit.Prefabs("BruteSoldierAi", "MeleeSoldierAi")),
 			LevelKit.Wave(go, 55f, "EndWave4", LevelKit.Prefabs("ShooterSoldierAi", "DogAi")),
 		};
+		// Health as the player comes in, past the generators' door and before the temple.
+		foreach (float z in new[] {3f, 44f, 64f}) LevelKit.Health(go, 4f, z);
 		Wiring.Fill(go);
 	}
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Scene 7, the alien homeworld: a path along +z through scorpion nests (triggers 0-2), four waves (3-6), checkpoint 2 (12), the end (7)
-/// and four secrets off the path (8-11).
+/// and four secrets off the path (8-11); health packs at the start and past the first wave.
 /// </summary>
 public static class Level7Scene
 {
@@ -31,6 +31,8 @@ public static class Level7Scene
 		// nests 10, 20, 30; waves 40 (3), 60 (4), 70 (5), 80 (6); checkpoint 2 at 50; the end at 90; secrets beside the path
 		m.endLevelTrigger = LevelKit.Triggers(m, 13, new[] {0, 1, 2, 3, 12, 4, 5, 6, 7}, new[] {8, 9, 10, 11}, 10f, 10f,
 			side: 30f, secretStep: 10f, secretBase: 7, width: 20f, y: 0f)[7];
+		LevelKit.Health(go, 3f, 2f);
+		LevelKit.Health(go, 3f, 48f);
 		LevelKit.Finish(rig, m);
 	}
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Scene 8, the alien interior: rooms along +z with the first group (trigger 0), four fights (1-4), portals (9 and the waves' ends),
-/// checkpoints 1/2/4 (5-7), the end (8), four secrets (10-13) and the guard platform patrolling beside the main room.
+/// checkpoints 1/2/4 (5-7), the end (8), four secrets (10-13), the guard platform patrolling beside the main room and health packs at
+/// the start and in the main room.
 /// </summary>
 public static class Level8Scene
 {
@@ -60,6 +61,8 @@ public static class Level8Scene
 		// last room 90, the end 100
 		m.endLevelTrigger = LevelKit.Triggers(m, 14, new[] {5, 0, 1, 9, 6, 2, 3, 7, 4, 8}, new[] {10, 11, 12, 13}, 10f, 10f,
 			side: 30f, secretStep: 10f, secretBase: 9, width: 20f, y: 0f)[8];
+		LevelKit.Health(m.gameObject, 3f, 2f);
+		LevelKit.Health(m.gameObject, 3f, 55f);
 		LevelKit.Finish(rig, m);
 		Wiring.Fill(p.gameObject);
 	}

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Rumble 4: checkpoint 1, wave 0, the three energy points (waves 1-3), then the portal trigger (allGos[5], on once the points
-/// are closed) wakes the demon boss behind the fire barrier; its death hands over to scene 5.
+/// are closed) wakes the demon boss behind the fire barrier; its death hands over to scene 5. Dynamite lies at the start, the grenade
+/// launcher before the portal, their ammo before the boss's hall.
 /// </summary>
 public static class Rumble4Scene
 {
@@ -41,6 +42,12 @@ public static class Rumble4Scene
 		p.effect = b.teleportIn;
 		p.trail = Wiring.Child(b.projectilePrefab, "Trail");
 		b.gameObject.SetActive(false);
+		// The weapons the boss's own code expects against it (dynamite and the grenade launcher), and their ammo before its hall.
+		LevelKit.Item(go, Pickup.PickupType.Weapon, 2, 4, "Dynamite", 0f, 3f);
+		LevelKit.Item(go, Pickup.PickupType.Weapon, 4, 8, "Grenade launcher", 0f, 27f);
+		LevelKit.Ammo(go, 4, 4, -6f, 32f);
+		LevelKit.Ammo(go, 4, 4, 6f, 32f);
+		LevelKit.Ammo(go, 2, 4, 0f, 34f);
 		Wiring.Fill(go, b.gameObject);
 	}
 }

@@ -240,7 +240,8 @@ public class RumbleAndHudTests : MenuTest
 		Play("hold W 1.2");
 		Kill(6);
 		DemonBoss boss = Object.FindObjectOfType<DemonBoss>();
-		Assert.True(Active("bossHealth") && boss.enabled);
+		Assert.True(Active("bossHealth") && boss.enabled && P.weapons[2].have && P.weapons[4].have);
+		Play("key Alpha1", "wait 0.3");
 		boss.Damage(100f);
 		Assert.Equal(1400f / 1500f, InterfaceController.instance.bossHealth.value, 3);
 		boss.Damage(2000f);
