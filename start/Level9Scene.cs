@@ -56,7 +56,7 @@ public static class Level9Scene
 			wall.transform.position = new Vector3(i == 0 ? -5f : 5f, 1.25f, 66f);
 			wall.size = new Vector3(3f, 2.5f, 0.5f);
 		}
-		// Health and armour before the hall; in the hall, behind the walls, health and the energy gun's and launcher's ammo.
+		// Health and armour before the hall; in it, health at its sides and ammo for the energy gun, launcher, MP40 and revolver.
 		LevelKit.Health(m.gameObject, -3f, 54f);
 		LevelKit.Health(m.gameObject, 3f, 54f);
 		LevelKit.Item(m.gameObject, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, 56f);
