@@ -79,8 +79,8 @@ public static class Level6Scene
 		// The boss's floor fire (a trigger zone, off until it holds its tower) burns round the tower.
 		m.boss.fireCollider.transform.parent = null;
 		m.boss.fireCollider.transform.position = m.boss.TowerPlaces[0].position;
-		Weapon(Pickup.WeaponType.Mp40, 50, "MP40", 27f);
-		Weapon(Pickup.WeaponType.GrenadeLauncher, 4, "Grenade launcher", 67f);
+		LevelKit.Item(go, Pickup.PickupType.Weapon, (int)Pickup.WeaponType.Mp40, 50, "MP40", 0f, 27f);
+		LevelKit.Item(go, Pickup.PickupType.Weapon, (int)Pickup.WeaponType.GrenadeLauncher, 4, "Grenade launcher", 0f, 67f);
 		m.wavesDatabase = new[] {
 			LevelKit.Wave(go, 5f, "EndWave1", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi")),
 			LevelKit.Wave(go, 15f, "EndWave2", LevelKit.Prefabs("ShooterSoldierAi", "ShielderSoldierAi")),
@@ -90,13 +90,5 @@ public static class Level6Scene
 		// Health as the player comes in, past the generators' door and before the temple.
 		foreach (float z in new[] {3f, 44f, 64f}) LevelKit.Health(go, 4f, z);
 		Wiring.Fill(go);
-	}
-
-	/// <summary>
-	/// A weapon lying on the path at z (its ammo when the player has it already).
-	/// </summary>
-	static void Weapon(Pickup.WeaponType w, int ammo, string message, float z)
-	{
-		Object.Instantiate(LevelKit.Drop(w + "Pickup", Pickup.PickupType.Weapon, (int)w, ammo, message, true), new Vector3(0f, 1f, z), Quaternion.identity);
 	}
 }

@@ -50,12 +50,7 @@ public static class Level9Scene
 			Wiring.Fill(c.gameObject);
 		}
 		// Two walls in the hall, beside the path: cover from the boss's laser eyes.
-		for (int i = 0; i < 2; i++)
-		{
-			BoxCollider wall = Wiring.Add<BoxCollider>(null, "HallWall" + i);
-			wall.transform.position = new Vector3(i == 0 ? -5f : 5f, 1.25f, 66f);
-			wall.size = new Vector3(3f, 2.5f, 0.5f);
-		}
+		for (int i = 0; i < 2; i++) LevelKit.Wall(m.gameObject, i == 0 ? -5f : 5f, 66f, 3f, 0.5f, 2.5f);
 		// Health and armour before the hall; in it, health at its sides and ammo for the energy gun, launcher, MP40 and revolver.
 		LevelKit.Health(m.gameObject, -3f, 54f);
 		LevelKit.Health(m.gameObject, 3f, 54f);

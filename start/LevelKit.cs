@@ -164,13 +164,13 @@ public static class LevelKit
 	}
 
 	/// <summary>
-	/// A solid wall, 4 m high, width by depth, standing on the ground at (x, z).
+	/// A solid wall, `height` m high, width by depth, standing on the ground at (x, z).
 	/// </summary>
-	public static void Wall(GameObject parent, float x, float z, float width, float depth)
+	public static void Wall(GameObject parent, float x, float z, float width, float depth, float height = 4f)
 	{
 		BoxCollider c = Wiring.Add<BoxCollider>(parent, "Wall");
-		c.transform.position = new Vector3(x, 2f, z);
-		c.size = new Vector3(width, 4f, depth);
+		c.transform.position = new Vector3(x, height / 2f, z);
+		c.size = new Vector3(width, height, depth);
 	}
 
 	/// <summary>
