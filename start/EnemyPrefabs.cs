@@ -106,7 +106,17 @@ public static class EnemyPrefabs
 			p.trail = Wiring.Child(go, "Trail");
 		}
 		if (t is SimpleProjectile sp) sp.explosion = fx;
-		if (t is HermitFireball hf) { hf.flySpeed = 12f; hf.effect = fx; }
+		if (t is HermitFireball hf)
+		{
+			hf.flySpeed = 12f;
+			hf.effect = fx;
+			// Its burst is a fire area (3 m round) that burns the player standing in it.
+			fx.layer = 2;
+			SphereCollider fire = fx.AddComponent<SphereCollider>();
+			fire.isTrigger = true;
+			fire.radius = 1.5f;
+			fx.AddComponent<HitlerFloorFire>();
+		}
 		if (t is BossHomingEnergy be) be.explosion = fx;
 		Wiring.Fill(go);
 		return t;
@@ -399,6 +409,10 @@ public static class EnemyPrefabs
 			// The laser eyes, in front of the head.
 			th.laserEye1 = Child(root, "LaserEye1", -0.1f, 1.75f, 0.3f, false);
 			th.laserEye2 = Child(root, "LaserEye2", 0.1f, 1.75f, 0.3f, false);
+			// Shown only while the game switches them on.
+			th.shieldGO = Child(root, "Shield", 0f, 1.2f, 0f, false);
+			th.teleportFog = Child(root, "TeleportFog", 0f, 0f, 0f, false);
+			th.runningTrail = Child(root, "RunningTrail", 0f, 0f, 0f, false);
 			break;
 		}
 		if (rootCol)

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Scene 1: the arrival. Temple start (intro cutscene), wave 0, checkpoint 1, the melee pack and wave 1, wave 2,
-/// checkpoint 2, the calm zone, a tornado and the end; secrets off the path at x = 20, each with an energy core.
-/// Revolver ammo after waves 0 and 2, health after wave 2, armour by checkpoint 2.
+/// checkpoint 2, a tornado, the calm zone and the end; secrets off the path at x = 20, each with an energy core.
+/// Revolver ammo after waves 0 and 2, health and armour after wave 2.
 /// </summary>
 public static class Level1Scene
 {
@@ -25,11 +25,12 @@ public static class Level1Scene
 			LevelKit.Wave(go, 25f, "EndWave3", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi")),
 		};
 		LevelKit.Cores(m);
-		LevelKit.Ammo(go, 0, 24, 0f, 18f);
-		LevelKit.Ammo(go, 0, 24, 0f, 29f);
+		// Pickups and the tornado clear of the checkpoint spots (z 16, 31), the tornado also of the end and the return position (z 42).
+		LevelKit.Ammo(go, 0, 24, 0f, 13f);
+		LevelKit.Ammo(go, 0, 24, 0f, 26f);
 		LevelKit.Health(go, 0f, 27f);
-		LevelKit.Item(go, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, 32f);
-		LevelKit.Tornado(go, 37f, 43f);
+		LevelKit.Item(go, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, 28f);
+		LevelKit.Tornado(go, 33f, 36f);
 		Wiring.Fill(go);
 	}
 }

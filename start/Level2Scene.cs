@@ -24,8 +24,12 @@ public static class Level2Scene
 			st[i].baseColorStart = Color.white;
 		}
 		m.blueSource = st[0]; m.blueReceiver = st[1]; m.GreenSource = st[2]; m.greenReceiver = st[3]; m.YellowSource = st[4]; m.YellowReceiver = st[5];
-		m.templeDoor = Wiring.Child(go, "templeDoor");
-		m.endDoor = Wiring.Child(go, "endDoor");
+		// The temple, walled from z 27.5 to 49 (x -18..18): its door before wave 3's hall, the end door after it.
+		m.templeDoor = Leaf(go, "templeDoor", 27.5f);
+		m.endDoor = Leaf(go, "endDoor", 33.9f);
+		LevelKit.Wall(go, -18f, 38.25f, 0.4f, 21.5f);
+		LevelKit.Wall(go, 18f, 38.25f, 0.4f, 21.5f);
+		LevelKit.Wall(go, 0f, 49f, 36.4f, 0.4f);
 		m.blockDoor1 = Wiring.Child(go, "blockDoor1", false);
 		m.blockdoor2 = Wiring.Child(go, "blockDoor2", false);
 		m.dogs1 = new BaseEnemy[18];
@@ -66,5 +70,18 @@ public static class Level2Scene
 		LevelKit.Item(go, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, 33f);
 		LevelKit.Health(go, 0f, 37f);
 		Wiring.Fill(go);
+	}
+
+	/// <summary>
+	/// A door across the temple at z: a solid leaf 4 m wide on the path (gone when the manager switches it off), walls beside it.
+	/// </summary>
+	static GameObject Leaf(GameObject go, string name, float z)
+	{
+		GameObject d = Wiring.Child(go, name);
+		d.transform.position = new Vector3(0f, 2f, z);
+		d.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 0.2f);
+		LevelKit.Wall(go, -10f, z, 16f, 0.4f);
+		LevelKit.Wall(go, 10f, z, 16f, 0.4f);
+		return d;
 	}
 }

@@ -46,6 +46,14 @@ public static class Level5Scene
 			m.levelDoors[i] = LevelKit.Door(go, "Door" + i, i < 3 ? 0f : -20f * (i - 2), i == 1 ? -23f : -37f);
 			m.levelDoors[i].transform.position += Vector3.up * H[i == 0 || i == 1 ? 1 : 2];
 		}
+		// Walls beside the doors, across floors 2 and 3; round the floors (x -30..30, z -46..10) and the lift's shaft (x -2..18,
+		// z -54..-46) from the bottom up, open only where the lift meets the floors, so that only the lift goes down.
+		Beside(go, H[1], -37f, 0f);
+		Beside(go, H[1], -23f, 0f);
+		Beside(go, H[2], -37f, -20f, 0f);
+		float[][] walls = {new[] {-30f, -18f, 0.4f, 56f}, new[] {30f, -18f, 0.4f, 56f}, new[] {0f, 10f, 60f, 0.4f}, new[] {-16f, -46f, 28f, 0.4f},
+			new[] {24f, -46f, 12f, 0.4f}, new[] {-2f, -50f, 0.4f, 8f}, new[] {18f, -50f, 0.4f, 8f}, new[] {8f, -54f, 20f, 0.4f}};
+		foreach (float[] w in walls) LevelKit.Wall(go, w[0], w[1], w[2], w[3], H[0] + 4f - H[3], H[3]);
 
 		GameObject lift = Wiring.Child(go, "Lift");
 		lift.transform.position = new Vector3(8f, H[0], -50f);
@@ -63,7 +71,7 @@ public static class Level5Scene
 		BaseEnemy[] first = {LevelKit.Enemy("ShooterSoldierAi", 12f, -15f, y: H[0]), LevelKit.Enemy("MeleeSoldierAi", 14f, -15f, y: H[0])};
 		m.firstFloorEnemies = new List<GameObject> {first[0].gameObject, first[1].gameObject};
 		m.stageEnemies = first;
-		// allGos: 0-2 the lift triggers (on while the lift waits at a floor), 3-4 floors 2 and 3 (shown by their occlusion zones), 54 the bottom.
+		// allGos: 0-2 the lift triggers (on while the lift waits at a floor), 3-4 floors 2 and 3 (shown by their occlusion zones), 54 the bottom; then the triggers.
 		GameObject[] all = LevelKit.Objects(go, "allGo", 55, true);
 		all[0] = t[0]; all[1] = t[5]; all[2] = t[7];
 		// A zone is a slab on its floor, round the player's feet, so that the shots flying over the floor do not end in it.
@@ -74,6 +82,7 @@ public static class Level5Scene
 			zone.occludedGO = all[f];
 		}
 		m.allGos = all;
+		LevelKit.Keep(m, t);
 		m.wavesDatabase = new[] {
 			Lower(LevelKit.Wave(go, -40f, "EndWave1", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi")), H[1]),
 			Lower(LevelKit.Wave(go, -26f, "EndWave2", LevelKit.Prefabs("ShooterSoldierAi", "BruteSoldierAi", "ShooterRocketFlyer")), H[1]),
@@ -91,6 +100,20 @@ public static class Level5Scene
 		LevelKit.Health(go, 0f, -31f, H[2]);
 		LevelKit.Slowmo(go, 3f, -42f, H[2]);
 		LevelKit.Finish(rig, m);
+	}
+
+	/// <summary>
+	/// Walls across the floor at height y along z (x -30..30), open 4 m at each door's x (ascending).
+	/// </summary>
+	static void Beside(GameObject go, float y, float z, params float[] doorX)
+	{
+		float from = -30f;
+		foreach (float x in doorX)
+		{
+			LevelKit.Wall(go, (from + x - 2f) / 2f, z, x - 2f - from, 0.4f, 4f, y);
+			from = x + 2f;
+		}
+		LevelKit.Wall(go, (from + 30f) / 2f, z, 30f - from, 0.4f, 4f, y);
 	}
 
 	/// <summary>

@@ -29,7 +29,7 @@ public static class Level6Scene
 			if (i < 4) (m.doorsRenderer[i] = m.levelDoors[i].doorGo.AddComponent<MeshRenderer>()).sharedMaterial = new Material((Shader)null);
 		}
 		m.levelDoors[4].isLocked = true;
-		// allGos: 0 the temple barrier, 4/5 the plates (triggers 12/13), 79/80 the generators' meshes (hidden when they fall), 92-94 the Easy extras.
+		// allGos: 0 the temple barrier, 4/5 the plates (triggers 12/13), 79/80 the generators' meshes (hidden when they fall), 92-94 the Easy extras; then the triggers.
 		GameObject[] all = LevelKit.Objects(go, "allGo", 95, true);
 		all[0] = Wiring.Child(go, "TempleBarrier");
 		all[4] = t[12];
@@ -52,6 +52,7 @@ public static class Level6Scene
 		}
 		for (int i = 92; i < 95; i++) all[i].SetActive(false);
 		m.allGos = all;
+		LevelKit.Keep(m, t);
 		m.TempleDoor = all[0];
 		// The tubes: particles and debris off, the creature inside disabled and dead until TeethiesFree.
 		m.tubesParticles = LevelKit.Objects(go, "tubeParticles", 6, false);

@@ -29,8 +29,10 @@ public static class Level7Scene
 		m.lastWaveInsectsSpawn = LevelKit.Points(go, "insectSpawn", 3, 90f, 10f);
 		m.lastWaveInsectsFightPositions = LevelKit.Points(go, "insectFight", 3, 82f, 6f);
 		// nests 10, 20, 30; waves 40 (3), 60 (4), 70 (5), 80 (6); checkpoint 2 at 50; the end at 90; secrets beside the path
-		m.endLevelTrigger = LevelKit.Triggers(m, 13, new[] {0, 1, 2, 3, 12, 4, 5, 6, 7}, new[] {8, 9, 10, 11}, 10f, 10f,
-			side: 30f, secretStep: 10f, secretBase: 7, width: 20f, y: 0f)[7];
+		GameObject[] t = LevelKit.Triggers(m, 13, new[] {0, 1, 2, 3, 12, 4, 5, 6, 7}, new[] {8, 9, 10, 11}, 10f, 10f,
+			side: 30f, secretStep: 10f, secretBase: 7, width: 20f, y: 0f);
+		m.endLevelTrigger = t[7];
+		LevelKit.Keep(m, t);
 		LevelKit.Health(go, 3f, 2f);
 		LevelKit.Health(go, 3f, 48f);
 		LevelKit.Finish(rig, m);

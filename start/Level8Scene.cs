@@ -59,8 +59,10 @@ public static class Level8Scene
 
 		// checkpoint 1 at 10, first room 20, wave 0 at 30, portal 40, checkpoint 2 at 50, main room 60, skull room 70, checkpoint 4 at 80,
 		// last room 90, the end 100
-		m.endLevelTrigger = LevelKit.Triggers(m, 14, new[] {5, 0, 1, 9, 6, 2, 3, 7, 4, 8}, new[] {10, 11, 12, 13}, 10f, 10f,
-			side: 30f, secretStep: 10f, secretBase: 9, width: 20f, y: 0f)[8];
+		GameObject[] triggers = LevelKit.Triggers(m, 14, new[] {5, 0, 1, 9, 6, 2, 3, 7, 4, 8}, new[] {10, 11, 12, 13}, 10f, 10f,
+			side: 30f, secretStep: 10f, secretBase: 9, width: 20f, y: 0f);
+		m.endLevelTrigger = triggers[8];
+		LevelKit.Keep(m, triggers);
 		LevelKit.Health(m.gameObject, 3f, 2f);
 		LevelKit.Health(m.gameObject, 3f, 55f);
 		LevelKit.Finish(rig, m);

@@ -23,6 +23,7 @@ public static class Level9Scene
 			GameObject t = LevelKit.Trigger(null, i, new Vector3(0f, 0f, 10f * (i + 1)), 20f);
 			m.ObjectsToDeactivate[i] = Wiring.Child(t, "sleepingGuardian" + i);
 			m.ObjectsToActivate[i] = Wiring.Child(t, "deadGuardian" + i, false);
+			LevelKit.Keep(m, t);
 		}
 		m.allGos[5] = LevelKit.Trigger(null, 5, new Vector3(0f, 0f, 60f), 20f);
 		m.endPortal = Wiring.Child(null, "endPortal", false);

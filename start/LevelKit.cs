@@ -164,12 +164,12 @@ public static class LevelKit
 	}
 
 	/// <summary>
-	/// A solid wall, `height` m high, width by depth, standing on the ground at (x, z).
+	/// A solid wall, `height` m high, width by depth, standing at (x, z) on the ground (or at height y).
 	/// </summary>
-	public static void Wall(GameObject parent, float x, float z, float width, float depth, float height = 4f)
+	public static void Wall(GameObject parent, float x, float z, float width, float depth, float height = 4f, float y = 0f)
 	{
 		BoxCollider c = Wiring.Add<BoxCollider>(parent, "Wall");
-		c.transform.position = new Vector3(x, height / 2f, z);
+		c.transform.position = new Vector3(x, y + height / 2f, z);
 		c.size = new Vector3(width, height, depth);
 	}
 
@@ -232,6 +232,16 @@ public static class LevelKit
 		go.AddComponent<LevelTrigger>().number = n;
 		go.SetActive(active);
 		return go;
+	}
+
+	/// <summary>
+	/// The triggers (those of t that exist) added to m.allGos after its own objects, so that a checkpoint keeps those entered before it off.
+	/// </summary>
+	public static void Keep(LevelManagerBase m, params GameObject[] t)
+	{
+		List<GameObject> all = new List<GameObject>(m.allGos);
+		foreach (GameObject g in t) if (g) all.Add(g);
+		m.allGos = all.ToArray();
 	}
 
 	/// <summary>
@@ -353,7 +363,7 @@ public static class LevelKit
 
 	/// <summary>
 	/// A rumble level: checkpoint n at z 5n, path triggers from z 5 on (the last is the end), secrets at x 20 from z 0,
-	/// allGos of `gos` active objects; t gets the triggers by number.
+	/// allGos of `gos` active objects, then the triggers; t gets the triggers by number.
 	/// </summary>
 	public static T Rumble<T>(int checkpoints, int[] path, int[] secrets, int gos, out GameObject[] t) where T : LevelManagerBase
 	{
@@ -364,6 +374,7 @@ public static class LevelKit
 		t = Triggers(m, 16, path, secrets, secretBase: secrets[0]);
 		m.endLevelTrigger = t[path[path.Length - 1]];
 		m.allGos = Objects(m.gameObject, "allGos", gos, true);
+		Keep(m, t);
 		return m;
 	}
 

@@ -9,7 +9,7 @@ public static class Rumble3Scene
 	{
 		GameObject[] t;
 		Rumble3Manager m = LevelKit.Rumble<Rumble3Manager>(5, new[] {0, 7, 1, 8, 2, 3, 9}, new[] {4, 5, 6}, 3, out t);
-		foreach (GameObject g in m.allGos) g.SetActive(false);
+		LevelKit.Off(m.allGos, 0, 1, 2);
 		m.wavesDatabase = LevelKit.Waves(m.gameObject, "MeleeSoldierAi", new[] {5f, 15f, 25f}, "EndWave1", "EndWave2", "EndWave3");
 		Wiring.Fill(m.gameObject);
 	}

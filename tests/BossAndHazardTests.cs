@@ -302,6 +302,13 @@ public class BossAndHazardTests : MenuTest
 		h = P.m_Player.Health.Get();
 		Play("wait 2.1");
 		Assert.True(fire.playerisHere && P.m_Player.Health.Get() <= h - 10f);
+		// The Hermit's burn ball bursts where it aimed into a fire area that burns the player standing in it.
+		P.transform.position = new Vector3(-30f, 0f, -30f);
+		HermitFireball ball = Object.Instantiate(EnemyPrefabs.Get("TheHermit").GetComponent<TheHermit>().fireBall, new Vector3(-30f, 2f, -25f), Quaternion.identity).GetComponent<HermitFireball>();
+		ball.PlayerPos = P.transform.position;
+		h = P.m_Player.Health.Get();
+		Play("wait 1.6");
+		Assert.True(!ball && P.m_Player.Health.Get() <= h - 10f);
 	}
 
 	[Fact]

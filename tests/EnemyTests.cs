@@ -125,6 +125,32 @@ public class EnemyTests : MenuTest
 	}
 
 	/// <summary>
+	/// A melee soldier at the player stays about its radius away from it, where the revolver and a melee strike reach it, and the
+	/// player walking into it stops at it.
+	/// </summary>
+	[Fact]
+	public void EnemyAtThePlayerStaysOutsideAndIsHit()
+	{
+		Fight("MeleeSoldierAi", 0f);
+		PlayerScript.instance.invincible = true;
+		float least = 10f;
+		Watch(() => least = Mathf.Min(least, Distance()));
+		Assert.True(least >= 0.9f);
+		Vector3 body = enemy.transform.position + Vector3.up * 1.2f;
+		float hp = enemy.health;
+		Play(BossAndHazardTests.Look(body), "key Mouse0");
+		Assert.True(enemy.health < hp);
+		hp = enemy.health;
+		Play(BossAndHazardTests.Look(enemy.transform.position + Vector3.up * 1.2f), "key F", "wait 0.3");
+		Assert.True(enemy.health < hp);
+		Transform player = PlayerScript.instance.transform;
+		Vector3 ahead = enemy.transform.position - player.position;
+		ahead.y = 0f;
+		Play(BossAndHazardTests.Look(enemy.transform.position + Vector3.up * 1.6f), "hold W 1");
+		Assert.True(Vector3.Dot(enemy.transform.position - player.position, ahead.normalized) > 0.7f);
+	}
+
+	/// <summary>
 	/// Facing the player, the shield (no "Enemy") takes what a shot from the player's side meets, the player's revolver shot hurting
 	/// it alone; broken (by a grenade's blast, which hurts its wielder once), it is gone, the wielder's animator knows "noShield",
 	/// it slows to 3.5, and the shot meets its body. The soldier blocks (animator "blocking") while aimed at.

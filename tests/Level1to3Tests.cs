@@ -49,11 +49,14 @@ public class Level1to3Tests : MenuTest
 		P.m_Player.Health.Set(70f);
 		Play("hold W 3");
 		Assert.True(PlayerPrefs.HasKey("Autosave1-1"));
+		int ammo = P.weapons[0].ammoTotal;
 		Load(0);
 		Play("click OnLoadMenu", "click OnChooseSave 0", "click ConfirmLoad", "wait 2", "click StartAlready", "wait 0.5");
 		Assert.Contains("[scene] 1 Level1", Out.ToString());
 		Assert.Equal(16f, P.transform.position.z, 1);
 		Assert.Equal(70f, P.m_Player.Health.Get());
+		// Nothing lies on the checkpoint spot to be handed out again.
+		Assert.Equal(ammo, P.weapons[0].ammoTotal);
 		Assert.False(Active("Trigger6"));
 	}
 
@@ -114,6 +117,9 @@ public class Level1to3Tests : MenuTest
 		Assert.Contains("[label] secretsFoundLabel: 0/4", Out.ToString());
 		Assert.Contains("ALLENEMIES1", SteamManager.Unlocked);
 		Assert.DoesNotContain("SECRET2", SteamManager.Unlocked);
+		// Back in the level at its return position, out of the tornado's way.
+		Play("click OnEndReturn", "wait 3");
+		Assert.True(Vector3.Distance(new Vector3(0f, 0f, 42f), P.transform.position) < 0.05f);
 	}
 
 	[Fact]
@@ -155,7 +161,8 @@ public class Level1to3Tests : MenuTest
 		Assert.Contains("[label] missions1: Plate parts assembled: 4/4", Out.ToString());
 		Assert.True(m.finalDoor.GetBool("isOpen"));
 		Walk(1);
-		Play("wait 21");
+		// Killed once awake (its body's collider on, about 25 s after the hall), so that its body does not stand solid in the way.
+		Play("wait 26");
 		m.bossScript.Damage(5000f);
 		Play("wait 20");
 		Assert.Contains("ELEMENTALBOSS", SteamManager.Unlocked);
@@ -188,7 +195,7 @@ public class Level1to3Tests : MenuTest
 	public void Job14_TornadoOnLevel1Path()
 	{
 		Load(1);
-		P.transform.position = new Vector3(0f, 0f, 35f);
+		P.transform.position = new Vector3(0f, 0f, 31f);
 		float top = 0f;
 		for (int i = 0; i < 10; i++)
 		{

@@ -174,6 +174,29 @@ public class Level4to6Tests : MenuTest
 		Assert.DoesNotContain("The door is locked", Out.ToString());
 	}
 
+	/// <summary>
+	/// What should block holds: level 2's temple door and the walls beside it before the totems are taken; level 5's walls round
+	/// the lift's shaft (floor 1 beside the lift) and beside the doors of floor 3.
+	/// </summary>
+	[Fact]
+	public void DoorsAndWallsHoldTheWay()
+	{
+		Load(2);
+		foreach (float x in new[] {0f, 10f})
+		{
+			P.transform.position = new Vector3(x, 0f, 26.8f);
+			Play("hold W 1");
+			Assert.True(P.transform.position.z < 27.5f);
+		}
+		Load(5);
+		P.transform.position = new Vector3(-10f, -3.14f, -44f);
+		Play("hold S 1");
+		Assert.True(P.transform.position.z > -46f && P.transform.position.y > -3.2f);
+		P.transform.position = new Vector3(10f, -67.77f, -39f);
+		Play("hold W 1");
+		Assert.True(P.transform.position.z < -37f);
+	}
+
 	[Fact]
 	public void Job13_Level6TempleBossToStats()
 	{

@@ -45,7 +45,7 @@ public class Level7to9Tests : MenuTest
 		Play("hold W 1.5", "wait 1.2", "click OnNextLevel", "wait 1");
 		Assert.Contains("[scene] 8 Level8", Out.ToString());
 		Assert.Equal("Autosave8-0", PlayerPrefs.GetString("LastSave"));
-		Assert.StartsWith("2:2:2:2:1:2:2:2:1:1:;0;100;", PlayerPrefs.GetString("Autosave8-0"));
+		Assert.StartsWith("2:2:2:2:1:2:2:2:1:1:2:2:2:2:2:2:2:1:2:2:2:2:2:;0;100;", PlayerPrefs.GetString("Autosave8-0"));
 		At(97f);
 		Play("hold W 1", "wait 1.2", "click OnExitToMenu", "wait 0.5");
 		Assert.Contains("[scene] 0 MainMenu", Out.ToString());
@@ -66,6 +66,8 @@ public class Level7to9Tests : MenuTest
 		Assert.Equal(12f, Player.position.z, 1);
 		Assert.Equal(100f, PlayerScript.instance.m_Player.Health.Get());
 		Assert.False(Active("panel4"));
+		// The checkpoint's trigger, entered before it was saved, stays off.
+		Assert.False(Active("Trigger5"));
 		Clean();
 	}
 
@@ -178,6 +180,7 @@ public class Level7to9Tests : MenuTest
 		Assert.Contains("It's over now", Out.ToString());
 		Play("hold W 2", "wait 52");
 		TheHermit h = Object.FindObjectOfType<TheHermit>();
+		Assert.False(h.shieldGO.activeSelf);
 		Play("wait 14");
 		float max = h.health;
 		h.Damage(0.36f * max);

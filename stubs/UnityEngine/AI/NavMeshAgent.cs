@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.dll): NavMeshAgent and NavMesh (no mesh: agents walk straight along the ground toward their destination).
+// Stand-in for the Unity engine (UnityEngine.dll): NavMeshAgent and NavMesh (no mesh: agents walk straight along the ground toward their destination, stopping short of the player).
 using System;
 using System.Collections.Generic;
 
@@ -73,8 +73,27 @@ namespace UnityEngine.AI
 			return true;
 		}
 		public void ResetPath() { m_HasPath = false; m_Velocity = Vector3.zero; }
-		public void Move(Vector3 offset) { nextPosition = Pos + offset; }
+		public void Move(Vector3 offset) { Vector3 p = Pos; nextPosition = Clear(p, p + offset); }
 		public bool Warp(Vector3 newPosition) { m_Synced = true; m_Next = newPosition; transform.position = newPosition; m_HasPath = false; m_Velocity = Vector3.zero; return true; }
+
+		// a move from p to np stops short of a player (a CharacterController about the agent's height): the agent's radius beyond
+		// its capsule, going round it; one already closer is put out at that distance unless it moves away
+		Vector3 Clear(Vector3 p, Vector3 np)
+		{
+			foreach (Collider c in Collider.s_All)
+			{
+				CharacterController cc = c as CharacterController;
+				if (cc == null || !cc.Live || Mathf.Abs(np.y - cc.transform.position.y) > cc.height) continue;
+				Vector3 d = np - cc.transform.position, was = p - cc.transform.position;
+				d.y = was.y = 0f;
+				float min = radius + cc.radius;
+				if (d.sqrMagnitude >= min * min || d.sqrMagnitude > was.sqrMagnitude) continue;
+				if (d.sqrMagnitude < 1E-08f) d = was.sqrMagnitude > 1E-08f ? was : -transform.forward;
+				Vector3 q = cc.transform.position + d.normalized * min;
+				np = new Vector3(q.x, np.y, q.z);
+			}
+			return np;
+		}
 
 		internal static void Internal_StepAll()
 		{
@@ -92,8 +111,8 @@ namespace UnityEngine.AI
 			to.y = 0f;
 			float dist = to.magnitude, step = Mathf.Min(speed * dt, dist - stoppingDistance);
 			if (step <= 0f) return;
-			Vector3 dir = to / dist, np = p + dir * step;
-			m_Velocity = dir * (step / dt);
+			Vector3 dir = to / dist, np = Clear(p, p + dir * step);
+			m_Velocity = (np - p) / dt;
 			m_Next = np;
 			if (updatePosition) transform.position = np;
 			Vector3 flat = new Vector3(dir.x, 0f, dir.z);

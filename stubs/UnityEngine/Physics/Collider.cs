@@ -124,9 +124,9 @@ namespace UnityEngine
 		[NonSerialized] Vector3 m_Velocity;
 		public bool isGrounded { get { return m_Grounded; } }
 		internal override void Shape(out Vector3 a, out Vector3 b, out float r, out bool box) { CapsuleCollider.Capsule(transform, center, radius, height, 1, out a, out b, out r); box = false; }
-		// moves the transform among the solid colliders that are not its own nor moving bodies (with a Rigidbody: enemies, debris):
-		// sideways it stops at those the capsule meets above the step (and slides along them); falling stops on the first one
-		// below (none below at all: the height is kept)
+		// moves the transform among the solid colliders that are not its own: sideways it stops at those the capsule meets above the
+		// step (and slides along them), a living enemy's parts (kinematic bodies) among them, but not moving bodies (the dead, debris);
+		// falling stops on the first one below that has no Rigidbody (none below at all: the height is kept)
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Transform t = transform;
@@ -159,7 +159,14 @@ namespace UnityEngine
 
 		bool Solid(Collider c)
 		{
-			return c.Live && !c.isTrigger && !c.transform.IsChildOf(transform) && !Physics.Ignored(gameObject.layer, c.gameObject.layer) && c.attachedRigidbody == null;
+			return Blocks(c) && c.attachedRigidbody == null;
+		}
+
+		bool Blocks(Collider c)
+		{
+			if (!c.Live || c.isTrigger || c.transform.IsChildOf(transform) || Physics.Ignored(gameObject.layer, c.gameObject.layer)) return false;
+			Rigidbody rb = c.attachedRigidbody;
+			return rb == null || rb.isKinematic;
 		}
 
 		// pushes p (moved sideways) out of the solid colliders that the capsule above the step overlaps there; a collider met
@@ -173,7 +180,7 @@ namespace UnityEngine
 			bool met = false;
 			foreach (Collider c in s_All)
 			{
-				if (!Solid(c)) continue;
+				if (!Blocks(c)) continue;
 				c.Refresh();
 				Vector3 s = Physics.OnSegment(a, b, c.w_Bounds.center), q = s;
 				for (int i = 0; i < 4; i++) { q = c.Closest(s); s = Physics.OnSegment(a, b, q); }
