@@ -157,16 +157,12 @@ namespace UnityEngine
 			return f;
 		}
 
-		bool Solid(Collider c)
-		{
-			return Blocks(c) && c.attachedRigidbody == null;
-		}
-
-		bool Blocks(Collider c)
+		// sideways, a kinematic body (a living enemy's part) is solid too
+		bool Solid(Collider c, bool sideways = false)
 		{
 			if (!c.Live || c.isTrigger || c.transform.IsChildOf(transform) || Physics.Ignored(gameObject.layer, c.gameObject.layer)) return false;
 			Rigidbody rb = c.attachedRigidbody;
-			return rb == null || rb.isKinematic;
+			return rb == null || sideways && rb.isKinematic;
 		}
 
 		// pushes p (moved sideways) out of the solid colliders that the capsule above the step overlaps there; a collider met
@@ -180,7 +176,7 @@ namespace UnityEngine
 			bool met = false;
 			foreach (Collider c in s_All)
 			{
-				if (!Blocks(c)) continue;
+				if (!Solid(c, true)) continue;
 				c.Refresh();
 				Vector3 s = Physics.OnSegment(a, b, c.w_Bounds.center), q = s;
 				for (int i = 0; i < 4; i++) { q = c.Closest(s); s = Physics.OnSegment(a, b, q); }
