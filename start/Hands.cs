@@ -112,7 +112,7 @@ public class Hands
 	static void Look()
 	{
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-			if (t.parent == null && (t.gameObject.GetComponentInChildren<UIRect>(true) != null || t.gameObject.GetComponentInChildren<UIWidgetContainer>(true) != null)) Look(t, t.name);
+			if (t.parent == null && (t.gameObject.GetComponentInChildren<UIRect>(true) != null || t.gameObject.GetComponentInChildren<UIWidgetContainer>(true) != null)) Look(t, t.name, Vector3.zero);
 		foreach (MusicManager mm in UnityEngine.Object.FindObjectsOfType<MusicManager>())
 			foreach (AudioSource a in mm.GetComponentsInChildren<AudioSource>())
 			{
@@ -122,11 +122,19 @@ public class Hands
 			}
 	}
 
-	static void Look(Transform t, string path)
+	/// <summary>Prints t and its children that are on the screen; at is the sum of its parents' offsets.</summary>
+	static void Look(Transform t, string path, Vector3 at)
 	{
 		UIRect r = t.GetComponent<UIRect>();
 		Vector3 p = t.localPosition;
-		if (!t.gameObject.activeSelf || r != null && (!r.enabled || r.alpha <= 0f) || Mathf.Abs(p.x) * 2f >= Screen.width || Mathf.Abs(p.y) * 2f >= Screen.height) return;
+		if (!t.gameObject.activeSelf || r != null && (!r.enabled || r.alpha <= 0f)) return;
+		at += p;
+		if (Mathf.Abs(at.x) * 2f < Screen.width && Mathf.Abs(at.y) * 2f < Screen.height) Print(t, path, p);
+		for (int i = 0; i < t.childCount; i++) Look(t.GetChild(i), path + "/" + t.GetChild(i).name, at);
+	}
+
+	static void Print(Transform t, string path, Vector3 p)
+	{
 		string v = "";
 		UILabel l = t.GetComponent<UILabel>();
 		UISprite s = t.GetComponent<UISprite>();
@@ -137,7 +145,6 @@ public class Hands
 		float z = t.localEulerAngles.z;
 		if (p != Vector3.zero || z != 0f) v += string.Format(CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##}) rot {2:0}", p.x, p.y, z);
 		EngineHost.Print("[look] " + path + (v == "" ? "" : ":" + v));
-		for (int i = 0; i < t.childCount; i++) Look(t.GetChild(i), path + "/" + t.GetChild(i).name);
 	}
 
 	/// <summary>

@@ -2,9 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Scene 4: the Nazi camp and the bunker, along +z. Tension, checkpoint 1, the gate (checkpoint 4),
-/// the first camp (off to the right, over 25 m from the start, so it does not see the intro), wave 0 with a rider on a Teethy (opens
-/// the bunker door), checkpoint 2, the second camp with a drone, checkpoint 3, the bunker door, the end inside the bunker behind it;
+/// Scene 4: the Nazi camp and the bunker, along +z. Tension, checkpoint 1, the gate (checkpoint 4), checkpoint 2,
+/// the first camp (off to the right, over 25 m from the start, so it does not see the intro), checkpoint 3, the second camp with a
+/// drone, wave 0 with a rider on a Teethy (opens the bunker door, so it comes after every checkpoint and a continue meets it again),
+/// the bunker door, the end inside the bunker behind it;
 /// secrets off the path at x = 20, each with an energy core; ammo, health and armour along the path.
 /// </summary>
 public static class Level4Scene
@@ -12,12 +13,12 @@ public static class Level4Scene
 	public static void Build()
 	{
 		LevelRig rig = LevelRig.Build();
-		Level4Manager m = LevelKit.Manager<Level4Manager>(false, new[] {0f, 10f, 25f, 35f, 15f}, 47f, 4, 0, "levelSound0");
+		Level4Manager m = LevelKit.Manager<Level4Manager>(false, new[] {0f, 10f, 20f, 25f, 15f}, 47f, 4, 0, "levelSound0");
 		GameObject go = m.gameObject;
 		LevelKit.Cutscene(m, rig, 3f);
 		m.gateLocked = LevelKit.Point(Wiring.Child(go, "Gate"), "gateLocked", 0f, 17f);
-		// Path order: tension 7, checkpoint 3, gate 0, wave 1, checkpoint 4, checkpoint 5, end 6 (behind the bunker door at 45).
-		GameObject[] t = LevelKit.Triggers(m, 41, new[] {7, 3, 0, 1, 4, 5}, new[] {2, 8, 9, 10, 11});
+		// Path order: tension 7, checkpoint 3, gate 0, checkpoint 4, checkpoint 5, wave 1, end 6 (behind the bunker door at 45).
+		GameObject[] t = LevelKit.Triggers(m, 41, new[] {7, 3, 0, 4, 5, 1}, new[] {2, 8, 9, 10, 11});
 		t[6] = LevelKit.Trigger(go, 6, new Vector3(0f, 1f, 50f), 3f);
 		for (int i = 12; i < 40; i++) t[i] = Wiring.Child(go, "allGo" + i);
 		t[40] = t[0];
@@ -42,7 +43,7 @@ public static class Level4Scene
 		EnemyActivationTrigger alarm = LevelKit.Volume(go, "CampAlarm", new Vector3(0f, 1f, 27.5f)).AddComponent<EnemyActivationTrigger>();
 		alarm.activationObjects = m.secondCampEnemies.ToArray();
 		foreach (GameObject e in alarm.activationObjects) e.SetActive(false);
-		m.wavesDatabase = new[] {LevelKit.Wave(go, 20f, "OpenEndDoor", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi", "DogAi", "NaziRider"))};
+		m.wavesDatabase = new[] {LevelKit.Wave(go, 30f, "OpenEndDoor", LevelKit.Prefabs("ShooterSoldierAi", "MeleeSoldierAi", "DogAi", "NaziRider"))};
 		// Wave 0 in two sub-waves of two enemies.
 		m.wavesDatabase[0].subWaves = new[] {2, 2};
 		// A Jumper pad and a DeathTrigger pit to the left of the start.
@@ -54,8 +55,8 @@ public static class Level4Scene
 		LevelKit.Ammo(go, 1, 12, 0f, 12f);
 		LevelKit.Ammo(go, 0, 24, 0f, 18f);
 		LevelKit.Ammo(go, 2, 4, 0f, 23f);
-		LevelKit.Health(go, 0f, 25f);
-		LevelKit.Ammo(go, 1, 12, 0f, 27f);
+		LevelKit.Health(go, 0f, 22f);
+		LevelKit.Ammo(go, 1, 12, 0f, 28f);
 		LevelKit.Item(go, Pickup.PickupType.Armor, 0, 50, "+50 armor", 0f, 32f);
 		Wiring.Fill(go);
 	}

@@ -30,13 +30,14 @@ public static class Level5Scene
 			floor.size = new Vector3(60f, 1f, 56f);
 		}
 
-		// Triggers by number: floor and z (the secrets, last five, at x = 20).
+		// Triggers by number: floor and z (the secrets, last five, 8 m wide at x = 20; the others across the floor's 60 m, so that no way
+		// to a door passes beside its wave).
 		int[] number = {11, 0, 1, 9, 2, 4, 5, 3, 6, 7, 10, 8, 12, 13, 14, 15};
 		int[] floorAt = {0, 0, 1, 1, 1, 1, 1, 2, 2, 2, 3, 0, 1, 1, 2, 2};
 		float[] z = {-25f, -50f, -40f, -33f, -26f, -19f, -50f, -40f, -33f, -50f, -38f, -20f, -30f, -20f, -30f, -20f};
 		GameObject[] t = new GameObject[16];
 		for (int i = 0; i < number.Length; i++)
-			t[number[i]] = LevelKit.Trigger(go, number[i], new Vector3(i > 10 ? 20f : 0f, H[floorAt[i]] + 1f, z[i]), 8f, System.Array.IndexOf(new[] {0, 5, 7, 10}, number[i]) < 0);
+			t[number[i]] = LevelKit.Trigger(go, number[i], new Vector3(i > 10 ? 20f : 0f, H[floorAt[i]] + 1f, z[i]), i > 10 ? 8f : 60f, System.Array.IndexOf(new[] {0, 5, 7, 10}, number[i]) < 0);
 		m.secrets = new[] {t[8], t[12], t[13], t[14], t[15]};
 		m.liftMoveTriggers = new[] {t[0], t[5], t[7]};
 		m.endLevelTrigger = t[10];

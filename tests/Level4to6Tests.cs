@@ -55,13 +55,20 @@ public class Level4to6Tests : MenuTest
 		Has();
 	}
 
+	/// <summary>
+	/// Continued from the last checkpoint (3), the way on still meets the wave that opens the bunker door.
+	/// </summary>
 	[Fact]
 	public void Job3_WaveWithSubWavesOpensTheBunkerDoor()
 	{
 		Load(4);
+		Play("hold W 5.1");
+		Assert.Equal("Autosave4-3", PlayerPrefs.GetString("LastSave"));
+		P.SendMessage("Damage", 500f);
+		Play("wait 1", "click OnContinueFromLastCheckpoint", "wait 1");
 		Level4Manager m = (Level4Manager)M;
 		Assert.True(m.endBunkerDoor.isLocked);
-		Walk(4.2f, 0);
+		Walk(1.2f, 0);
 		Assert.Equal(2, m.wavesDatabase[0].currentSubWave);
 		Assert.False(m.endBunkerDoor.isLocked);
 		Has("[achievement] WAVE1_4");
@@ -108,8 +115,8 @@ public class Level4to6Tests : MenuTest
 	public void Job13_Level4FromStartToStats()
 	{
 		Load(4, true);
-		Walk(4.2f, 0, M.stageEnemies[0], M.stageEnemies[1]);
-		Walk(2f, -1, M.stageEnemies.Skip(2).ToArray());
+		Walk(4.2f, -1, M.stageEnemies[0], M.stageEnemies[1]);
+		Walk(2f, 0, M.stageEnemies.Skip(2).ToArray());
 		Walk(4.5f);
 		Play("wait 1.5");
 		Has("[label] enemiesKilledLabel: 9/9", "[label] secretsFoundLabel: 0/5", "[achievement] LEVEL4");
@@ -176,7 +183,7 @@ public class Level4to6Tests : MenuTest
 
 	/// <summary>
 	/// What should block holds: level 2's temple door and the walls beside it before the totems are taken; level 5's walls round
-	/// the lift's shaft (floor 1 beside the lift) and beside the doors of floor 3.
+	/// the lift's shaft (floor 1 beside the lift) and beside the doors of floor 3, and its wave's trigger on the way to door 0.
 	/// </summary>
 	[Fact]
 	public void DoorsAndWallsHoldTheWay()
@@ -195,6 +202,10 @@ public class Level4to6Tests : MenuTest
 		P.transform.position = new Vector3(10f, -67.77f, -39f);
 		Play("hold W 1");
 		Assert.True(P.transform.position.z < -37f);
+		// Beside the door's line, the way to it still starts its wave and locks it.
+		P.transform.position = new Vector3(6f, -34.67f, -44f);
+		Play("hold W 1", "wait 2");
+		Assert.True(((Level5Manager)M).levelDoors[0].isLocked && M.wavesDatabase[0].currentEnemies.Count > 0);
 	}
 
 	[Fact]

@@ -58,6 +58,23 @@ public class MainMenuTests : MenuTest
 		Assert.Equal("p20", HandedOver());
 	}
 
+	/// <summary>
+	/// Scrolled down 300, `look` lists the rows now on the screen (3-19) and not those above its top.
+	/// </summary>
+	[Fact]
+	public void LookListsTheScrolledRows()
+	{
+		for (int i = 0; i < 20; i++) PlayerPrefs.SetString("Autosave" + i / 10 + "-" + i % 10, "s");
+		Play("click OnLoadMenu");
+		for (int i = 0; i < 10; i++) Play("click OnScrollDown");
+		int n = Out.ToString().Length;
+		Play("look");
+		string seen = Out.ToString().Substring(n);
+		Assert.Contains("savesParent/19/name: Autosave1-9", seen);
+		Assert.Contains("savesParent/3/name: Autosave0-3", seen);
+		Assert.DoesNotContain("savesParent/2/name", seen);
+	}
+
 	[Fact]
 	public void SurvivalArenasLoad()
 	{
