@@ -80,10 +80,9 @@ namespace UnityEngine.AI
 		// its capsule, going round it; one already closer is put out at that distance unless it moves away
 		Vector3 Clear(Vector3 p, Vector3 np)
 		{
-			foreach (Collider c in Collider.s_All)
+			foreach (CharacterController cc in CharacterController.s_Controllers)
 			{
-				CharacterController cc = c as CharacterController;
-				if (cc == null || !cc.Live || Mathf.Abs(np.y - cc.transform.position.y) > cc.height) continue;
+				if (!cc.Live || Mathf.Abs(np.y - cc.transform.position.y) > cc.height) continue;
 				Vector3 d = np - cc.transform.position, was = p - cc.transform.position;
 				d.y = was.y = 0f;
 				float min = radius + cc.radius;

@@ -123,6 +123,10 @@ namespace UnityEngine
 		[NonSerialized] bool m_Grounded;
 		[NonSerialized] Vector3 m_Velocity;
 		public bool isGrounded { get { return m_Grounded; } }
+		// the controllers alive, for the agents that stop short of them
+		internal static readonly List<CharacterController> s_Controllers = new List<CharacterController>();
+		internal override void Internal_OnCreated() { base.Internal_OnCreated(); s_Controllers.Add(this); }
+		internal override void Internal_OnDestroyed() { base.Internal_OnDestroyed(); s_Controllers.Remove(this); }
 		internal override void Shape(out Vector3 a, out Vector3 b, out float r, out bool box) { CapsuleCollider.Capsule(transform, center, radius, height, 1, out a, out b, out r); box = false; }
 		// moves the transform among the solid colliders that are not its own: sideways it stops at those the capsule meets above the
 		// step (and slides along them), a living enemy's parts (kinematic bodies) among them, but not moving bodies (the dead, debris);
