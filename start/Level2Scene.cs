@@ -80,8 +80,7 @@ public static class Level2Scene
 		GameObject d = Wiring.Child(go, name);
 		d.transform.position = new Vector3(0f, 2f, z);
 		d.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 0.2f);
-		LevelKit.Wall(go, -10f, z, 16f, 0.4f);
-		LevelKit.Wall(go, 10f, z, 16f, 0.4f);
+		LevelKit.Beside(go, 0f, z, 18f, 0f);
 		return d;
 	}
 }

@@ -49,9 +49,9 @@ public static class Level5Scene
 		}
 		// Walls beside the doors, across floors 2 and 3; round the floors (x -30..30, z -46..10) and the lift's shaft (x -2..18,
 		// z -54..-46) from the bottom up, open only where the lift meets the floors, so that only the lift goes down.
-		Beside(go, H[1], -37f, 0f);
-		Beside(go, H[1], -23f, 0f);
-		Beside(go, H[2], -37f, -20f, 0f);
+		LevelKit.Beside(go, H[1], -37f, 30f, 0f);
+		LevelKit.Beside(go, H[1], -23f, 30f, 0f);
+		LevelKit.Beside(go, H[2], -37f, 30f, -20f, 0f);
 		float[][] walls = {new[] {-30f, -18f, 0.4f, 56f}, new[] {30f, -18f, 0.4f, 56f}, new[] {0f, 10f, 60f, 0.4f}, new[] {-16f, -46f, 28f, 0.4f},
 			new[] {24f, -46f, 12f, 0.4f}, new[] {-2f, -50f, 0.4f, 8f}, new[] {18f, -50f, 0.4f, 8f}, new[] {8f, -54f, 20f, 0.4f}};
 		foreach (float[] w in walls) LevelKit.Wall(go, w[0], w[1], w[2], w[3], H[0] + 4f - H[3], H[3]);
@@ -101,20 +101,6 @@ public static class Level5Scene
 		LevelKit.Health(go, 0f, -31f, H[2]);
 		LevelKit.Slowmo(go, 3f, -42f, H[2]);
 		LevelKit.Finish(rig, m);
-	}
-
-	/// <summary>
-	/// Walls across the floor at height y along z (x -30..30), open 4 m at each door's x (ascending).
-	/// </summary>
-	static void Beside(GameObject go, float y, float z, params float[] doorX)
-	{
-		float from = -30f;
-		foreach (float x in doorX)
-		{
-			LevelKit.Wall(go, (from + x - 2f) / 2f, z, x - 2f - from, 0.4f, 4f, y);
-			from = x + 2f;
-		}
-		LevelKit.Wall(go, (from + 30f) / 2f, z, 30f - from, 0.4f, 4f, y);
 	}
 
 	/// <summary>

@@ -235,6 +235,20 @@ public static class LevelKit
 	}
 
 	/// <summary>
+	/// Walls across the way at height y along z (x -half..half), open 4 m at each door's x (ascending).
+	/// </summary>
+	public static void Beside(GameObject parent, float y, float z, float half, params float[] doorX)
+	{
+		float from = -half;
+		foreach (float x in doorX)
+		{
+			Wall(parent, (from + x - 2f) / 2f, z, x - 2f - from, 0.4f, 4f, y);
+			from = x + 2f;
+		}
+		Wall(parent, (from + half) / 2f, z, half - from, 0.4f, 4f, y);
+	}
+
+	/// <summary>
 	/// The triggers (those of t that exist) added to m.allGos after its own objects, so that a checkpoint keeps those entered before it off.
 	/// </summary>
 	public static void Keep(LevelManagerBase m, params GameObject[] t)
