@@ -249,6 +249,10 @@ public class ElementalBoss : BaseEnemy
         // The hit collider is active from 0.6 s to 1.6 s into the swing; the action then ends at
         // 2.1 s.
         yield return new WaitForSeconds(0.6f);
+        if (isDead)
+        {
+            yield break;
+        }
         meleeAttackCollider.SetActive(true);
         balstAudio.Play();
         meleeBlastEffect.Play();
@@ -307,10 +311,14 @@ public class ElementalBoss : BaseEnemy
         isFiringLaser = true;
         anim.SetBool("isShootingLaser", true);
         yield return new WaitForSeconds(0.5f);
+        if (isDead)
+        {
+            yield break;
+        }
         laserGo.SetActive(true);
         // Five beam samples 0.1 s apart. Each sample that hits the player deals 7 damage, up to 35
-        // in total.
-        for (int i = 0; i < 5; i++)
+        // in total; death ends them.
+        for (int i = 0; i < 5 && !isDead; i++)
         {
             Vector3 endTarget = tr.position + tr.forward * 10f;
             RaycastHit hit;
@@ -471,6 +479,11 @@ public class ElementalBoss : BaseEnemy
             _agent.stoppingDistance = 0f;
             _agent.speed = 6f;
             _agent.SetDestination(centerPoint.position);
+            // A running action resumes the agent when it ends; between actions it starts now.
+            if (!isMeleeAttacking && !isFiringLaser && !isTeleporting && !isHit)
+            {
+                _agent.Resume();
+            }
         }
         InterfaceController.instance.bossHealth.value = health / 1600f;
         // The range upper bound is re-evaluated on every loop iteration, so the number of effects

@@ -9,10 +9,9 @@ public class EnergyProjectile : MonoBehaviour{
 
 	Transform tr;
 
-	void Awake(){
+	void Start(){
 		tr = transform;
-		// Runs before the spawner assigns target, so the initial facing uses the default target,
-		// not the aimed point.
+		// Start runs after the spawner has assigned target, so the projectile faces the aimed point.
 		tr.LookAt (target);
 	}
 

@@ -124,6 +124,8 @@ public class GuardPlatform : MonoBehaviour
 	public void Deactivate()
 	{
         activated = false;
+        // A weapons delay still pending must not show them on the stopped platform.
+        StopAllCoroutines();
         muzzle.gameObject.SetActive(false);
         source.gameObject.SetActive(false);
     }

@@ -406,14 +406,15 @@ public class ShooterRocketFlyer : BaseEnemy {
 		if (!isDead) {
 			for (int i = 0; i < attack.projectileAmount; i++) {
 
-				// When damage breaks the volley, movement resumes here, but the loop still waits
-				// out the remaining projectile slots without firing.
+				// When damage breaks the volley, movement resumes here and the rest of the volley
+				// is dropped.
 				if (DamageAnimStates.Contains(anim.GetCurrentAnimatorStateInfo(0).nameHash) && attack.BreaksWithDamage) {
 					moveOnPath = true;
 					isAttacking = false;
 					if (_agent.enabled) {
 						_agent.Resume();
 					}
+					yield break;
 				} else {
 			
 					if (isDead){

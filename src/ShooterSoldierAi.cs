@@ -449,8 +449,8 @@ public class ShooterSoldierAi : BaseEnemy {
         {
             for (int i = 0; i < attack.projectileAmount; i++)
             {
-                // A hit during a breakable attack skips that shot and frees movement, but the loop
-                // keeps running for the remaining projectiles.
+                // A hit during a breakable attack skips that shot, frees movement and ends the
+                // volley.
                 if (DamageAnimStates.Contains(anim.GetCurrentAnimatorStateInfo(0).nameHash) && attack.BreaksWithDamage)
                 {
                     moveOnPath = true;
@@ -460,7 +460,7 @@ public class ShooterSoldierAi : BaseEnemy {
                         _agent.Resume();
                     }
                     yield return new WaitForSeconds(attack.cooldownBetweenProjectiles);
-                    continue;
+                    yield break;
 
                 }
 

@@ -11,6 +11,8 @@ public class SimpleProjectile : MonoBehaviour
     /// frame rates.
     /// </summary>
     int lifetime = 1000;
+    // Destroy waits for the frame's end, so a second trigger in the same step must not burst again.
+    bool detonated;
 
     // Use this for initialization
     void Start ()
@@ -30,6 +32,9 @@ public class SimpleProjectile : MonoBehaviour
 
     void Detonate()
     {
+        if (detonated)
+            return;
+        detonated = true;
         Instantiate(explosion, tr.position, Quaternion.identity);
         Destroy(gameObject);
     }

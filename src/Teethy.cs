@@ -87,6 +87,10 @@ public class Teethy : BaseEnemy
         
         anim = GetComponentInChildren<Animator>();
 
+        // The running hit reaction comes first: FightBehaviour only slows the agent in it.
+        DamageAnimStates.Add(Animator.StringToHash("Base Layer.DamageOnRun"));
+        DamageAnimStates.Add(Animator.StringToHash("Base Layer.DamageLarge"));
+
         // Position is driven from OnAnimatorMove via nextPosition, so the agent must not move the
         // transform itself.
         _agent.updatePosition = false;

@@ -4,7 +4,7 @@ using UnityEngine.AI;
 using UnityEngine.UI;
 
 public class TheHermit : BaseEnemy {
-	[Range(0,2)]public int currentPhase;
+	[Range(-1,2)]public int currentPhase = -1;
 	public float dodgeRange = 1.5f;
 	public float dodgeTime = 0.96f;
 	public float dodgeSpeed = 6.5f;
@@ -448,7 +448,7 @@ public class TheHermit : BaseEnemy {
 			case 0:
 								health -= amount;
 								//check for first health break
-								if(health > maxHealth * 0.6f && health < maxHealth * 0.66f && !shieldActivated) {
+								if(health < maxHealth * 0.66f && !shieldActivated) {
 									currentPhase = 1;
 									anim.SetBool("Block", true);
 									StartCoroutine(ActivateShield());

@@ -116,6 +116,22 @@ public class BossAndHazardTests : MenuTest
 		Assert.True(Got(57) && !Bar.gameObject.activeSelf && ((Level3Manager)LevelManagerBase.instance).finalDoor.GetBool("isOpen"));
 	}
 
+	/// <summary>
+	/// Half its health gone while it stands at the player between two swings, the boss still walks to the centre.
+	/// </summary>
+	[Fact]
+	public void Job9_ElementalBossLeavesTheMeleeForTheCentre()
+	{
+		ElementalBoss b = Arena<Level3Manager, ElementalBoss>("ElementalBoss", (m, e) => m.bossScript = e);
+		b.centerPoint = Points(0f, 20f)[0];
+		b.BossAwake();
+		Play("wait 5.5");
+		Shoot(b, 1600f, 0.51f);
+		Assert.True(Within(10f, () => b.isMeleeAttacking) && Within(3f, () => !b.isMeleeAttacking));
+		Shoot(b, 1600f, 0.5f);
+		Assert.True(Within(8f, () => Vector3.Distance(b.transform.position, b.centerPoint.position) < 0.25f));
+	}
+
 	[Fact]
 	public void Job9_HitlerPhasesSpheresFireAndGunDrop()
 	{
@@ -236,6 +252,21 @@ public class BossAndHazardTests : MenuTest
 		Assert.True(Got(134) && ((Level9Manager)LevelManagerBase.instance).endPortal.activeSelf);
 	}
 
+	/// <summary>
+	/// One hit from above 66% to below 60% of its health raises the Hermit's shield all the same.
+	/// </summary>
+	[Fact]
+	public void Job9_HermitShieldsAfterABigHit()
+	{
+		TheHermit b = Arena<Level9Manager, TheHermit>("TheHermit", (m, e) => m.finalBossGo = e.gameObject);
+		Play("wait 13.2");
+		Shoot(b, 2000f, 0.67f);
+		Bodypart chest = b.GetComponentsInChildren<Bodypart>().First(p => p.limbType == BaseEnemy.LimbType.upperBody);
+		chest.OnStandartAttack(200f, chest.transform.position, Vector3.forward, Quaternion.identity);
+		Play("wait 2.2");
+		Assert.True(b.health < 1200f && b.currentPhase == 1 && b.shieldGO.activeSelf);
+	}
+
 	static GameObject Prop<T>(string name, float x, float z, out T t, float size = 1f) where T : Component
 	{
 		t = Trigger<T>(name, z, size);
@@ -309,6 +340,18 @@ public class BossAndHazardTests : MenuTest
 		h = P.m_Player.Health.Get();
 		Play("wait 1.6");
 		Assert.True(!ball && P.m_Player.Health.Get() <= h - 10f);
+	}
+
+	/// <summary>
+	/// The Energy Gun's haste sphere, appearing in a soldier's body where its parts overlap, bursts once.
+	/// </summary>
+	[Fact]
+	public void Job12_HasteSphereBurstsOnceInABody()
+	{
+		BaseEnemy e = Arena<LevelManagerBase, BaseEnemy>("MeleeSoldierAi", (m, en) => { });
+		Object.Instantiate(P.WeaponShooters[5].GetComponent<EnergyGunHaste>().sphere, e.transform.position + Vector3.up * 1.2f, Quaternion.identity);
+		Play("wait 0.1");
+		Assert.Single(Object.FindObjectsOfType<vp_Explosion>());
 	}
 
 	[Fact]
