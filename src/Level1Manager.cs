@@ -140,9 +140,7 @@ public class Level1Manager : LevelManagerBase
             InterfaceController.instance.AddVoiceMessage("Это пойдет, наверное... Где-то во вселенной есть древние существа, которые оскверняют и уничтожают невинные жизни ради собственной выгоды. Я думаю ты уже встречался с ними на своей планете. Я называю их Гнилые. Нам нужно найти и уничтожить их.", 30, true);
             AddStoryDialogue(6);
             yield return new WaitForSeconds(30.5f);
-            // This line is shown for 6 seconds while the wait before the next line is only 2, so
-            // in Russian it overlaps the following message; the English version uses 1.5.
-            InterfaceController.instance.AddVoiceMessage("А я буду отстреливать уродов всяких?", 6, false);
+            InterfaceController.instance.AddVoiceMessage("А я буду отстреливать уродов всяких?", 1.5f, false);
             AddStoryDialogue(7);
             yield return new WaitForSeconds(2f);
             InterfaceController.instance.AddVoiceMessage("Эмм... Да. Ты будешь отстреливать уродов всяких.", 9, true);

@@ -310,9 +310,9 @@ public class Level2Manager : LevelManagerBase
     public override void EnemyDied(BaseEnemy en)
     {
         base.EnemyDied(en);
-        // Any enemy death counts while the flag is set, including wave enemies, so the green
-        // checkpoint can come before all 18 dogs are dead.
-        if (dogsSpawn1)
+        // Only the first attack's dogs count while the flag is set, so the green checkpoint
+        // waits for all 18 of them.
+        if (dogsSpawn1 && System.Array.IndexOf(dogs1, en) >= 0)
         {
             dosKilled++;
             // 6 cages times 3 dogs gives 18. The flag is cleared so FinishGreenWave runs only

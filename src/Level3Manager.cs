@@ -169,6 +169,7 @@ public class Level3Manager : LevelManagerBase
 				{
 					finalDoor.SetBool("isOpen", true);
 					finalDoorOcclusion.open = true;
+					InterfaceController.instance.missionChecks[0].enabled = true;
 					finalDoor.gameObject.GetComponent<AudioSource>().Play();
 				}
 				// The count comes from visible tablets, not from the flags, so a collected piece

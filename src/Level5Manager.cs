@@ -236,7 +236,7 @@ public class Level5Manager : LevelManagerBase
             yield return new WaitForSeconds(1.5f);
         }
         else {
-            InterfaceController.instance.AddVoiceMessage("Тут есть лифт, который доставит тебя глубже вниз. Используй контрольную панель в центре комнаты чтобы активировать его.", 11, false);
+            InterfaceController.instance.AddVoiceMessage("Тут есть лифт, который доставит тебя глубже вниз. Используй контрольную панель в центре комнаты чтобы активировать его.", 11, true);
             AddStoryDialogue(0, false);
             yield return new WaitForSeconds(11.5f);
             InterfaceController.instance.AddVoiceMessage("То что здесь происходит это ужасно... на нескольких уровнях", 7, false);

@@ -29,8 +29,8 @@ public class Level9Manager : LevelManagerBase
     /// </summary>
     bool[] guardiansDestroyed = new bool[5];
     /// <summary>
-    /// Defenders spawned by the loop that are still alive. When it empties, the fog resets and the
-    /// closing line plays.
+    /// Defenders spawned by the loop that are still alive. When it is empty after the last guardian,
+    /// the fog resets and the closing line plays.
     /// </summary>
     List<BaseEnemy> defendersList = new List<BaseEnemy>();
 
@@ -141,9 +141,18 @@ public class Level9Manager : LevelManagerBase
                     if (end)
                     {
                         // Stopping the loop here ends spawning. Defenders already spawned stay in
-                        // defendersList until they die.
+                        // defendersList until they die; the last of them ends the fight, or this
+                        // kill does when none is left.
                         StopCoroutine(atack);
+                        sleepDefendersActive = false;
                         spawnkoeff = 0;
+                        if (defendersList.Count == 0)
+                        {
+                            RenderSettings.fogColor = defaultFogColor;
+                            RenderSettings.fogDensity = 0.01f;
+                            allGos[6].SetActive(false);
+                            StartCoroutine(WaitAfterDef());
+                        }
                     }
                     else
                     {
@@ -273,11 +282,12 @@ public class Level9Manager : LevelManagerBase
                 StartCoroutine(DropAnimation(drop.transform, dropPos));
             }
         }
-        // Only enemies from the spawn loop count toward clearing the defender wave.
+        // Only enemies from the spawn loop count toward clearing the defender wave, which ends
+        // once the loop has stopped after the last guardian.
         if (defendersList.Contains(en))
         {
             defendersList.Remove(en);
-            if (defendersList.Count == 0)
+            if (defendersList.Count == 0 && !sleepDefendersActive)
             {
                 RenderSettings.fogColor = defaultFogColor;
                 RenderSettings.fogDensity = 0.01f;

@@ -382,9 +382,9 @@ public class LevelManagerBase : MonoBehaviour
                 }
             }
 
-            // lastEnemyDeath was already set to Time.time above, so this time test is always true
-            // here and the bonus roll happens on every drop.
-            if (en.headShotDeath || Time.time - lastEnemyDeath < 0.05f)
+            // lastEnemyDeath was already set to Time.time above, so the rapid-kill count set there
+            // tells whether the previous death came within 0.05 s.
+            if (en.headShotDeath || simultaneosDied > 0)
             {
                 if (Random.Range(0f, 100f) < 5f * en.dropKoefficent + 15f * magicKoefficent)
                 {
@@ -446,8 +446,6 @@ public class LevelManagerBase : MonoBehaviour
         {
             if (wavesDatabase[number].subWaves[wavesDatabase[number].currentSubWave] > 0)
             {
-                wavesDatabase[number].subWaves[wavesDatabase[number].currentSubWave]--;
-
                 Transform spawnPos = null;
 
                 if (wavesDatabase[number].randomSpawn)
@@ -471,6 +469,9 @@ public class LevelManagerBase : MonoBehaviour
 
                 be.SpawnDelay();
                 wavesDatabase[number].currentEnemies.Add(be);
+                // The budget falls only once the enemy is in the list, so a kill during the spawn
+                // delay cannot end the sub-wave before it appears.
+                wavesDatabase[number].subWaves[wavesDatabase[number].currentSubWave]--;
 
                 count++;
 

@@ -459,7 +459,7 @@ public class SurvivalManager : LevelManagerBase {
 		weaponsColliders[0].enabled = !PlayerScript.instance.weapons[2].have;
 		weaponsColliders[1].enabled = !PlayerScript.instance.weapons[3].have;
 		weaponsColliders[2].enabled = !PlayerScript.instance.weapons[4].have;
-
+		weaponsColliders[3].enabled = !PlayerScript.instance.weapons[5].have;
 
 
 		

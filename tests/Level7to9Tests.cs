@@ -171,6 +171,36 @@ public class Level7to9Tests : MenuTest
 			() => !M.allGos[0].activeSelf);
 	}
 
+	static void KillAll()
+	{
+		foreach (BaseEnemy e in Object.FindObjectsOfType<BaseEnemy>().Where(e => !e.isDead)) e.Damage(10000f);
+	}
+
+	/// <summary>
+	/// Killing every defender while guardians sleep ends nothing; the last guardian, taken with no defender left, ends the fight.
+	/// </summary>
+	[Fact]
+	public void Level9DefendersEndAfterLastGuardian()
+	{
+		Load(9, true);
+		At(10f);
+		Play("wait 4");
+		KillAll();
+		Play("wait 2");
+		Assert.DoesNotContain("It's over now", Out.ToString());
+		for (int i = 2; i <= 5; i++)
+		{
+			// Right after a defender appears the next is at least 1.9 s away.
+			KillAll();
+			for (int t = 0; t < 100 && !Object.FindObjectsOfType<BaseEnemy>().Any(e => !e.isDead); t++) Play("wait 0.05");
+			KillAll();
+			At(10f * i);
+		}
+		Play("wait 2");
+		Assert.Contains("It's over now", Out.ToString());
+		Clean();
+	}
+
 	[Fact]
 	public void Level9GuardiansBossCredits()
 	{
