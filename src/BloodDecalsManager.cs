@@ -19,6 +19,7 @@ public class BloodDecalsManager : MonoBehaviour {
 	List<GameObject> enemiesBuffered = new List<GameObject>();
 	List<Renderer> enemiesRenderers = new List<Renderer>();
 	List<Texture2D> bufferedTextures = new List<Texture2D>();
+	List<Material> originalMaterials = new List<Material>();
 	public int maxEnemiesBuffered=10;
 
 	void Start(){
@@ -107,8 +108,8 @@ public class BloodDecalsManager : MonoBehaviour {
 			
 			for (int i=0;i<decalTexture.width;i++) {
 				for (int j=0;j<decalTexture.height;j++) {
-					int x = Mathf.Clamp(posX+i,0,tx.width);
-					int y = Mathf.Clamp(posY+j,0,tx.height);
+					int x = Mathf.Clamp(posX+i,0,tx.width-1);
+					int y = Mathf.Clamp(posY+j,0,tx.height-1);
 					Color baseColor = tx.GetPixel(x, y);
 					Color decalPixelColor = decalPixels[j*decalTexture.width+i];
 					// Blends the decal over the base by decal alpha; the base colour is also
@@ -125,13 +126,14 @@ public class BloodDecalsManager : MonoBehaviour {
 	}
 
 	void CreateBufferForEnemy(GameObject enemy, Renderer rend){
-		// Past 10 buffered enemies the oldest is evicted first, whatever maxEnemiesBuffered holds.
-		if (enemiesBuffered.Count >= 10) {
+		// Past maxEnemiesBuffered buffered enemies the oldest is evicted first.
+		if (enemiesBuffered.Count >= maxEnemiesBuffered) {
 			ClearEnemyBuffer(enemiesBuffered[0]);
 		}
 		//create copy of texture which will be used on this enemy instance.
 
 		Material mat =  new Material(rend.material);
+		Material original = rend.sharedMaterial;
 		rend.material = mat;
 			
 		Texture2D tex = rend.material.GetTexture("_MainTex") as Texture2D;
@@ -142,10 +144,11 @@ public class BloodDecalsManager : MonoBehaviour {
 		tx.Apply ();
 		rend.material.mainTexture = tx;
 
-		// The three lists stay index-aligned; entry i in each belongs to the same enemy.
+		// The four lists stay index-aligned; entry i in each belongs to the same enemy.
 		enemiesBuffered.Add (enemy);
 		enemiesRenderers.Add (rend);
 		bufferedTextures.Add (tx);
+		originalMaterials.Add (original);
 	}
 
 	public void ClearEnemyBuffer(GameObject enemy){
@@ -153,10 +156,17 @@ public class BloodDecalsManager : MonoBehaviour {
 		removeIndex = enemiesBuffered.IndexOf (enemy);
 		
 		if (removeIndex >= 0) {
-			// Removes the same index from all three lists to keep them aligned.
+			// Destroys the enemy's material and texture copies, puts its own material back (an
+			// evicted enemy may still be shown and hit), and removes the same index from all four lists.
+			if (enemiesRenderers[removeIndex]) {
+				Destroy(enemiesRenderers[removeIndex].material);
+				enemiesRenderers[removeIndex].sharedMaterial = originalMaterials[removeIndex];
+			}
+			Destroy(bufferedTextures[removeIndex]);
 			enemiesBuffered.RemoveAt(removeIndex);
 			bufferedTextures.RemoveAt(removeIndex);
 			enemiesRenderers.RemoveAt(removeIndex);
+			originalMaterials.RemoveAt(removeIndex);
 		}
 		
 	}

@@ -521,8 +521,7 @@ public class MainMenuController : MonoBehaviour {
 	public void SaveAndReturnAudio()
 	{
 		mainAudio.SetFloat("soundVol", soundSlider.value > 0.1f ? soundSlider.value * 20 - 20f : -60f);
-		// Voice here follows a linear -60..0 dB scale, not the one Start uses for the same value.
-		mainAudio.SetFloat("voiceVol", voiceSlider.value * 60 - 60f);
+		mainAudio.SetFloat("voiceVol", voiceSlider.value > 0.1f ? voiceSlider.value * 20 - 20f : -60f);
 
 		drumsAudio.SetFloat("musicVol", musicSlider.value > 0.1f ? musicSlider.value * 26 - 20f : -60f);
 		rockAudio.SetFloat("musicVol", musicSlider.value > 0.1f ? musicSlider.value * 18 - 20f : -57f);
@@ -792,8 +791,10 @@ public class MainMenuController : MonoBehaviour {
 					{
 						currentControls[catchKey] = "MB4";
 						keyBindingsLabels[catchKey].text = "MB4";
-						// Returns without ending capture, so the label shows MB4 while capture
-						// stays open.
+						// Ends capture here, before the KeyCode loop below would rename it Mouse3.
+						enabled = false;
+						keyBindingsLabels[catchKey].transform.parent.GetComponent<Collider>().enabled = true;
+						catchKey = -1;
 						return;
 					}
 					else if (Input.GetMouseButton(4))

@@ -115,9 +115,12 @@ public class Pickup : MonoBehaviour
 			}
 			notPicked = false;
 
-			// Deactivates after 1 s so the pickup sound can finish; destroyOnPick also destroys it
-			// at the same time.
-			StartCoroutine(Deactivate());
+			// Deactivates after 1 s so the pickup sound can finish; with destroyOnPick it is destroyed
+			// then instead, as deactivating would stop that coroutine.
+			if (!destroyOnPick)
+			{
+				StartCoroutine(Deactivate());
+			}
 
 			if (destroyOnPick)
 			{

@@ -387,9 +387,11 @@ public class PlayerScript: MonoBehaviour
 	public vp_ImpactEvent knifeEvent;
 
 	void MeleeAttack(){
-		// Throws if no weapon is wielded (index 0 gives -1) or if the shooter is not a
+		// No melee while no weapon is wielded (index 0 gives -1). Throws if the shooter is not a
 		// vp_FPWeaponShooter.
 		int currentar = m_Player.CurrentWeaponIndex.Get () - 1;
+		if (currentar < 0)
+			return;
 		Animation wep = ((vp_FPWeaponShooter)WeaponShooters[currentar]).WeaponAnimation;
 		wep.Play ("Melee");
 
@@ -431,10 +433,10 @@ public class PlayerScript: MonoBehaviour
 
 		if (info.Source){
 			// A source within 90° of facing plays indicator 0, otherwise 1. Off-screen sources
-			// play 2 for right (x > 1) or 3 for the left.
+			// play 2 for right (x > 1) or 3 for the left (x < 0).
 			float checkangle = Vector3.Angle (tr.forward, info.Source.position - tr.position);
 			Vector2 point = (Vector2)Camera.main.WorldToViewportPoint (info.Source.position);
-			if(point.x <= 1f && point.x >= -1f){
+			if(point.x <= 1f && point.x >= 0f){
 				if (checkangle < 90f) {
 					InterfaceController.instance.damageDirections [0].PlayForward ();
 				} else {

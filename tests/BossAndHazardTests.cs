@@ -340,5 +340,9 @@ public class BossAndHazardTests : MenuTest
 		chest.OnStandartAttack(1f, chest.transform.position - chest.transform.forward * 0.2f, Vector3.forward, Quaternion.identity);
 		Texture2D now = (Texture2D)e.bodyRenderer.material.mainTexture;
 		Assert.True(now != skin && now.GetPixels().Contains(Color.red));
+		// The bloodied copy goes with the corpse, 15 s after death.
+		e.Damage(1000f);
+		Play("wait 15.1");
+		Assert.True(!e && !now);
 	}
 }

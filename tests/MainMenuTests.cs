@@ -95,9 +95,11 @@ public class MainMenuTests : MenuTest
 		Assert.Equal(new[] {4, 0, 3}, new[] {PlayerPrefs.GetInt("Quality"), PlayerPrefs.GetInt("fullScreen"), PlayerPrefs.GetInt("AA")});
 		Play("click OnVideoOptions", "slide fovSlider 0.5", "click SaveAndReturnVideo");
 		Assert.True(Out.ToString().Contains("[label] fovLabel: 85") && PlayerPrefs.GetInt("fov") == 85);
-		Play("click OnAudioOptions", "slide musicSlider 0.5", "click SaveAndReturnAudio");
+		Play("click OnAudioOptions", "slide musicSlider 0.5", "slide voiceSlider 0.5", "click SaveAndReturnAudio");
 		float db;
 		Assert.True(LevelRig.Drums.GetFloat("musicVol", out db) && db == -7f && PlayerPrefs.GetFloat("musicVol", 0f) == 0.5f);
+		// Voice at half is -10 dB, as the menu's Start sets it from the saved value after a restart.
+		Assert.True(LevelRig.Main.GetFloat("voiceVol", out db) && db == -10f);
 		Play("click OnVControlsOptions", "slide mouseSensitivity 0.9", "click OnPickKeyToChange 9");
 		Assert.Contains("[label] Jump: Press button", Out.ToString());
 		Play("key G");
