@@ -209,9 +209,9 @@ public class AlienDaemon : BaseEnemy
         rot.eulerAngles = new Vector3(0, rot.eulerAngles.y, 0);
         tr.rotation = Quaternion.RotateTowards(tr.rotation, rot, rotationSpeed * Time.deltaTime);
 
-        // Only the sign of the yaw change reaches the animator, as -1, 0 or 1, with turns under
-        // 0.3 degrees a frame treated as none.
-        var rotAngle = tr.rotation.eulerAngles.y - lastRotAngle;
+        // Only the sign of the yaw change (wrapped to -180..180) reaches the animator, as -1, 0 or
+        // 1, with turns under 0.3 degrees a frame treated as none.
+        var rotAngle = Mathf.Repeat(tr.rotation.eulerAngles.y - lastRotAngle + 180f, 360f) - 180f;
 
         if (Mathf.Abs(rotAngle) < 0.3f)
         {
@@ -564,6 +564,7 @@ public class AlienDaemon : BaseEnemy
 
             if (DamageAnimStates.Contains(anim.GetCurrentAnimatorStateInfo(0).nameHash) && attack.BreaksWithDamage)
             {
+                // A hit breaks the volley: the rest of its projectiles are not fired.
                 moveOnPath = true;
                 isAttacking = false;
 
@@ -571,6 +572,7 @@ public class AlienDaemon : BaseEnemy
                 {
                     _agent.Resume();
                 }
+                yield break;
             }
             else
             {

@@ -278,9 +278,10 @@ public class AlienSpider : BaseEnemy
         if (!isDead)
         {
             // If the spider was hit during the windup, the swing is cancelled and movement
-            // resumes, but the coroutine still waits out the activation time and the trail
-            // teardown.
-            if (DamageAnimStates.Contains(anim.GetCurrentAnimatorStateInfo(0).nameHash))
+            // resumes; the coroutine still waits out the activation time and the trail
+            // teardown, but leaves the flags and the agent to any attack started since.
+            bool broken = DamageAnimStates.Contains(anim.GetCurrentAnimatorStateInfo(0).nameHash);
+            if (broken)
             {
                 moveOnPath = true;
                 isAttacking = false;
@@ -312,7 +313,7 @@ public class AlienSpider : BaseEnemy
 
             yield return new WaitForSeconds(attack.postAttackTime);
 
-            if (!isDead)
+            if (!isDead && !broken)
             {
                 moveOnPath = true;
                 isAttacking = false;

@@ -188,9 +188,8 @@ public class BruteSoldierAi : BaseEnemy {
 			float endTime = Time.time + 2f;
 			float neartime=Time.time+0.8f;
 			Quaternion rotation= Quaternion.Euler(0, Quaternion.LookRotation(playerLook - tr.position).eulerAngles.y, 0);
-			// For the first 0.8 s the loop stops early on arrival; because || binds looser than
-			// &&, it always runs until the 2 s limit regardless.
-			while(Vector3.Distance(tr.position,playerLook)>0.13f && Time.time<neartime || Time.time<endTime)
+			// The flight ends on arrival, or at the 2 s limit at the latest.
+			while(Vector3.Distance(tr.position,playerLook)>0.13f && (Time.time<neartime || Time.time<endTime))
 			{
 				tr.position=Vector3.MoveTowards(tr.position,playerLook,chargeSpeed*Time.deltaTime);
 				tr.position+=new Vector3(0,startHeight*Time.deltaTime,0);
@@ -279,10 +278,10 @@ public class BruteSoldierAi : BaseEnemy {
 		}
 		
 		public override void Death(){
-			base.Death();
-			// base.Death is expected to set isDead; while it is set, no death sound plays.
+			// A repeated call (isDead already set by base.Death) plays no second death sound.
 			if (isDead)
 				return;
+			base.Death();
 
 			// The death sound plays only if the head is still attached.
 			if (deathSounds.Length > 0 && haveHead){

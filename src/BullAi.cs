@@ -94,8 +94,9 @@ public class BullAi : BaseEnemy
 			_agent.Move(tr.forward.normalized*chargeSpeed*Time.deltaTime);
 			anim.SetFloat ("Speed", chargeSpeed);
 			NavMeshHit NavHit;
-			// No navmesh within 1 unit, one unit ahead, is treated as hitting a wall.
-			if(!NavMesh.SamplePosition(tr.forward+tr.position,out NavHit, 1f,-1)){
+			// No navmesh within 1 unit, one unit ahead, is treated as hitting a wall, once: not
+			// again while the pause after it runs.
+			if(!isPaused && !NavMesh.SamplePosition(tr.forward+tr.position,out NavHit, 1f,-1)){
 				CollideWithWall();
 			}
 			// The stop animation starts below speed 8; PauseAfterCharge starts below 5; the

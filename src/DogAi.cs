@@ -218,7 +218,6 @@ public class DogAi : BaseEnemy
 			_agent.enabled = false;
 			this.enabled = false;
 			LevelManagerBase.instance.EnemyDied(this);
-			anim.enabled=true;
 
 		}
 	

@@ -273,6 +273,10 @@ public class InsectScorpion : BaseEnemy {
 			init4T.eulerAngles = new Vector3(0, init4T.eulerAngles.y, 0);
 			tr.rotation = Quaternion.RotateTowards(tr.rotation, init4T, 200 * Time.deltaTime);
 		}
+		// A scorpion killed while aiming sprays nothing.
+		if (isDead) {
+			yield break;
+		}
 		
 		slimeDamageCollider.gameObject.GetComponent<AudioSource>().Play();
 		slimeParticleSystem.Play();
@@ -288,7 +292,8 @@ public class InsectScorpion : BaseEnemy {
 		// local axis.
 		slimeDamageCollider.transform.localPosition = new Vector3(0, 0, slimeDamageCollider.transform.localPosition.z);
 		
-		slimeDamageCollider.enabled = true;
+		// Killed before the spray lands, it burns no one.
+		slimeDamageCollider.enabled = !isDead;
 		
 		yield return new WaitForSeconds(3.5f);
 		
@@ -315,9 +320,10 @@ public class InsectScorpion : BaseEnemy {
 		yield return new WaitForSeconds(preAttackTime);
 		
 		if (!isDead ) {
-			// If a hit interrupted the windup, no damage is dealt, but the routine still waits out
-			// the remaining timings.
-			if (DamageAnimStates.Contains(anim.GetCurrentAnimatorStateInfo(0).nameHash)) {
+			// If a hit interrupted the windup, no damage is dealt; the routine still waits out the
+			// remaining timings, but leaves the flags and the agent to any attack started since.
+			bool broken = DamageAnimStates.Contains(anim.GetCurrentAnimatorStateInfo(0).nameHash);
+			if (broken) {
 				moveOnPath = true;
 				isAttacking = false;
 				_agent.Resume();
@@ -339,7 +345,7 @@ public class InsectScorpion : BaseEnemy {
 			yield return new WaitForSeconds(postAttackTime);
 			
 			
-			if (!isDead) {
+			if (!isDead && !broken) {
 				moveOnPath = true;
 				// Можно продолжать контролировать действия персонажа
 				isAttacking = false; // Возобновляем свое действие

@@ -183,9 +183,9 @@ public class MeleeSoldierAi : BaseEnemy
 		anim.SetFloat("Speed", velocity.y);
 
 		#region Rotation 
-		// Yaw change since last frame reduced to -1, 0 or 1 for the turn animation; changes under
-		// 0.3 degrees count as standing still.
-		float angle = tr.rotation.eulerAngles.y - lastRotAngle;
+		// Yaw change since last frame (wrapped to -180..180) reduced to -1, 0 or 1 for the turn
+		// animation; changes under 0.3 degrees count as standing still.
+		float angle = Mathf.Repeat(tr.rotation.eulerAngles.y - lastRotAngle + 180f, 360f) - 180f;
 
 		if(Mathf.Abs(angle) < 0.3f)
 		{
@@ -444,8 +444,9 @@ public class MeleeSoldierAi : BaseEnemy
 		if(!isDead)
 		{
 			// If a hit reaction interrupted the wind-up, the weapon never activates and movement
-			// resumes at once.
-			if(DamageAnimStates.Contains(anim.GetCurrentAnimatorStateInfo(0).nameHash))
+			// resumes at once; the flags and the agent are then left to any attack started since.
+			bool broken = DamageAnimStates.Contains(anim.GetCurrentAnimatorStateInfo(0).nameHash);
+			if(broken)
 			{
 				moveOnPath = true;
 				isAttacking = false;
@@ -497,7 +498,7 @@ public class MeleeSoldierAi : BaseEnemy
 
 			yield return new WaitForSeconds (attack.postAttackTime);
 
-			if(!isDead)
+			if(!isDead && !broken)
 			{
 				moveOnPath = true;
 

@@ -106,7 +106,7 @@ public class NaziDrone : BaseEnemy
 
 		// rotDiff eases toward -1, 0 or 1 at 2.5 per second, so a full swing takes 0.4 s instead
 		// of snapping.
-		float angle = tr.eulerAngles.y - lastRotAngle;
+		float angle = Mathf.Repeat(tr.eulerAngles.y - lastRotAngle + 180f, 360f) - 180f;
 
 		if(Mathf.Abs(angle) < 0.3f)
 		{
@@ -130,8 +130,9 @@ public class NaziDrone : BaseEnemy
 	void UpdateAnimation()
 	{
 		// Uses a fixed 0.1-length step toward the target rather than actual displacement, so the
-		// blend depends only on direction.
-		Vector3 worldDeltaPosition = (bestFightPosition - tr.position).normalized * 0.1f;
+		// blend depends only on direction; none while there is no target (zero), as the drone then
+		// holds still.
+		Vector3 worldDeltaPosition = bestFightPosition == Vector3.zero ? Vector3.zero : (bestFightPosition - tr.position).normalized * 0.1f;
 
 		float dx = Vector3.Dot(transform.right, worldDeltaPosition);
 		float dy = Vector3.Dot(transform.forward, worldDeltaPosition);

@@ -141,9 +141,9 @@ public class ShielderSoldierAi : BaseEnemy
         Quaternion rot = Quaternion.LookRotation(PlayerScript.instance.tr.position - tr.position);
         rot.eulerAngles = new Vector3(0, rot.eulerAngles.y, 0);
         tr.rotation = Quaternion.RotateTowards(tr.rotation, rot, rotationSpeed * Time.deltaTime);
-        // Only the sign of the yaw change reaches the animator, with a 0.3 degree dead zone;
-        // wrapping from 359 to 0 reads as a large negative and gives -1.
-        float rot1 = tr.rotation.eulerAngles.y - lastRotAngle;
+        // Only the sign of the yaw change (wrapped to -180..180) reaches the animator, with a 0.3
+        // degree dead zone.
+        float rot1 = Mathf.Repeat(tr.rotation.eulerAngles.y - lastRotAngle + 180f, 360f) - 180f;
         if (Mathf.Abs(rot1) < 0.3f)
         {
             rot1 = 0;
@@ -341,12 +341,13 @@ public class ShielderSoldierAi : BaseEnemy
 
     public override void Death()
     {
-        base.Death();
-
+        // A repeated call (isDead already set by base.Death) plays no second death sound.
         if (isDead)
         {
             return;
         }
+
+        base.Death();
 
         if (deathSounds.Length > 0 && haveHead)
         {
@@ -365,9 +366,10 @@ public class ShielderSoldierAi : BaseEnemy
         standartSpeed = 3.5f;
         _agent.speed = 3.5f;
         HaveBlock = false;
-        // Breaking the shield drops any block at once; BlockControl no longer runs because
-        // HaveBlock is false.
+        // Breaking the shield drops any block at once, here, as BlockControl no longer runs
+        // because HaveBlock is false.
         isBlocking = false;
+        anim.SetBool("blocking", false);
         if (hurtSounds.Length > 0 && Random.Range(0f, 100f) < 50f && Time.time > lastHurtSound)
         {
             lastHurtSound = Time.time + 2f;

@@ -84,6 +84,10 @@ public class EnemyTests : MenuTest
 		Assert.True(Fight("DogAi") < 100f);
 		// It stops short of the player, by its own (the only) agent's stopping distance.
 		Assert.InRange(Distance(), 0.9f, 4f);
+		// Dead, it falls as a ragdoll: its animator stays off.
+		enemy.Damage(1000f);
+		Play("wait 0.5");
+		Assert.True(enemy.isDead && !enemy.anim.enabled);
 		foreach (string c in new[] {"DogAi", "BruteSoldierAi", "BullAi"}) Assert.Single(EnemyPrefabs.Get(c).GetComponents<UnityEngine.AI.NavMeshAgent>());
 	}
 
@@ -153,7 +157,7 @@ public class EnemyTests : MenuTest
 	/// <summary>
 	/// Facing the player, the shield (no "Enemy") takes what a shot from the player's side meets, the player's revolver shot hurting
 	/// it alone; broken (by a grenade's blast, which hurts its wielder once), it is gone, the wielder's animator knows "noShield",
-	/// it slows to 3.5, and the shot meets its body. The soldier blocks (animator "blocking") while aimed at.
+	/// it slows to 3.5, and the shot meets its body. The soldier blocks (animator "blocking") while aimed at, and no more once it breaks.
 	/// </summary>
 	[Theory]
 	[InlineData("ShielderMeleeAI")]
@@ -179,7 +183,7 @@ public class EnemyTests : MenuTest
 		Object.Instantiate(PlayerScript.instance.WeaponShooters[4].ProjectilePrefab.GetComponent<GrenadeGL>().explosion, shield.transform.position, Quaternion.identity);
 		Play("wait 0.1");
 		Assert.True(!shield.activeSelf && enemy.health == hp - 35f);
-		Assert.True(enemy.anim.GetBool("noShield"));
+		Assert.True(enemy.anim.GetBool("noShield") && !enemy.anim.GetBool("blocking"));
 		Assert.Equal(3.5f, enemy._agent.speed);
 		Assert.NotNull(shot().GetComponent<Bodypart>());
 	}
@@ -191,16 +195,20 @@ public class EnemyTests : MenuTest
 		enemy.OnAggro();
 		// The player keeps 8.5 m away, inside the 6 to 10 m leap window, until the brute leaps.
 		Transform player = PlayerScript.instance.transform;
-		float top = 0f;
+		float top = 0f, leapAt = 0f, hurtAt = 0f;
 		bool leapt = false;
 		Watch(() =>
 		{
+			if (!leapt) leapAt = Time.time;
+			if (hurtAt == 0f && Health() < 100f) hurtAt = Time.time;
 			leapt |= !enemy._agent.enabled;
 			if (!leapt && Distance() < 7f) player.position = enemy.transform.position + (player.position - enemy.transform.position).normalized * 8.5f;
 			if (leapt) top = Mathf.Max(top, enemy.transform.position.y);
 		});
 		Assert.True(leapt && top > 0.5f);
 		Assert.True(Health() < 100f);
+		// Its blast comes on landing, before the leap's 2 s limit.
+		Assert.InRange(hurtAt - leapAt, 0.1f, 1.8f);
 		Assert.True(Distance() < 5f);
 	}
 
@@ -221,6 +229,20 @@ public class EnemyTests : MenuTest
 	{
 		Assert.True(ShootsFromFightPosition(cls, 3f));
 		DeathDropsEnergy();
+	}
+
+	/// <summary>
+	/// With no fight position to take (all within 7 m of the player), the drone holds still, and its animator does not move it.
+	/// </summary>
+	[Fact]
+	public void DroneWithoutFightPositionHoldsStill()
+	{
+		Fight("NaziDrone", 0f);
+		foreach (Transform p in ((NaziDrone)enemy).fightPositions) p.position = new Vector3(0f, 3f, 3f);
+		Vector3 at = enemy.transform.position;
+		Play("wait 5");
+		Assert.Equal(at, enemy.transform.position);
+		Assert.False(enemy.anim.GetBool("move"));
 	}
 
 	/// <summary>
@@ -256,5 +278,31 @@ public class EnemyTests : MenuTest
 		Assert.True(shot);
 		Play("wait 1");
 		Assert.True(PlayerScript.instance.m_Player.Health.Get() < hp);
+	}
+
+	/// <summary>
+	/// A scorpion killed while it aims its slime (the player kept 12 to 40 m away) sprays none: the slime zone never burns.
+	/// </summary>
+	[Fact]
+	public void ScorpionKilledWhileAimingSpraysNoSlime()
+	{
+		Fight("InsectScorpion", 0f);
+		Transform player = PlayerScript.instance.transform;
+		for (int i = 0; i < 200 && !enemy.anim.GetBool("Shoot"); i++)
+		{
+			Vector3 away = player.position - enemy.transform.position;
+			away.y = 0f;
+			if (away.magnitude < 15f) player.position = enemy.transform.position + away.normalized * 20f;
+			Play("wait 0.1");
+		}
+		Assert.True(enemy.anim.GetBool("Shoot"));
+		enemy.Damage(1000f);
+		bool burnt = false;
+		for (int i = 0; i < 50; i++)
+		{
+			Play("wait 0.1");
+			burnt |= ((InsectScorpion)enemy).slimeDamageCollider.enabled;
+		}
+		Assert.False(burnt);
 	}
 }
