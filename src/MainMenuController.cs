@@ -228,6 +228,8 @@ public class MainMenuController : MonoBehaviour {
 
 	public void OnExitButton()
 	{
+		// Writes the prefs to disk first: the kill below would lose what is not yet written.
+		PlayerPrefs.Save();
 		// Kills the process outright and does nothing inside the editor.
 		if (!Application.isEditor) Process.GetCurrentProcess().Kill();
 	}

@@ -57,9 +57,10 @@ public class WeaponModelGraphicsControl : MonoBehaviour
         {
             case 0:
 
-                // Each call replaces materials[type] with a fresh copy and puts it on the
-                // renderers. The glow then edits the copy, not the shared asset.
-                materials[0] = new Material(materials[0]);
+                // The first call replaces materials[type] with a copy and puts it on the renderers;
+                // later calls reuse the copy they hold. The glow then edits the copy, not the shared asset.
+                if (rageRenders.Length == 0 || rageRenders[0].sharedMaterial != materials[0])
+                    materials[0] = new Material(materials[0]);
                 for (int i = 0; i < rageRenders.Length; i++)
                 {
                     rageRenders[i].material = materials[0];
@@ -69,7 +70,8 @@ public class WeaponModelGraphicsControl : MonoBehaviour
 
             case 1:
 
-                materials[1] = new Material(materials[1]);
+                if (hasteRenders.Length == 0 || hasteRenders[0].sharedMaterial != materials[1])
+                    materials[1] = new Material(materials[1]);
                 for (int i = 0; i < hasteRenders.Length; i++)
                 {
                     hasteRenders[i].material = materials[1];
@@ -79,7 +81,8 @@ public class WeaponModelGraphicsControl : MonoBehaviour
 
             case 2:
 
-                materials[2] = new Material(materials[2]);
+                if (subdualRenders.Length == 0 || subdualRenders[0].sharedMaterial != materials[2])
+                    materials[2] = new Material(materials[2]);
                 for (int i = 0; i < subdualRenders.Length; i++)
                 {
                     subdualRenders[i].material = materials[2];

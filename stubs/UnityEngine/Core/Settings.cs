@@ -87,6 +87,7 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Remove(key); D.strings[key] = value ?? ""; Write(); }
 		public static bool HasKey(string key) { return D.ints.ContainsKey(key) || D.floats.ContainsKey(key) || D.strings.ContainsKey(key); }
 		public static void DeleteAll() { s_Data = new Data(); Write(); }
+		public static void Save() { Write(); }
 		public static void DeleteKey(string key) { Remove(key); Write(); }
 	}
 
