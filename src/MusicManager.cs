@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// Scene-wide music controller: levels and survival waves ask it for a mood, and it either drives
@@ -21,6 +22,8 @@ public class MusicManager : MonoBehaviour {
     /// entries, and level 8 expects three.
     /// </summary>
     public AudioSource[] selfSources;
+    // The volume each own source was last asked to fade to; an older fade on it stops there.
+    Dictionary<AudioSource, float> fadeTargets = new Dictionary<AudioSource, float>();
 
     void Awake(){
         instance = this;
@@ -263,13 +266,15 @@ public class MusicManager : MonoBehaviour {
             case 9:
                 switch (mood) {
                     case MusicMood.Calm:
+                        // rockFast stops on its next measure, with its ending, as source 0 fades in.
+                        rockFast.stop_music = true;
                         StartCoroutine(FadeSource(selfSources[0], 0.8f, true));
                         break;
                     case MusicMood.Battle:
                         rockFast.soft = false;
                         rockFast.med = false;
                         rockFast.forte = true;
-                        if (!rockFast.start) {
+                        if (!rockFast.start | rockFast.stop_music) {
                             rockFast.start = true;
                             rockFast.stop_music = false;
                         }
@@ -342,20 +347,21 @@ public class MusicManager : MonoBehaviour {
 
     /// <summary>
     /// Volume moves at 1 unit per second, so fading from 0.8 down to 0 takes about 0.8 s. The loop
-    /// waits for an exact match, which MoveTowards reaches when it clamps. If two fades run on one
-    /// source in opposite directions, they fight until one of them wins.
+    /// waits for an exact match, which MoveTowards reaches when it clamps. A fade started on a
+    /// source towards another volume takes over from the one already running there.
     /// </summary>
     IEnumerator FadeSource(AudioSource source, float volume, bool isStart){
+        fadeTargets[source] = volume;
         if (isStart){
             // Play happens before the ramp, so a fade-in starts from whatever volume the source
             // already has.
             source.Play();
         }
-        while (source.volume != volume){
+        while (source.volume != volume && fadeTargets[source] == volume){
             source.volume = Mathf.MoveTowards(source.volume, volume, (1f) * Time.deltaTime);
             yield return new WaitForEndOfFrame();
         }
-        if (!isStart){
+        if (!isStart && fadeTargets[source] == volume){
             source.Stop();
         }
     }

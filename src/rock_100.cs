@@ -187,8 +187,8 @@ public class rock_100 : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // stop_music is cleared only in Start, so once it is set, distance no longer changes the
-        // mood.
+        // stop_music is cleared in Start and by the mood buttons; while it is set, distance no
+        // longer changes the mood.
         if (stop_music == false && use_triggers == true) // if not stopped, check for new change triggers and set mood
         {
             CheckDistanceToTrigger();
@@ -401,7 +401,7 @@ public class rock_100 : MonoBehaviour
 
 
         //Fade out Loops for Demoplay.
-        if (j == 8)
+        if (j >= 8)
         {
             if (soft == true)
             {
@@ -434,6 +434,7 @@ public class rock_100 : MonoBehaviour
     public void Soft_onClick()
     {
         start = true;
+        stop_music = false;
         soft = true;
         med = false;
         forte = false;
@@ -442,6 +443,7 @@ public class rock_100 : MonoBehaviour
     public void Med_onClick()
     {
         start = true;
+        stop_music = false;
         med = true;
         soft = false;
         forte = false;
@@ -452,6 +454,7 @@ public class rock_100 : MonoBehaviour
     {
 
         start = true;
+        stop_music = false;
         forte = true;
         med = false;
         soft = false;

@@ -340,7 +340,7 @@ AudioArray_demo = Resources.LoadAll ("demo", typeof(AudioClip));
 			
 		}
 		
-		if (j == 8) {
+		if (j >= 8) {
 		if(soft == true)
 		{
 		audio_demo.volume = 0.3f;
@@ -368,6 +368,7 @@ AudioArray_demo = Resources.LoadAll ("demo", typeof(AudioClip));
 	public void Soft_onClick ()
 	{
 		start = true;
+		stop_music = false;
 		soft = true;
 		med = false;
 		forte = false;
@@ -376,6 +377,7 @@ AudioArray_demo = Resources.LoadAll ("demo", typeof(AudioClip));
 	public void Med_onClick ()
 	{
 		start = true;
+		stop_music = false;
 		med = true;
 		soft = false;
 		forte = false;
@@ -385,6 +387,7 @@ AudioArray_demo = Resources.LoadAll ("demo", typeof(AudioClip));
 	{
 		
 		start = true;
+		stop_music = false;
 		forte = true;
 		med = false;
 		soft = false;
@@ -732,6 +735,10 @@ AudioArray_demo = Resources.LoadAll ("demo", typeof(AudioClip));
 		
 		if (enemy5 == 0 | enemy_5 == null) {
 			enemy5 = 5000;
+		}
+
+		if (Player == null) {
+			enemy1 = enemy2 = enemy3 = enemy4 = enemy5 = 5000;
 		}
 
 		float[] values = new float[]{enemy1,enemy2,enemy3,enemy4,enemy5};

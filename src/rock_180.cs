@@ -407,7 +407,7 @@ public class rock_180 : MonoBehaviour {
 			}
 		}
 
-		if (j == 8) //FUNCTION RUN ONCE EVERY 8 COUNT
+		if (j >= 8) //FUNCTION RUN ONCE EVERY 8 COUNT
 		{
 			if (soft) 
 			{
@@ -436,6 +436,7 @@ public class rock_180 : MonoBehaviour {
 	public void Soft_onClick()
 	{
 		start = true;
+		stop_music = false;
 		soft = true;
 		med = false;
 		forte = false; 
@@ -444,6 +445,7 @@ public class rock_180 : MonoBehaviour {
 	public void Med_onClick()
 	{
 		start = true;
+		stop_music = false;
 		med = true;
 		soft = false;
 		forte = false; 
@@ -452,6 +454,7 @@ public class rock_180 : MonoBehaviour {
 	public void Forte_onClick()
 	{
 		start = true;
+		stop_music = false;
 		forte = true;
 		med = false;
 		soft = false; 

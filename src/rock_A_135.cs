@@ -151,8 +151,8 @@ public class rock_A_135 : MonoBehaviour
 
 	void Update()
 	{
-		// While stop_music is true the level flags are cleared every frame, so the buttons only
-		// take effect once it is false again.
+		// While stop_music is true the level flags are cleared every frame; the level buttons clear
+		// it again.
 		if (stop_music != true & use_triggers == true) 
 		{
 			CheckDistanceToTrigger();
@@ -330,7 +330,7 @@ public class rock_A_135 : MonoBehaviour
 				PlaySolo();
 			}
 		}
-		if (j == 8) // demo only
+		if (j >= 8) // demo only
 		{
 			if (soft == true) { audio_demo.volume = 0.3f;}
 			if (med == true) { audio_demo.volume = 0.5f;}
@@ -350,6 +350,7 @@ public class rock_A_135 : MonoBehaviour
 	public void Soft_onClick()
 	{
 		start = true;
+		stop_music = false;
 		soft = true;
 		med = false;
 		forte = false;
@@ -357,6 +358,7 @@ public class rock_A_135 : MonoBehaviour
 	public void Med_onClick()
 	{
 		start = true;
+		stop_music = false;
 		med = true;
 		soft = false;
 		forte = false;
@@ -364,6 +366,7 @@ public class rock_A_135 : MonoBehaviour
 	public void Forte_onClick()
 	{
 		start = true;
+		stop_music = false;
 			forte = true;
 			med = false; 
 			soft = false;

@@ -417,9 +417,9 @@ public class rock_B_135 : MonoBehaviour{
         }
 
 		
-		// j is only checked here, so demo volume changes only if j reaches 8 on a measure where
-		// Rock_Play runs.
-		if(j == 8){
+		// j is only checked here, so demo volume changes on the first measure where Rock_Play runs
+		// once j has reached 8.
+		if(j >= 8){
             if (soft) {
                 audio_demo.volume = .3f;
             }
@@ -451,6 +451,7 @@ public class rock_B_135 : MonoBehaviour{
 	/// </summary>
 	public void Soft_onClick(){
         start = true;
+        stop_music = false;
         soft = true;
         med = false;
         forte = false;
@@ -458,6 +459,7 @@ public class rock_B_135 : MonoBehaviour{
 	
 	public void Med_onClick(){
         start = true;
+        stop_music = false;
         med = true;
         soft = false;
         forte = false;
@@ -465,6 +467,7 @@ public class rock_B_135 : MonoBehaviour{
 	
 	public void Forte_onClick(){
         start = true;
+        stop_music = false;
         forte = true;
         med = false;
         soft = false;

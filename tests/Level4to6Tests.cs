@@ -168,6 +168,28 @@ public class Level4to6Tests : MenuTest
 	}
 
 	/// <summary>
+	/// Each rock player on level 5, where the way to the end presses rock_180's Stop: played, stopped, and played again by a mood button.
+	/// </summary>
+	[Fact]
+	public void RockPlayersPlayAgainAfterStop()
+	{
+		Load(5);
+		foreach (System.Type t in new[] {typeof(rock_100), typeof(rock_120), typeof(rock_180), typeof(rock_A_135), typeof(rock_B_135)})
+		{
+			GameObject go = new GameObject(t.Name);
+			dynamic r = go.AddComponent(t);
+			r.rock_mixer = MusicManager.instance.rockFast.rock_mixer;
+			r.Med_onClick();
+			Play("wait 3");
+			r.Stop_onClick();
+			Play("wait 3");
+			r.Soft_onClick();
+			Play("wait 3");
+			Assert.True(r.soft && go.GetComponents<AudioSource>().Any(a => a.isPlaying), t.Name);
+		}
+	}
+
+	/// <summary>
 	/// The generators down, the second saving checkpoint 5 before door 4: continued from it after a death, door 4 lets the player on.
 	/// </summary>
 	[Fact]

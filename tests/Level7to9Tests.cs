@@ -120,6 +120,12 @@ public class Level7to9Tests : MenuTest
 		Assert.True(s[0].isPlaying && !s[1].isPlaying);
 		Play("hold W 4.2", "wait 1.5");
 		Assert.True(s[1].isPlaying && !s[0].isPlaying);
+		// Tension while Calm still fades track 1 out: track 1 comes up to its full 0.8.
+		Load(8);
+		s = MusicManager.instance.selfSources;
+		At(18f);
+		Play("hold W 0.6", "wait 1.5");
+		Assert.Equal(0.8f, s[1].volume);
 		Load(7);
 		s = MusicManager.instance.selfSources;
 		At(38f);
@@ -128,6 +134,12 @@ public class Level7to9Tests : MenuTest
 		Load(9);
 		Play("wait 1.5");
 		Assert.True(MusicManager.instance.selfSources[0].isPlaying && !MusicManager.instance.rockFast.start);
+		// Back to Calm after Battle: the rock track ends on its next measure as track 0 comes back.
+		MusicManager.instance.ActivateMood(MusicMood.Battle, 9);
+		Play("wait 3");
+		MusicManager.instance.ActivateMood(MusicMood.Calm, 9);
+		Play("wait 2");
+		Assert.True(MusicManager.instance.selfSources[0].isPlaying && MusicManager.instance.rockFast.GetComponents<AudioSource>().All(a => !a.isPlaying));
 		Clean();
 	}
 
