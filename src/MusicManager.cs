@@ -274,7 +274,7 @@ public class MusicManager : MonoBehaviour {
                         rockFast.soft = false;
                         rockFast.med = false;
                         rockFast.forte = true;
-                        if (!rockFast.start | rockFast.stop_music) {
+                        if (!rockFast.start || rockFast.stop_music) {
                             rockFast.start = true;
                             rockFast.stop_music = false;
                         }
