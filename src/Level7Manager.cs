@@ -236,11 +236,6 @@ public class Level7Manager : LevelManagerBase
         {
         	yield return new WaitForSeconds(0);
         	
-        	// The sub-wave counter is decremented before the 1.5-second spawn effect delay, so the
-        	// count already includes enemies that have not appeared yet. For example, 5 flyers
-        	// plus 3 scorpions plus 8 flyers lowers it by 16.
-        	wavesDatabase[1].subWaves[wavesDatabase[1].currentSubWave]--;
-        	
         	Transform spawnPos = null;
         	// Random.Range with int arguments excludes the maximum, so any index in spawnPositions
         	// can be chosen; an empty array would throw here.
@@ -257,6 +252,10 @@ public class Level7Manager : LevelManagerBase
             insScript.SpawnDelay();
             
             wavesDatabase[1].currentEnemies.Add(insScript);
+            // The sub-wave counter falls once the enemy is in the list, so a kill during the
+            // 1.5-second spawn effect delay cannot end the wave before it appears. For example, 5
+            // flyers plus 3 scorpions plus 8 flyers lowers it by 16.
+            wavesDatabase[1].subWaves[wavesDatabase[1].currentSubWave]--;
             
             // fightPositions is assigned after OnAggro, so OnAggro runs before the enemy has its
             // positions.
@@ -282,8 +281,6 @@ public class Level7Manager : LevelManagerBase
         {
         	yield return new WaitForSeconds(0);
         	
-        	wavesDatabase[1].subWaves[wavesDatabase[1].currentSubWave]--;
-        	
         	Transform spawnPos = null;
         	spawnPos = wavesDatabase[1].spawnPositions[Random.Range(0, wavesDatabase[1].spawnPositions.Length)];
         	
@@ -298,6 +295,7 @@ public class Level7Manager : LevelManagerBase
             insScript.SpawnDelay();
             
             wavesDatabase[1].currentEnemies.Add(insScript);
+            wavesDatabase[1].subWaves[wavesDatabase[1].currentSubWave]--;
             
             insScript.OnAggro();
             insScript.fightPositions = wavesDatabase[1].fightPositions;

@@ -266,7 +266,6 @@ public class Rumble2Manager : LevelManagerBase {
         yield return new WaitForSeconds(wavesDatabase[number].startDelay);
         while (wavesDatabase[number].currentSubWave < wavesDatabase[number].subWaves.Length){
             if (wavesDatabase[number].subWaves[wavesDatabase[number].currentSubWave] > 0) {
-                wavesDatabase[number].subWaves[wavesDatabase[number].currentSubWave] -= 1;
                 Transform spawnPos = null;
                 if (wavesDatabase[number].randomSpawn) {
                     spawnPos = wavesDatabase[number].spawnPositions[Random.Range(0, wavesDatabase[number].spawnPositions.Length)];
@@ -284,6 +283,9 @@ public class Rumble2Manager : LevelManagerBase {
                 BaseEnemy be = newEnemy.GetComponent<BaseEnemy>();
                 be.SpawnDelay();
                 wavesDatabase[number].currentEnemies.Add(be);
+                // The budget falls once the enemy is in the list, so a kill during the spawn delay
+                // cannot end the sub-wave before it appears.
+                wavesDatabase[number].subWaves[wavesDatabase[number].currentSubWave] -= 1;
                 count += 1;
                 be.OnAggro();
                 ShooterSoldierAi sai = newEnemy.GetComponent<ShooterSoldierAi>();
