@@ -121,8 +121,7 @@ public class Pickup : MonoBehaviour
 			{
 				StartCoroutine(Deactivate());
 			}
-
-			if (destroyOnPick)
+			else
 			{
 				StartCoroutine(DestroyTied());
 			}
