@@ -1,10 +1,10 @@
 using System.Collections;
 using UnityEngine;
 
-namespace UnitySA.Utility
+namespace UnityStandardAssets.Utility
 {
 	[System.Serializable]
-	public class LerpCtrlBob
+	public class LerpControlledBob
 	{
 		public float BobDuration;
 		public float BobAmount;
