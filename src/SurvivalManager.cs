@@ -148,13 +148,13 @@ public class SurvivalManager : LevelManagerBase {
 		//Health
 		PlayerScript.instance.m_Player.MaxHealth.Set (100 + PlayerScript.instance.statsUpgrades[0] * 20);
 		PlayerScript.instance.m_Player.Health.Set(PlayerScript.instance.m_Player.MaxHealth.Get());
-		InterfaceController.instance.healthSlider.value = (float) Mathf.Abs(PlayerScript.instance.m_Player.Health.Get())/PlayerScript.instance.m_Player.MaxHealth.Get();
+		InterfaceController.instance.healthSlider.value = Mathf.Abs(PlayerScript.instance.m_Player.Health.Get())/PlayerScript.instance.m_Player.MaxHealth.Get();
 		InterfaceController.instance.healthLabel.text = Mathf.Abs(PlayerScript.instance.m_Player.Health.Get()).ToString();
 
 		//Armor
 		PlayerScript.instance.m_Player.MaxArmor.Set (100 + PlayerScript.instance.statsUpgrades[1] * 15);
 		PlayerScript.instance.m_Player.Armor.Set (PlayerScript.instance.m_Player.MaxArmor.Get());
-		InterfaceController.instance.armorSlider.value = (float) Mathf.Abs(PlayerScript.instance.m_Player.Armor.Get())/PlayerScript.instance.m_Player.MaxArmor.Get();
+		InterfaceController.instance.armorSlider.value = Mathf.Abs(PlayerScript.instance.m_Player.Armor.Get())/PlayerScript.instance.m_Player.MaxArmor.Get();
 		InterfaceController.instance.armorLabel.text = ((int) Mathf.Abs(PlayerScript.instance.m_Player.Armor.Get())).ToString();
 
 		//Magic + Speed
