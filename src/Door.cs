@@ -34,24 +34,24 @@ public class Door : MonoBehaviour {
 				// x, 1 = y, 2 = z), so the door swings away from the player.
 				Vector3 doorPos = transform.InverseTransformPoint(col.transform.position);
 
-				bool _anim = true;
+				bool isRight = true;
 
 				switch (comparisonSpace)
 				{
 					case 0:
-						_anim = doorPos.x > 0;
+						isRight = doorPos.x > 0;
 						break;
 
 					case 1:
-						_anim = doorPos.y > 0;
+						isRight = doorPos.y > 0;
 						break;
 
 					case 2:
-						_anim = doorPos.z > 0;
+						isRight = doorPos.z > 0;
 						break;
 				}
 
-				anim.SetBool("isRight", _anim);
+				anim.SetBool("isRight", isRight);
 
 				isOpen = true;
 
