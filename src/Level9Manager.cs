@@ -227,12 +227,12 @@ public class Level9Manager : LevelManagerBase
             en.OnAggro();
             // Soldier and flyer types get the level's fight positions. Other defender types keep
             // their own.
-            ShooterSoldierAi bossIns = go.GetComponent<ShooterSoldierAi>();
-            if (bossIns)
-                bossIns.fightPositions = fightPositionsD;
-            ShooterRocketFlyer bossInsF = go.GetComponent<ShooterRocketFlyer>();
-            if (bossInsF)
-                bossInsF.fightPositions = fightPositionsD;
+            ShooterSoldierAi soldierAi = go.GetComponent<ShooterSoldierAi>();
+            if (soldierAi)
+                soldierAi.fightPositions = fightPositionsD;
+            ShooterRocketFlyer flyerAi = go.GetComponent<ShooterRocketFlyer>();
+            if (flyerAi)
+                flyerAi.fightPositions = fightPositionsD;
         }
     }
     public override void EnemyDied(BaseEnemy en)
