@@ -488,10 +488,10 @@ public class Level6Manager : LevelManagerBase
 	{
 		base.StartCutscene();
 
-		StartCoroutine(Rout());		
+		StartCoroutine(StartCutsceneRoutine());		
 	}
 
-	private IEnumerator Rout()
+	private IEnumerator StartCutsceneRoutine()
 	{
 		if (Localization.language == "English")
 		{
