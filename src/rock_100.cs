@@ -146,15 +146,15 @@ public class rock_100 : MonoBehaviour
 
         //Initialize Audio Sources
         audio_demo = gameObject.AddComponent<AudioSource>();
-        audio_soft1 = gameObject.AddComponent<AudioSource>() as AudioSource;
-        audio_med1 = gameObject.AddComponent<AudioSource>() as AudioSource;
-        audio_forte1 = gameObject.AddComponent<AudioSource>() as AudioSource;
-        audio_soft2 = gameObject.AddComponent<AudioSource>() as AudioSource;
-        audio_med2 = gameObject.AddComponent<AudioSource>() as AudioSource;
-        audio_forte2 = gameObject.AddComponent<AudioSource>() as AudioSource;
-        audio_solo1 = gameObject.AddComponent<AudioSource>() as AudioSource;
-        audio_solo2 = gameObject.AddComponent<AudioSource>() as AudioSource;
-        audio_end = gameObject.AddComponent<AudioSource>() as AudioSource;
+        audio_soft1 = gameObject.AddComponent<AudioSource>();
+        audio_med1 = gameObject.AddComponent<AudioSource>();
+        audio_forte1 = gameObject.AddComponent<AudioSource>();
+        audio_soft2 = gameObject.AddComponent<AudioSource>();
+        audio_med2 = gameObject.AddComponent<AudioSource>();
+        audio_forte2 = gameObject.AddComponent<AudioSource>();
+        audio_solo1 = gameObject.AddComponent<AudioSource>();
+        audio_solo2 = gameObject.AddComponent<AudioSource>();
+        audio_end = gameObject.AddComponent<AudioSource>();
         //Load Soundfiles
 
         AudioArray_soft = Resources.LoadAll("rock_100/soft", typeof(AudioClip));
