@@ -179,18 +179,18 @@ public class rock_180 : MonoBehaviour {
 		RandomStructure (); //CLIP
 
 		//MIXER GROUPS
-		audio_end.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("End")[0] as AudioMixerGroup;
+		audio_end.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("End")[0];
 
-		audio_soft1.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Soft")[0] as AudioMixerGroup;
-		audio_med1.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Med")[0] as AudioMixerGroup;
-		audio_forte1.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Forte")[0] as AudioMixerGroup;
+		audio_soft1.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Soft")[0];
+		audio_med1.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Med")[0];
+		audio_forte1.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Forte")[0];
 
-		audio_soft2.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Soft")[0] as AudioMixerGroup;
-		audio_med2.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Med")[0] as AudioMixerGroup;
-		audio_forte2.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Forte")[0] as AudioMixerGroup;
+		audio_soft2.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Soft")[0];
+		audio_med2.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Med")[0];
+		audio_forte2.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Forte")[0];
 
-		audio_solo1.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Solo")[0] as AudioMixerGroup;
-		audio_solo2.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Solo")[0] as AudioMixerGroup;		
+		audio_solo1.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Solo")[0];
+		audio_solo2.outputAudioMixerGroup = rock_mixer.FindMatchingGroups ("Solo")[0];		
 	}
 
 	// Update is called once per frame
