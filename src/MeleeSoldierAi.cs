@@ -382,13 +382,13 @@ public class MeleeSoldierAi : BaseEnemy
 			}
 
 			#region ChangeSpeed
-			int animd = anim.GetCurrentAnimatorStateInfo(0).nameHash;
+			int currentState = anim.GetCurrentAnimatorStateInfo(0).nameHash;
 
-			if(DamageAnimStates.Contains(animd))
+			if(DamageAnimStates.Contains(currentState))
 			{
 				// DamageAnimStates[0] is the running hit reaction, which keeps 80% speed; the
 				// other one stops the agent.
-				if(animd == DamageAnimStates[0])
+				if(currentState == DamageAnimStates[0])
 				{
 					_agent.speed = standartSpeed * 0.8f;
 				}

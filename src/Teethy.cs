@@ -270,12 +270,12 @@ public class Teethy : BaseEnemy
             tr.rotation = Quaternion.RotateTowards(tr.rotation, rot, 120f * Time.deltaTime);
         }
         
-        int thiship = anim.GetCurrentAnimatorStateInfo(0).nameHash;
-        if (DamageAnimStates.Contains(thiship))
+        int currentState = anim.GetCurrentAnimatorStateInfo(0).nameHash;
+        if (DamageAnimStates.Contains(currentState))
         {
             // The first damage state only slows to 80% speed; any other damage state stops the
             // agent.
-            if (thiship == DamageAnimStates[0])
+            if (currentState == DamageAnimStates[0])
             {
                 _agent.speed = standartSpeed * 0.8f;
             }
