@@ -74,11 +74,11 @@ public class InsectFlying : BaseEnemy {
 					
 					tr.position = Vector3.MoveTowards(tr.position, PlayerScript.instance.tr.position, standartSpeed * Time.deltaTime);
 					// Look to the player
-					Quaternion init = Quaternion.LookRotation(PlayerScript.instance.tr.position - tr.position);
+					Quaternion lookRotation = Quaternion.LookRotation(PlayerScript.instance.tr.position - tr.position);
 					// Only the yaw is kept so the body turns flat and never pitches toward a
 					// player above or below it.
-					init.eulerAngles = new Vector3(0, init.eulerAngles.y, 0);
-					tr.rotation = Quaternion.RotateTowards(tr.rotation, init, rotationSpeed * Time.deltaTime);
+					lookRotation.eulerAngles = new Vector3(0, lookRotation.eulerAngles.y, 0);
+					tr.rotation = Quaternion.RotateTowards(tr.rotation, lookRotation, rotationSpeed * Time.deltaTime);
 					
 					anim.SetFloat("Speed", 5);
 				
@@ -89,18 +89,18 @@ public class InsectFlying : BaseEnemy {
 						if (Vector3.Distance(tr.position, bestFightPosition) > 0.5f) {	
 							
 							tr.position = Vector3.MoveTowards(tr.position, bestFightPosition, standartSpeed * Time.deltaTime);
-							Quaternion init = Quaternion.LookRotation(bestFightPosition - tr.position);
-							init.eulerAngles = new Vector3(0, init.eulerAngles.y, 0);
-							tr.rotation = Quaternion.RotateTowards(tr.rotation, init, rotationSpeed * Time.deltaTime);
+							Quaternion lookRotation = Quaternion.LookRotation(bestFightPosition - tr.position);
+							lookRotation.eulerAngles = new Vector3(0, lookRotation.eulerAngles.y, 0);
+							tr.rotation = Quaternion.RotateTowards(tr.rotation, lookRotation, rotationSpeed * Time.deltaTime);
 							
 							anim.SetFloat("Speed", 5);
 						
 							
 						} else {
 							// Look to the player
-							Quaternion init = Quaternion.LookRotation(PlayerScript.instance.tr.position - tr.position);
-							init.eulerAngles = new Vector3(0, init.eulerAngles.y, 0);
-							tr.rotation = Quaternion.RotateTowards(tr.rotation, init, rotationSpeed * Time.deltaTime);
+							Quaternion lookRotation = Quaternion.LookRotation(PlayerScript.instance.tr.position - tr.position);
+							lookRotation.eulerAngles = new Vector3(0, lookRotation.eulerAngles.y, 0);
+							tr.rotation = Quaternion.RotateTowards(tr.rotation, lookRotation, rotationSpeed * Time.deltaTime);
 							
 							anim.SetFloat("Speed", 0);
 						}
@@ -109,10 +109,10 @@ public class InsectFlying : BaseEnemy {
 			} else {
 				
 				// Look to the player
-				Quaternion init = Quaternion.LookRotation(PlayerScript.instance.tr.position - tr.position);
-				init.eulerAngles = new Vector3(0, init.eulerAngles.y, 0);
+				Quaternion lookRotation = Quaternion.LookRotation(PlayerScript.instance.tr.position - tr.position);
+				lookRotation.eulerAngles = new Vector3(0, lookRotation.eulerAngles.y, 0);
 				// Turns 1.5 times faster while attacking so the spit lines up with the player.
-				tr.rotation = Quaternion.RotateTowards(tr.rotation, init, rotationSpeed * Time.deltaTime * 1.5f);
+				tr.rotation = Quaternion.RotateTowards(tr.rotation, lookRotation, rotationSpeed * Time.deltaTime * 1.5f);
 					
 				anim.SetFloat("Speed", 0);
 				

@@ -198,9 +198,9 @@ public class InsectScorpion : BaseEnemy {
 		}
 		
 		if (!isAttacking) {
-			Quaternion init4 = Quaternion.LookRotation(PlayerScript.instance.tr.position - tr.position);
-			init4.eulerAngles = new Vector3(0, init4.eulerAngles.y, 0);
-			tr.rotation = Quaternion.RotateTowards(tr.rotation, init4, rotationSpeed * Time.deltaTime);
+			Quaternion lookRotation = Quaternion.LookRotation(PlayerScript.instance.tr.position - tr.position);
+			lookRotation.eulerAngles = new Vector3(0, lookRotation.eulerAngles.y, 0);
+			tr.rotation = Quaternion.RotateTowards(tr.rotation, lookRotation, rotationSpeed * Time.deltaTime);
 			
 			
 		}
@@ -269,9 +269,9 @@ public class InsectScorpion : BaseEnemy {
 		for (int i = 0; i < 50; i++) {
 			yield return new WaitForSeconds(0.01f);
 			
-			Quaternion init4T = Quaternion.LookRotation(PlayerScript.instance.tr.position - tr.position);
-			init4T.eulerAngles = new Vector3(0, init4T.eulerAngles.y, 0);
-			tr.rotation = Quaternion.RotateTowards(tr.rotation, init4T, 200 * Time.deltaTime);
+			Quaternion lookRotation = Quaternion.LookRotation(PlayerScript.instance.tr.position - tr.position);
+			lookRotation.eulerAngles = new Vector3(0, lookRotation.eulerAngles.y, 0);
+			tr.rotation = Quaternion.RotateTowards(tr.rotation, lookRotation, 200 * Time.deltaTime);
 		}
 		// A scorpion killed while aiming sprays nothing.
 		if (isDead) {
