@@ -265,23 +265,23 @@ public class NaziDrone : BaseEnemy
 		{
 			// Picks the nearest valid spot; with none, the position is cleared to zero and the
 			// drone holds still.
-			float max_dist = 9999;
-			int temp = -1;
+			float nearestDistance = 9999;
+			int nearestIndex = -1;
 
 			for(int i = 0; i < good_positions.Count; i++)
 			{
 				float tempDist = Vector3.Distance(good_positions[i].position, tr.position);
 
-				if(tempDist < max_dist)
+				if(tempDist < nearestDistance)
 				{
-					max_dist = tempDist;
-					temp = i;
+					nearestDistance = tempDist;
+					nearestIndex = i;
 				}
 			}
 
-			if(temp >= 0)
+			if(nearestIndex >= 0)
 			{
-				bestFightPosition = good_positions[temp].position;
+				bestFightPosition = good_positions[nearestIndex].position;
 				return true;
 			}
 		}
