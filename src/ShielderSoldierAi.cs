@@ -143,22 +143,22 @@ public class ShielderSoldierAi : BaseEnemy
         tr.rotation = Quaternion.RotateTowards(tr.rotation, rot, rotationSpeed * Time.deltaTime);
         // Only the sign of the yaw change (wrapped to -180..180) reaches the animator, with a 0.3
         // degree dead zone.
-        float rot1 = Mathf.Repeat(tr.rotation.eulerAngles.y - lastRotAngle + 180f, 360f) - 180f;
-        if (Mathf.Abs(rot1) < 0.3f)
+        float turn = Mathf.Repeat(tr.rotation.eulerAngles.y - lastRotAngle + 180f, 360f) - 180f;
+        if (Mathf.Abs(turn) < 0.3f)
         {
-            rot1 = 0;
+            turn = 0;
         }
-        else if (rot1 > 0)
+        else if (turn > 0)
         {
-            rot1 = 1;
+            turn = 1;
         }
         else
         {
-            rot1 = -1;
+            turn = -1;
         }
         lastRotAngle = tr.rotation.eulerAngles.y;
 
-        anim.SetFloat("rotation", rot1);
+        anim.SetFloat("rotation", turn);
     }
 
     private void BlockControl()
