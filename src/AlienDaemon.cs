@@ -125,10 +125,10 @@ public class AlienDaemon : BaseEnemy
         {
             // The integer overload excludes the maximum, so with three meshes the index is 0 to 2
             // and exactly one mesh is shown.
-            int rMat = Random.Range(0, randomizedMeshes.Length);
+            int meshIndex = Random.Range(0, randomizedMeshes.Length);
             for (int i = 0; i < randomizedMeshes.Length; i++)
             {
-                randomizedMeshes[i].SetActive(i == rMat);
+                randomizedMeshes[i].SetActive(i == meshIndex);
             }
         }
     }
