@@ -345,24 +345,24 @@ public class PlayerScript: MonoBehaviour
 				float checkangle = Vector3.Angle (cameraTr.forward, baseE [i].tr.position + new Vector3 (0, 1f, 0) - cameraTr.position);
 				if (checkangle < 60f) {
 					hitflesh = true;
-					float bplimb = 999;
-					int bpnum = -1;
+					float closestAngle = 999;
+					int closestPart = -1;
 					// Picks the body part closest in angle to the view direction. Null entries are
 					// skipped.
 					for(int a=0;a<baseE[i].allBodyparts.Length;a++)
 					{
 						if (baseE [i].allBodyparts [a]) {
-							float coundang = Vector3.Angle(cameraTr.forward,baseE [i].allBodyparts [a].transform.position - cameraTr.position);
-							if (coundang < bplimb) {
-								bplimb = coundang;
-								bpnum = a;
+							float partAngle = Vector3.Angle(cameraTr.forward,baseE [i].allBodyparts [a].transform.position - cameraTr.position);
+							if (partAngle < closestAngle) {
+								closestAngle = partAngle;
+								closestPart = a;
 							}
 						}
 					}
 
 					// With no valid body part, the enemy takes 4 damage directly.
-					if (bpnum >= 0) {
-						baseE [i].allBodyparts [bpnum].GetComponent<Bodypart> ().OnStandartAttack (4f, baseE [i].allBodyparts [bpnum].transform.position, Camera.main.transform.forward, Quaternion.identity);
+					if (closestPart >= 0) {
+						baseE [i].allBodyparts [closestPart].GetComponent<Bodypart> ().OnStandartAttack (4f, baseE [i].allBodyparts [closestPart].transform.position, Camera.main.transform.forward, Quaternion.identity);
 					} else {
 						baseE [i].Damage (4f);
 					}
