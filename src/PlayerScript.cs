@@ -600,7 +600,7 @@ public class PlayerScript: MonoBehaviour
 				// ammo, then higher slots, and switches to the first found.
 				for (int i = Mathf.Max (currentar - 1, 0); i >= 0; i--) {
 					if (weapons [i].have && weapons [i].ammoTotal > 0) {
-						m_Player.SetWeapon.TryStart ((int)i + 1);
+						m_Player.SetWeapon.TryStart (i + 1);
 						return true;
 					}
 				}
@@ -608,7 +608,7 @@ public class PlayerScript: MonoBehaviour
 				// one.
 				for (int i = Mathf.Min (currentar + 1, weapons.Length); i < weapons.Length; i++) {
 					if (weapons [i].have && weapons [i].ammoTotal  > 0) {
-						m_Player.SetWeapon.TryStart ((int)i + 1);
+						m_Player.SetWeapon.TryStart (i + 1);
 						return true;
 					}
 				}
