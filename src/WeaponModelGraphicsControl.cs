@@ -102,12 +102,12 @@ public class WeaponModelGraphicsControl : MonoBehaviour
     /// Only one fade runs at a time. Starting any fade stops the one before it, even for another
     /// type. The stopped fade stays where it was and never reaches its particle Play or Stop step.
     /// </summary>
-    public void ActivateEffect(bool isA, int type)
+    public void ActivateEffect(bool activate, int type)
     {
         if (currentActivation != null)
             StopCoroutine(currentActivation);
 
-        if (isA)
+        if (activate)
             currentActivation = StartCoroutine(Activate(type));
         else
             currentActivation = StartCoroutine(Deactivate(type));
