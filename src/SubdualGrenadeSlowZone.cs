@@ -9,7 +9,7 @@ public class SubdualGrenadeSlowZone : MonoBehaviour
 {
     private Transform tr;
     float radius = 5f;
-    float lastDamage;
+    float lastSlow;
     public List<GameObject> usedEnemies = new List<GameObject>();
 
     // Use this for initialization
@@ -28,7 +28,7 @@ public class SubdualGrenadeSlowZone : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        if (Time.time > lastDamage)
+        if (Time.time > lastSlow)
         {
             Collider[] results = Physics.OverlapSphere(tr.position, radius);
 
@@ -61,7 +61,7 @@ public class SubdualGrenadeSlowZone : MonoBehaviour
                     }
                 }
             }
-            lastDamage = Time.time + 0.25f;
+            lastSlow = Time.time + 0.25f;
         }
     }
 }
