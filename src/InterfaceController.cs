@@ -2079,15 +2079,15 @@ public class InterfaceController : MonoBehaviour
 			
 			//Update Level Settings
 			GameObject dataSaver = new GameObject ("levelSettings");
-			string state2 = PlayerPrefs.GetString(PlayerPrefs.GetString("LastSave"));
+			string savedData = PlayerPrefs.GetString(PlayerPrefs.GetString("LastSave"));
 			LevelSettingsObject lso = dataSaver.AddComponent<LevelSettingsObject> ();
 
 			// A state above 0 is a checkpoint save. 0 is a level-start save, which is applied as a
 			// new level.
 			if(loadstate > 0)
-				lso.AdjustData(state2);
+				lso.AdjustData(savedData);
 			else
-				lso.AdjustDataNewLevel(state2);
+				lso.AdjustDataNewLevel(savedData);
 
 			ActivatePanel (3);
 			StartCoroutine (LoadingGame (level));
