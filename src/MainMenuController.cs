@@ -419,7 +419,7 @@ public class MainMenuController : MonoBehaviour {
 		saveName = saveName.Remove(1);
 		
 		int level = System.Convert.ToInt32(saveName);
-		int input = System.Convert.ToInt32(number);
+		int slot = System.Convert.ToInt32(number);
 		
 		ActivatePanel(0);
 		
@@ -433,7 +433,7 @@ public class MainMenuController : MonoBehaviour {
 		
 		// Slot 0 is treated as the start of a level and goes through the new-level path; higher
 		// slots restore the full state.
-		if (input > 0) script.AdjustData(savedData);
+		if (slot > 0) script.AdjustData(savedData);
 		else script.AdjustDataNewLevel(savedData);
 	}
 
@@ -450,13 +450,13 @@ public class MainMenuController : MonoBehaviour {
 			saveName = saveName.Remove(1);
 			
 			int level = System.Convert.ToInt32(saveName);
-			int input = System.Convert.ToInt32(number);
+			int slot = System.Convert.ToInt32(number);
 
 			GameObject levelSettings = new GameObject("levelSettings");
 			string savedData = PlayerPrefs.GetString(PlayerPrefs.GetString("LastSave"));
 
 			LevelSettingsObject script = levelSettings.AddComponent<LevelSettingsObject>();
-			if (input > 0) script.AdjustData(savedData);
+			if (slot > 0) script.AdjustData(savedData);
 			else script.AdjustDataNewLevel(savedData);
 
 			ActivatePanel(0);
