@@ -403,9 +403,7 @@ public class MainMenuController : MonoBehaviour {
 
 	public void OnChooseSave(GameObject go)
 	{
-		int input = System.Convert.ToInt32(go.name);
-
-		choosedLoadGame = input;
+		choosedLoadGame = System.Convert.ToInt32(go.name);
 
 		LoadGameButton.SetActive(true);
 	}
