@@ -148,9 +148,6 @@ public class Level9Manager : LevelManagerBase
                         spawnkoeff = 0;
                         if (defendersList.Count == 0)
                         {
-                            RenderSettings.fogColor = defaultFogColor;
-                            RenderSettings.fogDensity = 0.01f;
-                            allGos[6].SetActive(false);
                             StartCoroutine(WaitAfterDef());
                         }
                     }
@@ -289,17 +286,18 @@ public class Level9Manager : LevelManagerBase
             defendersList.Remove(en);
             if (defendersList.Count == 0 && !sleepDefendersActive)
             {
-                RenderSettings.fogColor = defaultFogColor;
-                RenderSettings.fogDensity = 0.01f;
-                allGos[6].SetActive(false);
-
                 StartCoroutine(WaitAfterDef());
             }
         }
     }
 
+    // The defence is over: the fog clears at once and the closing line follows.
     IEnumerator WaitAfterDef()
     {
+        RenderSettings.fogColor = defaultFogColor;
+        RenderSettings.fogDensity = 0.01f;
+        allGos[6].SetActive(false);
+
 		if(Localization.language == "English")
 		{
 			yield return new WaitForSeconds(1.5f);
